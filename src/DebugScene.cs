@@ -19,7 +19,7 @@ public class DebugScene : MonoBehaviour
 	private StorageItem storageI = null;
 
 	private MissionStageData[][] missions = null;
-	private MissionStageData currentMission = null;
+	private MissionStageData currentMission = default(MissionStageData);
 	private Character[] characters = null;
 	private Unlock[] unlocks = null;
 

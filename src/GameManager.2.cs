@@ -2,24 +2,6 @@ using UnityEngine;
 
 public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 {
-	public SoundManager manageSound;
-	public AnimManager manageAnim;
-	public PopupManager[] managePopups;
-	public Present managePresent;
-	public GameObject[] gameViews;
-	public UILabel[] gameLabels;
-	public Tutorial tutorial;
-	public SpecialMeter burst;
-	public Options manageOptions;
-	public GameObject untouchOnetimeItems;
-	public GameObject buttonBlink;
-	public MessageDialog messageDialog;
-	public ShopDialog shopDialog;
-	public XellDialog xellDialog;
-	public Network net;
-	private bool usesAdContinue;
-	private bool usesRecharge;
-	private int rechargeCount;
 
 	#region IButtonConfig Members
 

@@ -5,38 +5,6 @@ using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
 
 public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
-	public UIRootScale rootScale;
-	public MovieManager manageMovieAds;
-	public SoundManager manageSound;
-	public GameObject PageLightView;
-	public UIToggle toggleEveryPlay;
-	public MessageDialog messageDialog;
-	public InfoWebView infoWebview;
-	public AppMigration appMigration;
-	public Network net;
-	public GenURL genURL;
-	private Consts.GameSequence sequence;
-	private Storage storage;
-	private StorageMission storageM;
-	private StorageItem storageI;
-	private Automata automata;
-	private Character[] characters;
-	public CharacterSelect characterSelect;
-	private Gate[] gates;
-
-	private MissionStageData[][] missions;
-	private MissionStageData currentMission;
-	private int missionMax;
-
-	private StageCell[] stagecellLists;
-	private PageLight[] pagelights;
-	private bool finishStageLoad;
-
-	private Shop[] shops;
-	private Cell[][] cellLists;
-
-	// Debug表示用
-	public UILabel debugLabelServer;
 
 	private IEnumerator GameInitNet(){
 		Debug.Log("GameInitNet");

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
-using KaimiraGames;
 using Soomla;
 using Soomla.Store;
 
@@ -151,7 +150,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private bool showAnnounce			= false;
 	private bool usedAnnounce			= false;
 	private MissionStageData[][] missions	= null;
-	private MissionStageData currentMission	= null;
+	private MissionStageData currentMission	= default(MissionStageData);
 	private int missionMax			= 0;
 	private int missionNo			= 0;
 	private long oldHighScore		= 0;
@@ -457,7 +456,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		case Consts.GameSequence.SHAREPROCESSTW:					// シェア処理TWITTER
 		case Consts.GameSequence.SHAREPROCESSFB:					// シェア処理FACEBOOK
 		case Consts.GameSequence.SHAREPROCESSEP:					// シェア処理EVERYPLAY
-			StartCoroutine (ShareProcess ((int)sequence - (int)Consts.GameSequence.SHAREPROCESS, retry: true));
+			StartCoroutine (ShareProcess ((int)sequence - (int)Consts.GameSequence.SHAREPROCESS, capture: true));
 			break;
 		case Consts.GameSequence.LEADERBOARD:						// ランキング表示
 			sequence = Consts.GameSequence.GAMESTOP;

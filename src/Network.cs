@@ -215,6 +215,26 @@ public partial class Network : MonoBehaviour
 	public Coroutine Http(string url, OnHttpFinished callBack, float timeout = DEFAULT_TIMEOUT, int retry = DEFAULT_RETRY) {
 		return StartCoroutine(CoHttp(url:url, callBack:callBack, timeout:timeout, retry:retry));
 	}
+	private IEnumerator CoHttp(string url, OnHttpFinished callBack, float timeout, int retry) {
+		Dictionary<string, string> headers = new Dictionary<string, string>();
+		headers["User-Agent"] = UserAgent;
+		for (int count = 0; ; count++) {
+			WWW www = new WWW(url, null, headers);
+			yield return StartCoroutine(CoHttpTimeOutCheck(www, timeout));
+			// 応答ヘッダの "HTTP/1.1 200 OK" からステータスを取り出す
+			int status = www.isDone ? HTTP_CONNECTERROR : HTTP_TIMEOUT;
+			string line;
+			if (www.isDone && www.responseHeaders.TryGetValue("STATUS", out line) && line.Split(' ').Length > 1) {
+				int.TryParse(line.Split(' ')[1], out status);
+			}
+			if (status == HTTP_SUCCESS || count >= retry) {
+				if (callBack != null) {
+					callBack(www.isDone ? www.text : null, www.error, status);
+				}
+				yield break;
+			}
+		}
+	}
 	private IEnumerator CoHttpTimeOutCheck(WWW www, float timeout) {
 		float start_time = Time.realtimeSinceStartup;
 		while (!www.isDone) {
@@ -874,14 +894,14 @@ public partial class Network : MonoBehaviour
 						// キューのアイテムを１つ削除
 						storage.DequeueReceipt();
 						
-						KPI.Purchase(item:receipt.id, authorized:true);
+						KPI.Purchase(receipt.id, true);
 					} else if (response_data.StatusCode == WEBAPI_VERIFY_ERROR) {
 						// キューのアイテムを１つ削除
 						storage.DequeueReceipt();
 						
 						result = VerifyResult.ErrorVerify;
 						
-						KPI.Purchase(item:receipt.id, authorized:false);
+						KPI.Purchase(receipt.id, false);
 					} else {
 						result = VerifyResult.ErrorNetwork;
 					}

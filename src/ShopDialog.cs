@@ -1,4 +1,3 @@
-using OutGameParameter;
 using System.Collections;
 using UnityEngine;
 
