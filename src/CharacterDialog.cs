@@ -158,7 +158,7 @@ public class CharacterDialog : MonoBehaviour, IButtonConfig {
 				Consts.NumColor color = power[j] > 0 ? Consts.NumColor.BLUE : power[j] < 0 ? Consts.NumColor.RED : Consts.NumColor.WHITE;
 				Utility.UpdateNumsDigitXS(ref this.nums[i], abspower[j], this.digits[i], -1, color);
 				
-				Consts.NumType num = power[j] < 0 ? Consts.NumType.MINUS : Consts.NumType.PLUS;
+				Consts.NumType num = power[j] < 0 ? Consts.NumType.S_MINUS : Consts.NumType.PLUS;
 				this.nums[i][0].SetIcon(num, color);
 				
 				Utility.UpdateNumsPosition(ref this.nums[i], ref this.numViews[i], false, 0, -2, 1);

@@ -218,7 +218,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         counter = (int)Consts.ButtonCategory.PURCHASE;
         ButtonObject(counter, 0).type = Consts.ButtonType.PURCHASE;
 
-        counter = (int)Consts.ButtonCategory.PUR_UTILBTN;
+        counter = (int)Consts.ButtonCategory.PURCHASE_INFORMATION;
         ButtonObject(counter, 0).type = Consts.ButtonType.CANCEL_SQUARE;
         ButtonObject(counter, 1).type = Consts.ButtonType.PURCHASE_SCTRANSACTION;
         ButtonObject(counter, 2).type = Consts.ButtonType.PURCHASE_SETTLEMENT;
@@ -242,7 +242,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
             ButtonObject(counter, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.FIXED_INFO_TOP;
+        counter = (int)Consts.ButtonCategory.TITLE;
         ButtonObject(counter, 0).type = Consts.ButtonType.TITLE_GAMEPLAY;
         ButtonObject(counter, 1).type = Consts.ButtonType.SHOP_IN;
         ButtonObject(counter, 2).type = Consts.ButtonType.CHARACHANGE_IN;
@@ -268,12 +268,12 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         ButtonObject(counter, 2).gameObject.SetActive( IsUnlock(Consts.UnlockType.CHARACHANGE) );
 
 
-        counter = (int)Consts.ButtonCategory.FIXED_INFO_BOTTOM;
+        counter = (int)Consts.ButtonCategory.TITLE_MODECHANGE;
         ButtonObject(counter, 0).type = Consts.ButtonType.MODECHANGE_WORK;
         // The locked variant is used until the mode is unlocked, so the same slot shows a
         // different button type.
-        ButtonObject(counter, 1).type = (!IsUnlock(Consts.UnlockType.ENDLESS)) ? Consts.ButtonType.MODECHANGE_ENDLESS_LOCK : Consts.ButtonType.MODECHANGE_ENDLESS;
-        ButtonObject(counter, 2).type = (!IsUnlock(Consts.UnlockType.CHALLENGE)) ? Consts.ButtonType.MODECHANGE_CHALLENGE_LOCK : Consts.ButtonType.MODECHANGE_CHALLENGE;
+        ButtonObject(counter, 1).type = (!IsUnlock(Consts.UnlockType.ENDLESS)) ? Consts.ButtonType.MODECHANGE_ENDLESS_NOT : Consts.ButtonType.MODECHANGE_ENDLESS;
+        ButtonObject(counter, 2).type = (!IsUnlock(Consts.UnlockType.CHALLENGE)) ? Consts.ButtonType.MODECHANGE_CHALLENGE_NOT : Consts.ButtonType.MODECHANGE_CHALLENGE;
         for (int i=0; i<ButtonSize(counter); i++)
         {
             float locX = 0, locY = 0;
@@ -287,10 +287,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         ButtonObject(counter, 2).SetActive(false);
 
 
-        counter = (int)Consts.ButtonCategory.FRAMEL;
+        counter = (int)Consts.ButtonCategory.STATUS;
         ButtonObject(counter, 0).type = Consts.ButtonType.TITLE_OPTION;
-        ButtonObject(counter, 1).type = (!IsUnlock(Consts.UnlockType.ENDLESS)) ? Consts.ButtonType.TITLE_LEADERBOARD_LOCK : Consts.ButtonType.TITLE_LEADERBOARD;
-        ButtonObject(counter, 2).type = (!IsUnlock(Consts.UnlockType.CHARACHANGE)) ? Consts.ButtonType.TITLE_POWER_LOCK : Consts.ButtonType.TITLE_POWER;
+        ButtonObject(counter, 1).type = (!IsUnlock(Consts.UnlockType.ENDLESS)) ? Consts.ButtonType.TITLE_LEADERBOARD_NOT : Consts.ButtonType.TITLE_LEADERBOARD;
+        ButtonObject(counter, 2).type = (!IsUnlock(Consts.UnlockType.CHARACHANGE)) ? Consts.ButtonType.TITLE_ACHIEVEMENT_NOT : Consts.ButtonType.TITLE_ACHIEVEMENT;
         ButtonObject(counter, 3).type = Consts.ButtonType.TITLE_SHARE;
 
         for (int i=0; i<ButtonSize(counter); i++)
@@ -304,7 +304,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
             ButtonObject(counter, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.HOWTO;
+        counter = (int)Consts.ButtonCategory.OPTION_PAGE;
         ButtonObject(counter, 0).type = Consts.ButtonType.CANCEL_SQUARE;
         ButtonObject(counter, 1).type = Consts.ButtonType.PAGE_PREV;
         ButtonObject(counter, 2).type = Consts.ButtonType.PAGE_NEXT;
@@ -326,10 +326,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         }
         UpdateOptionPage(0);
 
-        counter = (int)Consts.ButtonCategory.OPTION;
+        counter = (int)Consts.ButtonCategory.OPTION_SWITCH;
         for (int i=0; i<ButtonSize(counter); i++)
         {
-            int j = (int)Consts.ButtonType.OPTION_BGM;
+            int j = (int)Consts.ButtonType.SWITCH_BGM;
             // Button types follow OPTION_BGM in enum order, so the OPTION enum values have to stay
             // consecutive and match the button count.
             ButtonObject(counter, i).type = (Consts.ButtonType)(j+i);
@@ -340,10 +340,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
             ButtonObject(counter, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.LEADERBOARD;
+        counter = (int)Consts.ButtonCategory.OPTION_LANGUAGE;
         for (int i=0; i<ButtonSize(counter); i++)
         {
-            int j = (int)Consts.ButtonType.TERM_ALL;
+            int j = (int)Consts.ButtonType.LANGUAGE_EN_US;
             // This needs TERM_ALL and the types after it to be consecutive.
             ButtonObject(counter, i).type = (Consts.ButtonType)(j+i);
 
@@ -353,10 +353,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
             ButtonObject(counter, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.MISSION;
+        counter = (int)Consts.ButtonCategory.OPTION_LINK;
         for (int i=0; i<ButtonSize(counter); i++)
         {
-            int j = (int)Consts.ButtonType.MISSION_1;
+            int j = (int)Consts.ButtonType.LINK_TERMS;
             // This needs MISSION_1 and the types after it to be consecutive.
             ButtonObject(counter, i).type = (Consts.ButtonType)(j+i);
 
@@ -366,7 +366,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
             ButtonObject(counter, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.MISSION_POP;
+        counter = (int)Consts.ButtonCategory.MISSION_SELECT;
         ButtonObject(counter, 0).type = Consts.ButtonType.MISSION_CANCEL;
         ButtonObject(counter, 1).type = Consts.ButtonType.PAGE_PREV;
         ButtonObject(counter, 2).type = Consts.ButtonType.PAGE_NEXT;
@@ -388,7 +388,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         }
         UpdatePageButton();
 
-        counter = (int)Consts.ButtonCategory.MISSION_POP2;
+        counter = (int)Consts.ButtonCategory.MISSION_INFORMATION;
         ButtonObject(counter, 0).type = Consts.ButtonType.CANCEL_SQUARE;
         ButtonObject(counter, 1).type = Consts.ButtonType.MISSION_PLAY;
         ButtonObject(counter, 2).type = Consts.ButtonType.MISSION_ENDLESS_LVDOWN;
@@ -425,10 +425,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         int mLV = EndlessMaxLV();
         SetLVButtonActive(lv, mLV);
 
-        counter = (int)Consts.ButtonCategory.PAUSE;
+        counter = (int)Consts.ButtonCategory.GAME;
         ButtonObject(counter, 0).type = Consts.ButtonType.GAME_PAUSE;
 
-        counter = (int)Consts.ButtonCategory.PAUSE_POP;
+        counter = (int)Consts.ButtonCategory.PAUSE;
         ButtonObject(counter, 0).type = Consts.ButtonType.CANCEL_SQUARE;
         ButtonObject(counter, 1).type = Consts.ButtonType.GAME_TITLE;
         ButtonObject(counter, 2).type = Consts.ButtonType.GAME_RETRY;
@@ -454,7 +454,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         // The close button of the pause popup is placed and then hidden.
         ButtonObject(counter, 0).gameObject.SetActive(false);
 
-        counter = (int)Consts.ButtonCategory.CONFIRM_POP;
+        counter = (int)Consts.ButtonCategory.RESULT;
         ButtonObject(counter, 0).type = Consts.ButtonType.GAME_TITLE;
         ButtonObject(counter, 1).type = Consts.ButtonType.GAME_RETRY;
         ButtonObject(counter, 2).type = Consts.ButtonType.GAME_NEXTLV;
@@ -489,7 +489,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         buttonBlink.transform.parent = ButtonObject(counter, 5).transform;
         buttonBlink.transform.localPosition = Vector3.zero;
 
-        counter = (int)Consts.ButtonCategory.RECHARGE;
+        counter = (int)Consts.ButtonCategory.CONTINUE;
         ButtonObject(counter, 0).type = Consts.ButtonType.CONTINUE_USEORICHALCUM;
         ButtonObject(counter, 1).type = Consts.ButtonType.CONTINUE_USEMOVIE;
         ButtonObject(counter, 2).type = Consts.ButtonType.CONTINUE_CANCEL;
@@ -503,7 +503,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
             ButtonObject(counter, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.SHOP_POP;
+        counter = (int)Consts.ButtonCategory.SHOP;
         ButtonObject(counter, 0).type = Consts.ButtonType.SHOP_EXIT;
         ButtonObject(counter, 1).type = Consts.ButtonType.SHOP_HELP_POWER;
         ButtonObject(counter, 2).type = Consts.ButtonType.SHOP_HELP_BATTERY;
@@ -525,16 +525,16 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
             ButtonObject(counter, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.TRADEMAG_POP;
+        counter = (int)Consts.ButtonCategory.SHOP_TRADEMAG;
         ButtonObject(counter, 0).type = Consts.ButtonType.SHOP_TRADEMAG;
         float btnX = 0, btnY = 0;
         ButtonObject(counter, 0).positionX = btnX;
         ButtonObject(counter, 0).positionY = btnY;
 
-        counter = (int)Consts.ButtonCategory.TRADEMAG_POP2;
+        counter = (int)Consts.ButtonCategory.SHOP_TAB;
         for (int i=0; i<ButtonSize(counter); i++)
         {
-            int j = (int)Consts.ButtonType.TRADEMAG_C;
+            int j = (int)Consts.ButtonType.SHOP_TAB_STATUS;
             ButtonObject(counter, i).type = (Consts.ButtonType)(j+i);
             localCounter = i;
             // The types follow TRADEMAG_C in order. The x positions are -49, 0, +49 and so on.
@@ -545,12 +545,12 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 
         for (int i=0; i<3; i++)
         {
-            counter = (int)Consts.ButtonCategory.CHARACHANGE_1 + i;
+            counter = (int)Consts.ButtonCategory.SHOP_STATUS_POWER + i;
             for (int j=0; j<5; j++)
             {
                 // Each of the three groups takes five consecutive icon types, for example group 1
                 // slot 0 is ICON_1 + 5. Its buttons sit at x = -24, -3, 18, 39 and 60.
-                buttons[counter][j].type = (Consts.ButtonType)((int)Consts.ButtonType.CHARACHANGE_ICON_1 + i * 5 + j);
+                buttons[counter][j].type = (Consts.ButtonType)((int)Consts.ButtonType.PUK_POWER_LV1 + i * 5 + j);
                 float locX = 18 + 21 * (j - 2), locY = -1;
                 buttons[counter][j].positionX = locX;
                 buttons[counter][j].positionY = locY;
@@ -558,7 +558,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         }
         UpdatePUKButtons();
 
-        counter = (int)Consts.ButtonCategory.SHOPCHG_POP;
+        counter = (int)Consts.ButtonCategory.SHOP_DIALOG;
         ButtonObject(counter, 0).type = Consts.ButtonType.CANCEL_SQUARE;
         ButtonObject(counter, 1).type = Consts.ButtonType.SHOP_DIALOG_OK;
         for (int i=0; i<ButtonSize(counter); i++)

@@ -526,7 +526,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 					GameLevel()
 					);
 			}
-			ButtonObject (Consts.ButtonCategory.CONTINUE, 1).type = (rechargemovieFlg == true ? Consts.ButtonType.CONTINUE_MOVIE : Consts.ButtonType.CONTINUE_MOVIE_LOADING);
+			ButtonObject (Consts.ButtonCategory.CONTINUE, 1).type = (rechargemovieFlg == true ? Consts.ButtonType.CONTINUE_USEMOVIE : Consts.ButtonType.CONTINUE_USEMOVIE_WAIT);
 			ButtonObject (Consts.ButtonCategory.CONTINUE, 1).SetActive (rechargemoviecountFlg);
 			StartCoroutine (ShowPopup (Consts.PopupCategory.RECHARGE, true));
 			break;

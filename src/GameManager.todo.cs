@@ -6,8 +6,6 @@ using Soomla.Store;
 // Methods not written yet: each issue moves what it writes out of this file.
 public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 {
-	private void AddBackGround(int index) { throw new System.NotImplementedException(); }
-	private void BatteryInit() { throw new System.NotImplementedException(); }
 	private IEnumerator BuyConfirm() { throw new System.NotImplementedException(); }
 	private bool CanShowWorkExitDialog(bool flag) { throw new System.NotImplementedException(); }
 	private IEnumerator ChangeGameMode(int mode) { throw new System.NotImplementedException(); }
@@ -24,31 +22,15 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private bool CheckTutorialSequence() { throw new System.NotImplementedException(); }
 	private IEnumerator CloseExitDialog() { throw new System.NotImplementedException(); }
 	private IEnumerator CoBuyInAppPurchase(string itemID) { throw new System.NotImplementedException(); }
-	private void DepthInit() { throw new System.NotImplementedException(); }
 	private void DrawUpMessageGem(int num, Consts.RockType type) { throw new System.NotImplementedException(); }
-	private int EndlessMaxLV() { throw new System.NotImplementedException(); }
-	private void EquipmentCellCheck() { throw new System.NotImplementedException(); }
 	private IEnumerator GameClear() { throw new System.NotImplementedException(); }
 	private IEnumerator GameEnd(bool isRetry, bool showShop, bool showNext) { throw new System.NotImplementedException(); }
 	private IEnumerator GameFinish(bool show) { throw new System.NotImplementedException(); }
-	private int GameLevel() { throw new System.NotImplementedException(); }
 	private IEnumerator GamePause(bool pause) { throw new System.NotImplementedException(); }
 	private IEnumerator GamePlay() { throw new System.NotImplementedException(); }
 	private IEnumerator GameProcess() { throw new System.NotImplementedException(); }
 	private IEnumerator GameResult() { throw new System.NotImplementedException(); }
 	private IEnumerator GameStart() { throw new System.NotImplementedException(); }
-	private int GetBurst() { throw new System.NotImplementedException(); }
-	private int GetDepthDEC() { throw new System.NotImplementedException(); }
-	private int GetDepthINT() { throw new System.NotImplementedException(); }
-	private long GetFinalScore() { throw new System.NotImplementedException(); }
-	private MissionStageData getMission() { throw new System.NotImplementedException(); }
-	private int GetStarCount(int map) { throw new System.NotImplementedException(); }
-	private long GetTotalScore() { throw new System.NotImplementedException(); }
-	private bool IsGameModeChallenge() { throw new System.NotImplementedException(); }
-	private bool IsGameModeEndless() { throw new System.NotImplementedException(); }
-	private bool IsGameModeNormal() { throw new System.NotImplementedException(); }
-	private bool IsUnlock(Consts.UnlockType type) { throw new System.NotImplementedException(); }
-	private bool IsUnlock(int lv) { throw new System.NotImplementedException(); }
 	private IEnumerator MissionBonus() { throw new System.NotImplementedException(); }
 	private void MovePage(bool next) { throw new System.NotImplementedException(); }
 	private IEnumerator MoveShop(bool move) { throw new System.NotImplementedException(); }
@@ -65,9 +47,6 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private IEnumerator ProcessRecharge(bool a, bool b) { throw new System.NotImplementedException(); }
 	private IEnumerator PurchaseIn() { throw new System.NotImplementedException(); }
 	private IEnumerator PurchaseOut() { throw new System.NotImplementedException(); }
-	private void RefreshRock() { throw new System.NotImplementedException(); }
-	private void SetEndlessLV() { throw new System.NotImplementedException(); }
-	private void SetLVButtonActive(int lv, int maxLV) { throw new System.NotImplementedException(); }
 	private IEnumerator SetRecharge() { throw new System.NotImplementedException(); }
 	private void ShopDialogClose(bool success, bool status) { throw new System.NotImplementedException(); }
 	private void ShopDialogOpen() { throw new System.NotImplementedException(); }
@@ -89,29 +68,14 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private IEnumerator StageInfoBuyOnetimeItem() { throw new System.NotImplementedException(); }
 	private IEnumerator StageInfoOut() { throw new System.NotImplementedException(); }
 	private IEnumerator StageInfoProgress(int n) { throw new System.NotImplementedException(); }
-	private void StageInit() { throw new System.NotImplementedException(); }
 	private IEnumerator StageStart() { throw new System.NotImplementedException(); }
 	private void StatusHelpDialogClose() { throw new System.NotImplementedException(); }
 	private void StatusHelpDialogOpen() { throw new System.NotImplementedException(); }
 	private void TouchPulldownCheck() { throw new System.NotImplementedException(); }
 	private void UpdateBadge() { throw new System.NotImplementedException(); }
-	private void UpdateBattery() { throw new System.NotImplementedException(); }
 	private void UpdateBGAlert() { throw new System.NotImplementedException(); }
-	private void UpdateCellPurchasePrice(List<MarketItem> items) { throw new System.NotImplementedException(); }
-	private void UpdateCellSelect() { throw new System.NotImplementedException(); }
 	private void UpdateCharaChange() { throw new System.NotImplementedException(); }
 	private IEnumerator UpdateEndlessLV(int delta) { throw new System.NotImplementedException(); }
-	private void UpdateEquipment() { throw new System.NotImplementedException(); }
-	private void UpdateFogAlpha() { throw new System.NotImplementedException(); }
-	private void UpdateGameMode() { throw new System.NotImplementedException(); }
-	private void UpdateGameModeName() { throw new System.NotImplementedException(); }
-	private void UpdateLV() { throw new System.NotImplementedException(); }
-	private void UpdateMission() { throw new System.NotImplementedException(); }
-	private void UpdateNums() { throw new System.NotImplementedException(); }
-	private void UpdatePageButton() { throw new System.NotImplementedException(); }
 	private void UpdatePresentWindow() { throw new System.NotImplementedException(); }
-	private void UpdatePUKButtons() { throw new System.NotImplementedException(); }
-	private void UpdateStageSelect() { throw new System.NotImplementedException(); }
 	private void UpdateUnlockTutorial() { throw new System.NotImplementedException(); }
-	private void UpdateWall() { throw new System.NotImplementedException(); }
 }

@@ -98,7 +98,7 @@ public sealed class Storage
             accessCode = null;
             secretKey = null;
             clearstage = -1;
-            selectMode = (int)Consts.GameMode.WORK;
+            selectMode = (int)Consts.GameMode.NORMAL;
             lastpage = 0;
             endlesslv = 0;
             nextmission = -1;

@@ -475,7 +475,7 @@ public class Utility : MonoBehaviour
         Debug.Log( "MESSAGE | " + message );
 
         string url = null;
-        SocialConnector.Share(message, url);
+        SocialConnector.SocialConnector.Share(message, url);
         yield return null;
     }
 
@@ -486,7 +486,7 @@ public class Utility : MonoBehaviour
         // Attaches whatever image was last written to the shared screenshot file.
         string textureUrl = ScreenshotPath();
         Debug.Log( "MESSAGE | " + message );
-        SocialConnector.Share(message, url, textureUrl);
+        SocialConnector.SocialConnector.Share(message, url, textureUrl);
     	yield return null;
     }
 
@@ -496,7 +496,7 @@ public class Utility : MonoBehaviour
 		string url = null;
 		string textureUrl = ScreenshotPath();
         Debug.Log( "MESSAGE | " + message + ", type: " + type );
-		SocialConnector.PostMessage( type, message, url, textureUrl);
+		SocialConnector.SocialConnector.PostMessage( type, message, url, textureUrl);
 		yield return null;
 	}
 
@@ -505,7 +505,7 @@ public class Utility : MonoBehaviour
         string url = null;
         string textureUrl = ScreenshotPath();
         Debug.Log( "MESSAGE | " + text + ", type: " + type );
-        SocialConnector.PostMessage( type, text, url, textureUrl);
+        SocialConnector.SocialConnector.PostMessage( type, text, url, textureUrl);
         yield return null;
     }
 

@@ -1041,7 +1041,8 @@ namespace Consts
 		NEXT,
 		WAIT,
 		NEXTSTEP,
-		FINISH
+		FINISH,
+		DIALOG_2
 	}
 
 	// OBJ用：解放タイプ

@@ -146,6 +146,8 @@ namespace Consts
 		DOWN = 4,
 		ATTACK = 5,
 		MAX = 6,
+		CHARACTER_SELECT = 7,
+		LAND = 8,
 	}
 
 	public enum AutomataType {
@@ -154,6 +156,7 @@ namespace Consts
 		AUTOMATA_C = 2,
 		AUTOMATA_D = 3,
 		AUTOMATA_E = 4,
+		長さ = 5,
 	}
 
 	/// <summary>

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Battery HUD; the game drives it.
+public class Battery : MonoBehaviour
+{
+}

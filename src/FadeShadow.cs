@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Shadow layer of the background fade.
+public class FadeShadow : MonoBehaviour
+{
+}

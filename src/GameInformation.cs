@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Game information panel.
+public class GameInformation : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Message board of the game screen.
+public class Message : MonoBehaviour
+{
+}

@@ -1,0 +1,5 @@
+// Stands in for the Facebook SDK's HttpMethod.
+namespace Facebook
+{
+	public enum HttpMethod { GET, POST }
+}

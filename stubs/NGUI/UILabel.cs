@@ -1,0 +1,14 @@
+// Stands in for NGUI's UILabel: a widget showing a text.
+using UnityEngine;
+
+public class UILabel : UIWidget
+{
+	public int fontSize = 16;
+	[SerializeField] string mText = "";
+
+	public string text
+	{
+		get { return mText; }
+		set { mText = value ?? ""; }
+	}
+}

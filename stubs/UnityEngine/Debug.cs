@@ -1,0 +1,52 @@
+// Stands in for UnityEngine.Debug: each log call prints one line to stdout.
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static bool isDebugBuild { get { return true; } }
+
+		public static void Log(object message)
+		{
+			Console.Out.WriteLine(message);
+		}
+
+		public static void LogWarning(object message)
+		{
+			Console.Out.WriteLine("Warning: " + message);
+		}
+
+		public static void LogError(object message)
+		{
+			Console.Out.WriteLine("Error: " + message);
+		}
+
+		public static void LogException(Exception exception)
+		{
+			Console.Out.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + " at " + Where(exception));
+		}
+
+		static string Where(Exception e)
+		{
+			string s = e.StackTrace ?? "";
+			int i = s.IndexOf(" at ");
+			return i < 0 ? "?" : s.Substring(i + 4).Split('\n')[0].Trim();
+		}
+
+		// A failed assertion is reported and the code goes on, as in Unity.
+		public static void Assert(bool condition)
+		{
+			if (!condition)
+			{
+				var f = new System.Diagnostics.StackFrame(1, true);
+				Console.Out.WriteLine("Assertion failed at " + (f.GetFileName() == null ? f.GetMethod()?.Name : System.IO.Path.GetFileName(f.GetFileName()) + ":" + f.GetFileLineNumber()));
+			}
+		}
+
+		public static void Assert(bool condition, object message)
+		{
+			if (!condition) Console.Out.WriteLine("Assertion failed: " + message);
+		}
+	}
+}

@@ -1,0 +1,13 @@
+// Stands in for UnityEngine.SocialPlatforms.ILocalUser: the signed-in player of the platform's game service.
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface ILocalUser
+	{
+		bool authenticated { get; }
+		string id { get; }
+		string userName { get; }
+		void Authenticate(Action<bool> callback);
+	}
+}

@@ -1,0 +1,130 @@
+// Stands in for UnityEngine.Texture2D: a pixel buffer that starts blank and encodes to PNG.
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class Texture2D : Texture
+	{
+		Color[] pixels;
+		readonly TextureFormat format;
+
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false)
+		{
+		}
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		{
+			this.width = width;
+			this.height = height;
+			this.format = format;
+			pixels = new Color[width * height];
+		}
+
+		// Rows run bottom to top, as in Unity.
+		public Color[] GetPixels()
+		{
+			return (Color[])pixels.Clone();
+		}
+
+		public void SetPixels(Color[] colors)
+		{
+			if (colors.Length != pixels.Length) throw new ArgumentException("SetPixels called with invalid number of pixels in the array");
+			colors.CopyTo(pixels, 0);
+		}
+
+		// Resizing leaves the contents undefined; here they are cleared.
+		public bool Resize(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+			pixels = new Color[width * height];
+			return true;
+		}
+
+		public void Apply()
+		{
+		}
+
+		// The screen is never drawn here, so what is read is black.
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+			for (int y = 0; y < (int)source.height; y++)
+				for (int x = 0; x < (int)source.width; x++)
+					if (destX + x < width && destY + y < height) pixels[(destY + y) * width + destX + x] = Color.black;
+		}
+
+		public byte[] EncodeToPNG()
+		{
+			int ch = format == TextureFormat.RGB24 ? 3 : 4;
+			var raw = new MemoryStream();
+			for (int y = height - 1; y >= 0; y--)
+			{
+				raw.WriteByte(0);
+				for (int x = 0; x < width; x++)
+				{
+					Color c = pixels[y * width + x];
+					raw.WriteByte(Byte(c.r));
+					raw.WriteByte(Byte(c.g));
+					raw.WriteByte(Byte(c.b));
+					if (ch == 4) raw.WriteByte(Byte(c.a));
+				}
+			}
+			var z = new MemoryStream();
+			using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
+			var png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+			var ihdr = new byte[13];
+			BE(ihdr, 0, width);
+			BE(ihdr, 4, height);
+			ihdr[8] = 8;
+			ihdr[9] = (byte)(ch == 4 ? 6 : 2);
+			Chunk(png, "IHDR", ihdr);
+			Chunk(png, "IDAT", z.ToArray());
+			Chunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+
+		static byte Byte(float f)
+		{
+			return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
+		}
+
+		static void BE(byte[] b, int at, int v)
+		{
+			for (int i = 0; i < 4; i++) b[at + i] = (byte)(v >> (24 - 8 * i));
+		}
+
+		static void Chunk(Stream s, string type, byte[] data)
+		{
+			var b = new byte[12 + data.Length];
+			BE(b, 0, data.Length);
+			Encoding.ASCII.GetBytes(type).CopyTo(b, 4);
+			data.CopyTo(b, 8);
+			uint crc = 0xFFFFFFFF;
+			for (int i = 4; i < 8 + data.Length; i++)
+			{
+				crc ^= b[i];
+				for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
+			}
+			BE(b, 8 + data.Length, (int)~crc);
+			s.Write(b);
+		}
+
+		// A blank texture the size a PNG file's header gives (8x8 for anything else).
+		internal static Texture2D FromPNG(byte[] data)
+		{
+			bool png = data != null && data.Length > 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G';
+			return png ? new Texture2D(Int(data, 16), Int(data, 20)) : new Texture2D(8, 8);
+		}
+
+		static int Int(byte[] b, int at)
+		{
+			return b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3];
+		}
+	}
+
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+}
