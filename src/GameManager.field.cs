@@ -110,6 +110,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 
 	private void SetLVButtonActive(int lv, int maxLV)
 	{
+		lv = Mathf.Clamp(lv, 1, maxLV);
 		ButtonObject(Consts.ButtonCategory.MISSION_INFORMATION, 2).SetActive(lv > 1);
 		ButtonObject(Consts.ButtonCategory.MISSION_INFORMATION, 3).SetActive(lv < maxLV);
 	}
@@ -126,13 +127,17 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		PopupObject(Consts.PopupCategory.STAGEINFO).SetGameMode(gamemode);
 	}
 
-	// マップ map の星の数 (ステージ毎に最高3)
+	// マップ map の星の数: ステージ毎に金3・銀2・銅1
 	private int GetStarCount(int map)
 	{
-		if (missions == null || map < 0 || map >= missions.Length || missions[map].Length == 0) {
-			return 0;
+		int star = 0;
+		if (missions != null && map >= 0 && map < missions.Length) {
+			foreach (MissionStageData data in missions[map]) {
+				int rate = storageM.LoadRate(data.stage - 1);
+				star += (rate > 0) ? 4 - rate : 0;
+			}
 		}
-		return storageM.GetStarCount(missions[map][0].stage - 1);
+		return star;
 	}
 
 	//---------------------------------------------
@@ -435,6 +440,20 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		return (c.life > 1 && c.type != Consts.RockType.UNBREAK) ? "ROCK-HARD" : "ROCK-" + c.type;
 	}
 
+	// 1段掘り進む: 岩盤を1段詰めて一番下に新しい段を足し、深度とスクロール先を進める
+	private void ScrollRock()
+	{
+		int h = Define.ROCK_MAX_Y + Define.ROCK_MAX_Y_OFFSET;
+		for (int y = 1; y < h; y++) {
+			for (int x = 0; x < Define.ROCK_MAX_X; x++) {
+				rockCells[x, y - 1] = rockCells[x, y];
+			}
+		}
+		NewRockRow(h - 1);
+		depthMeter += DEPTH_ROW;
+		nextMovePositionY += Define.ROCK_MERGIN_HEI * 2f;
+	}
+
 	// 背景 index 段目 (岩1段に1枚、深度LV毎に色が変わり、LVの境目は移り変わりの壁)
 	private void AddBackGround(int index)
 	{
@@ -577,6 +596,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		MissionStageData m = getMission();
 		long v = GetMissionValue();
 		long rest = 0;
+		long per = 0;
+		string text = string.Empty;
 		if (IsGameModeNormal() && m.maxvalue > 0) {
 			if (gaugeMission.max != m.maxvalue) {
 				gaugeMission.SetGaugeMax(m.maxvalue);
@@ -584,8 +605,11 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			}
 			gaugeMission.Current(Math.Min(v, m.maxvalue));
 			rest = Math.Max(m.maxvalue - v, 0);
-			SetNums(Consts.NumCategory.MISSION_PERCENT, Math.Min(v * 100 / m.maxvalue, 100));
+			per = Math.Min(v * 100 / m.maxvalue, 100);
+			text = Utility.LocalizeText("MISSION-INFO-" + m.type);
 		}
+		SetLabel(Consts.LabelCategory.GAME_MISSIONTYPE, text);
+		SetNums(Consts.NumCategory.MISSION_PERCENT, per);
 		gaugeScoreRate.Current(GetFinalScore());
 		SetNums(Consts.NumCategory.MISSION_NUMBER, GameLevel());
 		SetNums(Consts.NumCategory.INFO_MISSIONLEVEL, GameLevel());

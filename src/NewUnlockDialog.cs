@@ -73,7 +73,7 @@ public class NewUnlockDialog : MonoBehaviour
 			tweenIN.PlayForward();	// こっち流用
 			tweenFade.PlayForward();
 			isShow = true;
-			gameManager.AddPopupDialog(this);
+			if (gameManager != null) gameManager.AddPopupDialog(this);
 		} else {
 			if( dialog.activeSelf ) {
 				tweenIN.PlayReverse();		// こっち流用
@@ -87,7 +87,7 @@ public class NewUnlockDialog : MonoBehaviour
 				// isShow drops at once while dialog stays active until the tween ends, so IsShow
 				// can be false while the dialog is still on screen.
 				isShow = false;
-				gameManager.RemovePopupDialog(this);
+				if (gameManager != null) gameManager.RemovePopupDialog(this);
 			}
 		}
 	}

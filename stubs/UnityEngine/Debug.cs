@@ -7,24 +7,30 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return true; } }
 
+		// One line: line breaks in the message are written as \n.
+		static void Line(string prefix, object message)
+		{
+			Console.Out.WriteLine(prefix + (message ?? "Null").ToString().Replace("\r", "").Replace("\n", "\\n"));
+		}
+
 		public static void Log(object message)
 		{
-			Console.Out.WriteLine(message);
+			Line("", message);
 		}
 
 		public static void LogWarning(object message)
 		{
-			Console.Out.WriteLine("Warning: " + message);
+			Line("Warning: ", message);
 		}
 
 		public static void LogError(object message)
 		{
-			Console.Out.WriteLine("Error: " + message);
+			Line("Error: ", message);
 		}
 
 		public static void LogException(Exception exception)
 		{
-			Console.Out.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + " at " + Where(exception));
+			Line("Exception: ", exception.GetType().Name + ": " + exception.Message + " at " + Where(exception));
 		}
 
 		static string Where(Exception e)
@@ -46,7 +52,7 @@ namespace UnityEngine
 
 		public static void Assert(bool condition, object message)
 		{
-			if (!condition) Console.Out.WriteLine("Assertion failed: " + message);
+			if (!condition) Line("Assertion failed: ", message);
 		}
 	}
 }

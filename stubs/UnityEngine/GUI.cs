@@ -12,9 +12,14 @@ namespace UnityEngine
 
 		public static Matrix4x4 matrix { get; set; }
 
+		static void Draw(string what, string text)
+		{
+			drawing.Add(what + " " + text.Replace("\n", "\\n"));
+		}
+
 		public static void Label(Rect position, string text)
 		{
-			drawing.Add("label " + text);
+			Draw("label", text);
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style)
@@ -24,12 +29,12 @@ namespace UnityEngine
 
 		public static void Box(Rect position, string text)
 		{
-			drawing.Add("box " + text);
+			Draw("box", text);
 		}
 
 		public static bool Button(Rect position, string text)
 		{
-			drawing.Add("button " + text);
+			Draw("button", text);
 			if (press != text) return false;
 			press = null;
 			return true;
@@ -37,7 +42,7 @@ namespace UnityEngine
 
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
 		{
-			drawing.Add("slider " + value);
+			Draw("slider", value.ToString());
 			return value;
 		}
 	}

@@ -64,6 +64,7 @@ namespace UnityEngine
 
 		static void Build(string scene)
 		{
+			if (SceneBuilder.SceneNames.TryGetValue(scene, out string s)) scene = s;
 			Type root = SceneBuilder.ComponentType(scene);
 			if (root == null) throw new ArgumentException("no scene " + scene);
 			Scene = scene;
@@ -259,7 +260,7 @@ namespace UnityEngine
 				case "pause":
 				case "resume":
 					foreach (MonoBehaviour b in behaviours.ToArray())
-						if (!b.destroyed && b.awoken) Send(b, "OnApplicationPause", new object[] { w[0] == "pause" });
+						if (Running(b)) Send(b, "OnApplicationPause", new object[] { w[0] == "pause" });
 					break;
 				case "gui":
 					GUI.press = arg;
@@ -326,10 +327,18 @@ namespace UnityEngine
 		static void Call(object o, string method)
 		{
 			if (o == null) throw new NullReferenceException("nothing to call " + method + " on");
-			o.GetType().GetMethod(method, Type.EmptyTypes).Invoke(o, BindingFlags.DoNotWrapExceptions, null, null, null);
+			MethodInfo m = o.GetType().GetMethod(method, Type.EmptyTypes) ?? throw new MissingMethodException(o.GetType().Name, method);
+			try
+			{
+				m.Invoke(o, BindingFlags.DoNotWrapExceptions, null, null, null);
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
 		}
 
-		// Prints each active label's text and sprite's name with its object path, then what OnGUI drew.
+		// Prints each active label's text and sprite's name (none if empty) with its object path, then what OnGUI drew.
 		static void Show()
 		{
 			foreach (GameObject o in objects)
@@ -344,8 +353,8 @@ namespace UnityEngine
 			{
 				if (!(c is Behaviour b) || !b.on) continue;
 				string k = c.GetType().Name;
-				if (k == "UILabel") Console.Out.WriteLine(path + ": " + (Get(c, "text") ?? "").ToString().Replace("\n", "\\n"));
-				else if (k == "UISprite") Console.Out.WriteLine(path + ": [" + Get(c, "spriteName") + "]");
+				string v = k == "UILabel" ? Get(c, "text") as string : k == "UISprite" ? Get(c, "spriteName") as string : null;
+				if (!string.IsNullOrEmpty(v)) Console.Out.WriteLine(path + ": " + (k == "UISprite" ? "[" + v + "]" : v.Replace("\n", "\\n")));
 			}
 			foreach (Transform child in o.transform) Show(child.gameObject, path + "/" + child.name);
 		}

@@ -42,8 +42,13 @@ namespace UnityEngine
 			{ "DialogTest", new[] { "UI Root", "UI Camera:Camera UICamera" } },
 		};
 
+		// Fields that hold the same object as an earlier field of their component (the close reuses the open tween).
+		static readonly Dictionary<string, string> Same = new Dictionary<string, string> { { "NewUnlockDialog.tweenOUT", "tweenIN" } };
+
 		// The scenes: a field of one of these types is never given a new object.
 		static readonly string[] Scenes = { "GameManager", "DebugScene", "DialogTest" };
+		// The names Application.LoadLevel uses for them.
+		internal static readonly Dictionary<string, string> SceneNames = new Dictionary<string, string> { { "Main2", "GameManager" }, { "Debug", "DebugScene" } };
 
 		// The touch area of each Tap held by a GameManager field (2 and 3 are Consts.MineTapPoint's burst and deliver).
 		static readonly Dictionary<string, int> TapAreas = new Dictionary<string, int>
@@ -121,13 +126,17 @@ namespace UnityEngine
 					Type t = f.FieldType;
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(c) != null) continue;
 					string key = f.DeclaringType.Name + "." + f.Name;
-					if (t.IsArray && t.GetArrayRank() == 1 && Makeable(t.GetElementType()))
+					if (Same.TryGetValue(key, out string same)) { f.SetValue(c, c.GetType().GetField(same).GetValue(c)); continue; }
+					// As Unity saves them, arrays and strings are never null.
+					if (t.IsArray && t.GetArrayRank() == 1)
 					{
 						Array a = Array.CreateInstance(t.GetElementType(), Length(key));
-						for (int i = 0; i < a.Length; i++) a.SetValue(Make(t.GetElementType(), f.Name + "[" + i + "]", key, c, path), i);
+						if (Makeable(t.GetElementType()))
+							for (int i = 0; i < a.Length; i++) a.SetValue(Make(t.GetElementType(), f.Name + "[" + i + "]", key, c, path), i);
 						f.SetValue(c, a);
 					}
 					else if (Makeable(t)) f.SetValue(c, Make(t, f.Name, key, c, path));
+					else if (t == typeof(string)) f.SetValue(c, "");
 				}
 			path.RemoveRange(at, path.Count - at);
 		}
