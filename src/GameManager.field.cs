@@ -175,8 +175,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private int StatusValue(int i)
 	{
 		int v = Define.PUK_BASE[i];
-		if (statusLVs[i] > 0) {
-			v += shops[i * 5 + statusLVs[i] - 1].item.enchant1.value;
+		int lv = storage.LoadPowerUpKitRank((Consts.PowerUpType)i);
+		if (lv > 0) {
+			v += shops[i * 5 + Math.Min(lv, 5) - 1].item.enchant1.value;
 		}
 		if (automata != null && automata.character != null) {
 			Character c = automata.character;
