@@ -12,6 +12,5 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	{
 		characterSelect.Show(true);
 		yield return StartCoroutine(ShowPopup(Consts.PopupCategory.CHARACHANGE, true));
-		for (int i = 0; i < 5; i++) { yield return new WaitForSeconds(0.5f); Debug.Log("DBG " + sequence + " " + storage.LoadShowCharaChange() + " " + IsUnlock(Consts.UnlockType.CHARACHANGE) + " " + showTitleTutorial + showsTutorial + showLoading + messageDialog.IsVisible() + endlessbonusDialog.IsShow() + versionupbonusDialog.IsShow() + newrecordDialog.IsShow() + characterDialog.IsShow() + presentWindow.IsShow() + shopDialog.IsShow() + xellDialog.IsShow() + goldrateDialog.IsShow() + " " + charachangeSequence); }
 	}
 }

@@ -35,12 +35,12 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			storage.SaveEndlessLV(lv);
 			SetEndlessLV();
 			gaugeScoreRate.SetGaugeMax(getMission().rateMAX);
-			PopupObject(Consts.PopupCategory.STAGEINFO).SetSubSprite(getMission(), 0);
+			SetStageInfo();
 			manageSound.PlaySelect();
 		} else {
+			SetLVButtonActive(endlessLV, max);
 			manageSound.PlayNot();
 		}
-		SetLVButtonActive(endlessLV, max);
 		yield return null;
 	}
 
@@ -107,7 +107,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	{
 		sequence = Consts.GameSequence.GAMESTOP;
 		if (usesAdContinue) {
+			// 見た動画の枠を次のために準備し直す
 			KPI.ContinueSuccess(gamemode, KPI.ContinueSubEvent.MovieAD, GameLevel());
+			StartCoroutine(manageMovieAds.Prepare());
 		}
 		usesAdContinue = false;
 		usesRecharge = true;
@@ -115,28 +117,30 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		rechargeCheck = 0;
 		yield return StartCoroutine(manageAnim.PopupAnim(Consts.PopupCategory.RECHARGE, false));
 		PopupObject(Consts.PopupCategory.RECHARGE).gameObject.SetActive(false);
-		yield return StartCoroutine(ResumePlay());
-	}
-
-	// オリハルコンが足りない: 買う画面へ誘う (はい で購入、戻るとコンティニューへ)
-	private void ShowOrichalcumBuyPrompt()
-	{
-		messageDialog.SetType(MessageDialog.MessageDialogType.YES_NO, MessageDialog.MessageDialogColor.NORMAL);
-		messageDialog.SetText(string.Format("{0:#,0} {1}", rechargeCount, Utility.LocalizeText("GEM-NAME-3")), Utility.LocalizeText("PURCHASE-TITLE"));
-		messageDialog.OnYesClicked = delegate() {
-			KPI.PurchasePromptDialog(true);
-			manageSound.PlayOK();
-			if (sequence == Consts.GameSequence.RECHARGEWAIT) {
-				oldsequence = sequence;
-				sequence = Consts.GameSequence.PURCHASEIN;
-			}
-		};
-		messageDialog.OnNoClicked = delegate() {
-			KPI.PurchasePromptDialog(false);
-			manageSound.PlayCancel();
-		};
-		manageSound.PlayPaperIN();
-		messageDialog.Show(true);
+		yield return StartCoroutine(manageAnim.result.OUT());
+		ViewObject(Consts.ViewCategory.RESULT).SetActive(false);
+		ShowBanner(false);
+		// ここまでの分はリザルトで保存済み: 次のリザルトは続きの分だけ足す
+		prevRUBY = countRUBY;
+		prevEMERALD = countEMERALD;
+		prevSAPPHIRE = countSAPPHIRE;
+		prevORICHALCUM = countORICHALCUM;
+		continueCurrentTotalBurst = burstCount;
+		continueCurrentTotalXell = breakCounter;
+		continueCurrentTotalDepth = GetDepthINT();
+		continueCurrentTotalScore = GetFinalScore();
+		endlessbonus = 0;
+		// 電力を満たして止まった所から
+		BatteryInit();
+		isDeathState = false;
+		automata.status = Consts.AutomataStatus.WAIT;
+		tapstack.Clear();
+		manageSound.StopJingle();
+		manageSound.PlayGame(gamemode, 0f);
+		bgAlert.GameStart();
+		startsMission = true;
+		StartCoroutine(PlayClock());
+		sequence = Consts.GameSequence.WAIT;
 	}
 
 	// リザルトのプレゼント: 受け取れる時だけウィンドウを出す (閉じると PresentWindowReturn)

@@ -6,7 +6,7 @@ public class Tutorial : MonoBehaviour {
     public enum TutorialUI
     {
         EMPTY = -99,
-        FUKIDASHI,  // 吹き出し
+        FUKIDASHI = 0,  // 吹き出し
         TAPPLEASE,  // タップしてね
         INSTRUCTOR, // 三日月先生
     }
@@ -14,7 +14,7 @@ public class Tutorial : MonoBehaviour {
     public enum TutorialAnim
     {
         EMPTY = -99,
-        DROPANIM1,
+        DROPANIM1 = 0,
         DROPANIM2,
         FINGER_L,
         FINGER_R,
@@ -23,7 +23,7 @@ public class Tutorial : MonoBehaviour {
     public enum TutorialSprite
     {
         EMPTY = -99,
-        AREA_LEFT,
+        AREA_LEFT = 0,
         AREA_RIGHT,
         FINGER_L,
         FINGER_R,

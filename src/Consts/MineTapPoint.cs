@@ -4,7 +4,7 @@ namespace Consts
 	public enum MineTapPoint
 	{
 		TAP_AREA_BURST = 2,
-		TAP_AREA_DELIVER = 3,
+		TAP_AREA_DELIVER = 1000,
 		TAP_AREA_NOTOUCHPANEL = 99,
 	}
 }

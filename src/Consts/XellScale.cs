@@ -3,7 +3,7 @@ namespace Consts
 	// ShopDialog.Setの表示モード
 	public enum XellScale
 	{
-		BUY = 0,
-		SOLD,
+		BUY = 1,
+		SOLD = 0,
 	}
 }

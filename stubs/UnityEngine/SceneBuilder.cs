@@ -45,16 +45,20 @@ namespace UnityEngine
 		// Fields that hold the same object as an earlier field of their component (the close reuses the open tween).
 		static readonly Dictionary<string, string> Same = new Dictionary<string, string> { { "NewUnlockDialog.tweenOUT", "tweenIN" } };
 
+		// GameObject fields of these names start inactive, as the scenes save their dialogs closed.
+		static readonly string[] Hidden = { "dialog", "fade" };
+
 		// The scenes: a field of one of these types is never given a new object.
 		static readonly string[] Scenes = { "GameManager", "DebugScene", "DialogTest" };
 		// The names Application.LoadLevel uses for them.
 		internal static readonly Dictionary<string, string> SceneNames = new Dictionary<string, string> { { "Main2", "GameManager" }, { "Debug", "DebugScene" } };
 
-		// The touch area of each Tap held by a GameManager field (2 and 3 are Consts.MineTapPoint's burst and deliver).
+		// The touch area of each Tap held by a GameManager field (2 and 1000 are Consts.MineTapPoint's burst and deliver;
+		// 5555, 3333 and 1111 are the title tutorial's areas).
 		static readonly Dictionary<string, int> TapAreas = new Dictionary<string, int>
 		{
-			{ "tapRight", 0 }, { "tapLeft", 1 }, { "tapBurst", 2 }, { "tapTutorial", 3 }, { "tapGameInfoTop", 4 },
-			{ "tapGameInfoBottom", 5 }, { "tapStage", 6 }, { "tapPlay", 7 }, { "tapSelect", 8 }, { "tapIntroduction", 0 },
+			{ "tapRight", 0 }, { "tapLeft", 1 }, { "tapBurst", 2 }, { "tapTutorial", 1000 }, { "tapGameInfoTop", 4 },
+			{ "tapGameInfoBottom", 5 }, { "tapStage", 5555 }, { "tapPlay", 3333 }, { "tapSelect", 1111 }, { "tapIntroduction", 0 },
 		};
 
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
@@ -177,6 +181,7 @@ namespace UnityEngine
 			GameObject go = new GameObject(name);
 			if (!prefab) go.transform.SetParent(owner.transform, false);
 			Fill(go, add.ToArray(), path);
+			if (t == typeof(GameObject) && Array.IndexOf(Hidden, name) >= 0) go.SetActive(false);
 			if (prefab) Player.prefabMode--;
 			return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : go.GetComponent(t);
 		}

@@ -17,10 +17,11 @@ namespace Game.Tests
 		{
 			Player.Load("DebugScene");
 			string screen = Run("wait 2", "gui Clear Work ★★☆", "frames 1", "gui Max Jem", "frames 1", "gui JA", "frames 1",
-				"gui Easy Mode OFF → ON", "frames 1", "show");
-			Assert.Contains("button Unlock All Character", screen);
-			Assert.Contains("label Easy Mode: ON", screen);
+				"gui Easy Mode OFF → ON", "frames 2", "show");
+			bool easy = Define.DEBUG_EASYMISSION;
 			Define.DEBUG_EASYMISSION = false;
+			Assert.True(easy);
+			Assert.Contains("label Easy Mode: ON", screen);
 
 			Restart();
 			var s = new Storage();

@@ -91,7 +91,7 @@ namespace Game.Tests
 				LoadLocalization(c.Key);
 				output.GetStringBuilder().Clear();
 				Run(Utility.Share(share));
-				if (!output.ToString().Contains("Share: t-" + c.Value + Define.SHARE_FOOTER())) wrong.Add(c.Key);
+				if (!output.ToString().Contains("Share: t-" + c.Value + Define.SHARE_FOOTER())) wrong.Add(c.Key + ": " + output.ToString().Split('\n').First(l => l.StartsWith("Share: ")));
 			}
 			Assert.Empty(wrong);
 		}
