@@ -142,6 +142,11 @@ namespace UnityEngine
 					else if (Makeable(t)) f.SetValue(c, Make(t, f.Name, key, c, path));
 					else if (t == typeof(string)) f.SetValue(c, "");
 				}
+			// A dialog's own parts sit under its dialog object, so they show and hide with it.
+			foreach (Component c in path.GetRange(at, path.Count - at))
+				if (c.GetType().GetField("dialog")?.GetValue(c) is GameObject dialog)
+					foreach (Transform child in new List<Transform>(c.transform.children))
+						if (child.name != "dialog" && child.name != "fade") child.SetParent(dialog.transform, false);
 			path.RemoveRange(at, path.Count - at);
 		}
 
