@@ -45,7 +45,7 @@ namespace Game.Tests
 		{
 			Player.Load("DialogTest");
 			NewUnlockDialog dialog = GameObject.Find("DialogTest").GetComponent<DialogTest>().newUnlockDialog;
-			Assert.Contains("titleLabel: " + Utility.LocalizeText("CHARA-00-NAME"), Run("frames 1", "gui Show Dialog", "frames 1", "show"));
+			Assert.Contains("titleLabel: " + Utility.LocalizeText("CHARA-00-NAME"), Run("frames 1", "gui Show Dialog", "wait 1", "show"));
 			Assert.True(dialog.dialog.activeSelf);
 			Run("click NewUnlockDialog.OnOKHandler", "wait 2");
 			Assert.False(dialog.dialog.activeSelf);
