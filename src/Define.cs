@@ -128,7 +128,7 @@ public static class Define
 	// Consts.ButtonCategory 0..21順
 	public static readonly int[] BUTTON_COUNTS = {
 		1, 3, 3, 3, 4, 3, 5, 11, 5, 3, 5,	// PURCHASE..MISSION_INFORMATION
-		1, 4, 7, 3, 4, 1, 3, 5, 5, 5, 2,	// GAME..SHOP_DIALOG
+		1, 5, 7, 3, 4, 1, 3, 5, 5, 5, 2,	// GAME..SHOP_DIALOG
 	};
 
 	// ステージ

@@ -433,6 +433,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         ButtonObject(counter, 1).type = Consts.ButtonType.GAME_TITLE;
         ButtonObject(counter, 2).type = Consts.ButtonType.GAME_RETRY;
         ButtonObject(counter, 3).type = Consts.ButtonType.GAME_PLAY;
+        ButtonObject(counter, 4).type = Consts.ButtonType.GAME_OPTION;
 
         for (int i=0; i<ButtonSize(counter); i++)
         {

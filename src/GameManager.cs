@@ -806,7 +806,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			if (sequence == Consts.GameSequence.WAIT) {
 				sequence	= Consts.GameSequence.GAMEPAUSEIN;
 			}
-			if (sequence >= Consts.GameSequence.GAMECLEAR && IsGameModeEndless ()) {
+			if (sequence >= Consts.GameSequence.GAMEPAUSEIN && IsGameModeEndless ()) {
 				storage.SaveGemTemp (Consts.RockType.RUBY, countRUBY);
 				storage.SaveGemTemp (Consts.RockType.EMERALD, countEMERALD);
 				storage.SaveGemTemp (Consts.RockType.SAPPHIRE, countSAPPHIRE);

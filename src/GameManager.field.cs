@@ -332,6 +332,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		for (int x = 0; x < Define.ROCK_MAX_X; x++) {
 			rockCells[x, y] = NewRock(x, lv);
 		}
+		// 両側とも死の岩では避けようがないので、右を普通の岩にする
+		if (rockCells[0, y].category == Consts.RockCategory.DEATH && rockCells[Define.ROCK_MAX_X - 1, y].category == Consts.RockCategory.DEATH) {
+			rockCells[Define.ROCK_MAX_X - 1, y] = new RockCell { category = Consts.RockCategory.PLAIN, type = Consts.RockType.NORMAL, life = 1 };
+		}
 		rockCounter++;
 	}
 

@@ -34,7 +34,6 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		if (lv != endlessLV) {
 			storage.SaveEndlessLV(lv);
 			SetEndlessLV();
-			gaugeScoreRate.SetGaugeMax(getMission().rateMAX);
 			SetStageInfo();
 			manageSound.PlaySelect();
 		} else {
@@ -44,16 +43,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		yield return null;
 	}
 
-	// 値段は使った回数毎に上がる
-	private int RechargePrice()
-	{
-		return RECHARGE_PRICE * (rechargeNum + 1);
-	}
-
-	// リザルトのコンティニュー: 値段とミッションの残りをポップアップに入れて出す
+	// リザルトのコンティニュー: 値段 (使った回数毎に上がる) とミッションの残りをポップアップに入れて出す
 	private IEnumerator ShowRecharge()
 	{
-		rechargeCount = RechargePrice();
+		rechargeCount = RECHARGE_PRICE * (rechargeNum + 1);
 		PopupManager popup = PopupObject(Consts.PopupCategory.RECHARGE);
 		string gem = Utility.LocalizeText("GEM-NAME-3");
 		popup.SetExplain(string.Format("{0:#,0} {1}", rechargeCount, gem));
@@ -102,7 +95,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		sequence = Consts.GameSequence.RECHARGEWORK;
 	}
 
-	// 払い終えた: ポップアップとリザルトを閉じ、電力を戻して続きを遊ぶ
+	// 払い終えた: ポップアップを閉じてプレイに戻る (ResumePlay)
 	private IEnumerator SetRecharge()
 	{
 		sequence = Consts.GameSequence.GAMESTOP;
@@ -114,33 +107,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		usesAdContinue = false;
 		usesRecharge = true;
 		rechargeNum++;
-		rechargeCheck = 0;
 		yield return StartCoroutine(manageAnim.PopupAnim(Consts.PopupCategory.RECHARGE, false));
 		PopupObject(Consts.PopupCategory.RECHARGE).gameObject.SetActive(false);
-		yield return StartCoroutine(manageAnim.result.OUT());
-		ViewObject(Consts.ViewCategory.RESULT).SetActive(false);
-		ShowBanner(false);
-		// ここまでの分はリザルトで保存済み: 次のリザルトは続きの分だけ足す
-		prevRUBY = countRUBY;
-		prevEMERALD = countEMERALD;
-		prevSAPPHIRE = countSAPPHIRE;
-		prevORICHALCUM = countORICHALCUM;
-		continueCurrentTotalBurst = burstCount;
-		continueCurrentTotalXell = breakCounter;
-		continueCurrentTotalDepth = GetDepthINT();
-		continueCurrentTotalScore = GetFinalScore();
-		endlessbonus = 0;
-		// 電力を満たして止まった所から
-		BatteryInit();
-		isDeathState = false;
-		automata.status = Consts.AutomataStatus.WAIT;
-		tapstack.Clear();
-		manageSound.StopJingle();
-		manageSound.PlayGame(gamemode, 0f);
-		bgAlert.GameStart();
-		startsMission = true;
-		StartCoroutine(PlayClock());
-		sequence = Consts.GameSequence.WAIT;
+		yield return StartCoroutine(ResumePlay());
 	}
 
 	// リザルトのプレゼント: 受け取れる時だけウィンドウを出す (閉じると PresentWindowReturn)

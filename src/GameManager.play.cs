@@ -11,9 +11,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private const int DIG_Y			= Define.ROCK_MAX_Y_OFFSET;	// 掘る段 (その上は掘った後の縦穴)
 	private const int BURST_ROWS	= 10;	// バーストで砕く段数
 	private const int PANIC_DIGS	= 5;	// パニックで左右が入れ替わる採掘数
-	private const int CHARGE_TIME	= 3;	// 充電岩で戻る電力 (秒)
-	private const int PINCH_TIME	= 3;	// 残りこの秒数で BGM を速める
-	private const int TIME_BONUS	= 100;	// ミッションボーナス: 残り電力1秒分のスコア
+	private const float BATTERY_SPAN	= 3f;	// 電力1の持つ秒数
+	private const int PINCH_BATTERY	= 3;	// 残りこの電力で BGM を速める
+	private const int TIME_BONUS	= 100;	// ミッションボーナス: 残り電力1のスコア
 	private Button stageButton		= null;	// ステージ選択: 中央のマップのステージを選ぶ
 
 	// ステージ選択ボタンの押し先
@@ -214,9 +214,14 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		}
 		manageSound.PlayStart(gamemode);
 		bgAlert.GameStart();
+		everyplayRecorder.RecordEnable = storage.LoadEverPlay();
 		everyplayRecorder.StartRecording();
 		KPI.GameMode(gamemode, KPI.GameModeSubEvent.Play, GameLevel());
 		yield return new WaitForSeconds(0.5f);
+		// タイトルのチュートリアルの最後の吹き出しが閉じるまで待つ
+		while (showTitleTutorial) {
+			yield return null;
+		}
 		StartCoroutine(PlayClock());
 		// 初めてのチュートリアルステージ (設定でスキップしていなければ)
 		if (IsGameModeNormal() && m.tutorial && !storage.LoadTutorial() && !storage.LoadMissionIsAchieved(missionNo)) {
@@ -226,7 +231,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		}
 	}
 
-	// 電力は時間で減る (待ち・採掘中。ポーズ・チュートリアル・バースト中は止まる)。切れたら終わり
+	// 電力は時間で減る (BATTERY_SPAN 秒で1。待ち・採掘中。ポーズ・チュートリアル・バースト中は止まる)。切れたら終わり
 	private IEnumerator PlayClock()
 	{
 		while (startsMission) {
@@ -235,10 +240,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			if (use && batteryCount > 0 && !showsTutorial && !usesSpecialRock
 				&& (s == Consts.GameSequence.WAIT || s == Consts.GameSequence.PROCESS || s == Consts.GameSequence.GAMESTOP)) {
 				delayTime += Time.deltaTime;
-				if (delayTime >= 1f) {
-					delayTime -= 1f;
+				if (delayTime >= BATTERY_SPAN) {
+					delayTime -= BATTERY_SPAN;
 					batteryCount--;
-					if (!usePinchBGM && batteryCount <= PINCH_TIME) {
+					if (!usePinchBGM && batteryCount <= PINCH_BATTERY) {
 						usePinchBGM = true;
 						manageSound.PitchBGM(true);
 					}
@@ -309,10 +314,11 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private IEnumerator GameProcess()
 	{
 		int area = mineTapAreaNow;
-		Consts.GameSequence back = showsTutorial ? Consts.GameSequence.TUTORIALWAIT : Consts.GameSequence.WAIT;
+		// プレイ外 (タイトルの配達エリアのタップ) はタイトルに戻す
+		Consts.GameSequence back = !startsMission ? Consts.GameSequence.TITLE : showsTutorial ? Consts.GameSequence.TUTORIALWAIT : Consts.GameSequence.WAIT;
 		if (usesSpecialRock) {
 			yield return StartCoroutine(BurstProcess());
-		} else if (area > 1 || (showsTutorial && tutorial.CanTouchArea() != area)) {
+		} else if (area > 1 || !startsMission || (showsTutorial && tutorial.CanTouchArea() != area)) {
 			// 採掘エリア以外、チュートリアルが止めている時は掘らない
 			automata.status = Consts.AutomataStatus.WAIT;
 			sequence = back;
@@ -424,7 +430,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			score *= 5;
 			break;
 		case Consts.RockType.FASTCHARGER:
-			batteryCount = Math.Min(batteryMax, batteryCount + CHARGE_TIME + Utility.RandomRange(getMission().chargerlvmin, getMission().chargerlvmax));
+			batteryCount = Math.Min(batteryMax, batteryCount + 1 + Utility.RandomRange(getMission().chargerlvmin, getMission().chargerlvmax));
 			manageSound.PlayBattery();
 			break;
 		case Consts.RockType.SPECIAL:
@@ -658,6 +664,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 				storage.SaveTotalWorkPlay(storage.LoadTotalWorkPlay() + 1);
 			}
 		} else {
+			if (IsGameModeEndless() && GameCenter.IsSignIn()) {
+				Social.ReportScore(score, GPGSIds.leaderboard_endless_mode_score, null);
+			}
 			if (IsGameModeEndless() && score > storage.LoadScoreENDLESS()) {
 				storage.SaveScoreENDLESS(score);
 			} else if (IsGameModeChallenge() && score > storage.LoadScoreCHALLENGE()) {
@@ -680,6 +689,14 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		storage.SaveTotalScore(storage.LoadTotalScore() + score - continueCurrentTotalScore);
 		storage.MasterSave();
 		CheckCharacterUnlock(true);
+		// エンドレスは見つけた宝石に応じたボーナス (ダイアログを閉じると保存)
+		if (IsGameModeEndless()) {
+			endlessbonus = CalcEndlessBonus();
+			if (endlessbonus > 0) {
+				endlessbonusDialog.SetNum(endlessbonus);
+				endlessbonusDialog.Show(true);
+			}
+		}
 		// 結果の表示
 		string hint = string.Empty;
 		foreach (Hint h in hints) {
@@ -697,6 +714,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		}
 		ButtonObject(Consts.ButtonCategory.RESULT, 2).type = clear ? (NextMission() >= 0 ? Consts.ButtonType.GAME_NEXTLV : Consts.ButtonType.GAME_NOTNEXTLV)
 			: isDeathState ? Consts.ButtonType.GAME_NOTNEXTLV : Consts.ButtonType.GAME_CONTINUE;
+		ButtonObject(Consts.ButtonCategory.RESULT, 5).type = everyplayRecorder.RecordEnable && everyplayRecorder.RecordAvailable ? Consts.ButtonType.SHARE_EP : Consts.ButtonType.SHARE_EP_NOT;
 		ViewObject(Consts.ViewCategory.RESULT).SetActive(true);
 		yield return StartCoroutine(manageAnim.result.IN());
 		ShowBanner(true);
@@ -726,12 +744,14 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		yield return StartCoroutine(manageAnim.result.OUT());
 		ViewObject(Consts.ViewCategory.RESULT).SetActive(false);
 		ShowBanner(false);
-		batteryCount = batteryMax;
+		endlessbonus = 0;
+		BatteryInit();
 		delayTime = 0f;
-		canUseBattery = true;
 		isDeathState = false;
 		automata.status = Consts.AutomataStatus.WAIT;
+		tapstack.Clear();
 		startsMission = true;
+		manageSound.StopJingle();
 		manageSound.PlayGame(gamemode, 0f);
 		bgAlert.GameStart();
 		StartCoroutine(PlayClock());

@@ -248,6 +248,7 @@ namespace UnityEngine
 					break;
 				case "toggle":
 					object toggle = Get(Find(w[1].Split('.')[0], true), w[1].Split('.')[1]);
+					if (toggle is GameObject g) toggle = g.components.Find(c => c.GetType().Name == "UIToggle");
 					Set(toggle, "value", !(bool)Get(toggle, "value"));
 					Type ut = toggle.GetType();
 					Set(ut, "current", toggle);
@@ -306,6 +307,8 @@ namespace UnityEngine
 
 		internal static object Get(object o, string member)
 		{
+			int k = member.IndexOf('[');
+			if (k > 0) return ((Array)Get(o, member.Substring(0, k))).GetValue(int.Parse(member.Substring(k + 1).TrimEnd(']')));
 			Type t = o as Type ?? o.GetType();
 			object target = o is Type ? null : o;
 			FieldInfo f = t.GetField(member, All);

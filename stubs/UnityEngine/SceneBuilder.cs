@@ -32,7 +32,7 @@ namespace UnityEngine
 			{ "IntroductionManager.bootLoading", "TextMesh" }, { "OptionWindow.langSelect", "UILabel" },
 			{ "PopupManager.progressBlink", "TweenAlpha" }, { "ScoreBoard.progressBlink", "TweenAlpha" },
 			{ "CharacterSelect.characterButtonPrefab", "prefab CharSelectButton" }, { "SpriteAnim", "UISprite" },
-			{ "DebugScene", "SoundManager" },
+			{ "DebugScene", "SoundManager" }, { "Options.pushSetting", "UIToggle" },
 		};
 
 		// Objects that the code finds by name, put under the root: name, then what it holds.
@@ -136,7 +136,13 @@ namespace UnityEngine
 					{
 						Array a = Array.CreateInstance(t.GetElementType(), Length(key));
 						if (Makeable(t.GetElementType()))
-							for (int i = 0; i < a.Length; i++) a.SetValue(Make(t.GetElementType(), f.Name + "[" + i + "]", key, c, path), i);
+							for (int i = 0; i < a.Length; i++)
+							{
+								a.SetValue(Make(t.GetElementType(), f.Name + "[" + i + "]", key, c, path), i);
+								// An element of an array counted by an enum knows its own member, as the inspector sets it.
+								if (a.GetValue(i)?.GetType().GetField("category") is FieldInfo cat && cat.FieldType.FullName == Lengths[key])
+									cat.SetValue(a.GetValue(i), Enum.ToObject(cat.FieldType, i));
+							}
 						f.SetValue(c, a);
 					}
 					else if (Makeable(t)) f.SetValue(c, Make(t, f.Name, key, c, path));

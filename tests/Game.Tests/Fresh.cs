@@ -15,6 +15,8 @@ namespace Game.Tests
 		readonly TextWriter console = Console.Out;
 		readonly string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		protected readonly StringWriter output = new StringWriter();
+		static readonly FieldInfo sequence = typeof(GameManager).GetField("sequence", BindingFlags.NonPublic | BindingFlags.Instance);
+		GameManager game;
 
 		protected Fresh()
 		{
@@ -40,6 +42,26 @@ namespace Game.Tests
 		{
 			output.GetStringBuilder().Clear();
 			foreach (string c in commands) Player.Command(c);
+			return output.ToString();
+		}
+
+		// Starts the game in that system language against the game server at that URL (by default the stand-in, started
+		// once: its state follows GAME_DATA_DIR) and taps the intro away; the game is then on its way to the title.
+		protected string StartGame(string language = "English", string server = null)
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER", server ?? GameServer.Server.Start());
+			Environment.SetEnvironmentVariable("SYSTEM_LANGUAGE", language);
+			Player.Load("GameManager");
+			game = GameObject.Find("GameManager").GetComponent<GameManager>();
+			game.tapIntroduction.area = 7777; /*TEMP*/
+			return RunUntil("INIT_SDK") + Run("tap tapIntroduction");
+		}
+
+		// Runs frames until the game's sequence is the one named, the run ends or that many seconds pass; gives what they printed.
+		protected string RunUntil(string name, double seconds = 10)
+		{
+			output.GetStringBuilder().Clear();
+			for (int i = 0; i < seconds * 60 && !Player.Quitting && sequence.GetValue(game).ToString() != name; i++) Player.Frame();
 			return output.ToString();
 		}
 

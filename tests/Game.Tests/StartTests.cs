@@ -1,0 +1,166 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Consts;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The way from the start command to the title, against the stand-in game server.
+	public class StartTests : Fresh
+	{
+		// What the game saved, read as the next run reads it.
+		static Storage Saved()
+		{
+			Restart();
+			var s = new Storage();
+			s.MasterLoad();
+			return s;
+		}
+
+		// Changes the server's state file as an operator would.
+		static void Operate(Action<JsonObject> change)
+		{
+			JsonObject s = State.Load();
+			change(s);
+			State.Save(s);
+		}
+
+		// A user the server knows and this device has stored, as after an earlier start.
+		static void Registered(int support = 0, int localOrichalcum = 0)
+		{
+			Operate(s => s["users"]["CODE"] = new JsonObject { ["deviceName"] = "DEVICE", ["secretKey"] = "KEY", ["orichalcum"] = 0, ["support"] = support });
+			var st = new Storage();
+			st.MasterLoad();
+			st.SaveUserID("DEVICE");
+			st.SaveAccessCode("CODE");
+			st.SaveSecretKey("KEY");
+			st.SaveLocalOrichalcum(localOrichalcum);
+			st.MasterSave();
+		}
+
+		static string Dialog(string key, params object[] args)
+		{
+			return "messageLabel: " + string.Format(Utility.LocalizeText(key), args);
+		}
+
+		[Fact]
+		public void AFirstStartRegistersChecksTheServerAndShowsTheTitleInTheSystemLanguage()
+		{
+			string log = StartGame("Japanese") + RunUntil("TITLE");
+			System.IO.File.WriteAllText("/tmp/tests6/log1.txt", log);
+			// the 4 s intro was tapped away
+			Assert.True(Time.time < 7, "title at " + Time.time);
+			Assert.Contains("Check Version. now code: 1 code: 1", log);
+			Assert.Contains("Present. orichalcum: 0, support: 0", log);
+			var user = State.Load()["users"].AsObject().Single();
+			string screen = Run("show", "state");
+			System.IO.File.WriteAllText("/tmp/tests6/show1.txt", screen);
+			Assert.Contains("titleLabelID: ID:" + user.Value["deviceName"], screen);
+			Assert.EndsWith("sequence TITLE\n", screen);
+			Assert.Equal(Define.JA, Localization.language);
+			Storage s = Saved();
+			Assert.Equal((user.Key, user.Value["deviceName"].ToString(), user.Value["secretKey"].ToString(), true),
+				(s.LoadAccessCode(), s.LoadUserID(), s.LoadSecretKey(), s.LoadIntroduction()));
+			Assert.Equal(Define.JA, EasyStorage.LoadLanguage());
+		}
+
+		[Fact]
+		public void ALaterStartSendsTheStoredCredentialsAndKeepsTheSavedLanguage()
+		{
+			Registered();
+			EasyStorage.SaveLanguage(Define.JA);
+			StartGame("English");
+			RunUntil("TITLE");
+			Assert.Contains("titleLabelID: ID:DEVICE", Run("show"));
+			Assert.Equal(Define.JA, Localization.language);
+			Assert.Equal("CODE", State.Load()["users"].AsObject().Single().Key);
+			Assert.Equal("DEVICE", Saved().LoadUserID());
+		}
+
+		[Fact]
+		public void ANewerVersionAsksForTheUpdateAndNoGoesOnToTheTitle()
+		{
+			Operate(s => { s["files"]["version"]["code"] = "2"; s["files"]["version"]["version"] = "1.1.0"; });
+			StartGame();
+			Assert.Contains(Dialog("DIALOG-NEWVERSION", "1.1.0"), Run("wait 3", "show"));
+			Assert.Equal("sequence GAMESTOP\n", Run("state"));
+			Run("click MessageDialog.OnNoHandler");
+			RunUntil("TITLE");
+			Assert.Equal("sequence TITLE\n", Run("state"));
+		}
+
+		[Fact]
+		public void WithNoServerTheIdErrorEndsTheGame()
+		{
+			StartGame(server: "http://127.0.0.1:9");
+			Assert.Contains(Dialog("DIALOG-IDERR"), Run("wait 3", "show"));
+			Assert.False(Player.Quitting);
+			Run("click MessageDialog.OnOKHandler", "wait 1");
+			Assert.True(Player.Quitting);
+			Assert.True(string.IsNullOrEmpty(Saved().LoadUserID()));
+		}
+
+		[Fact]
+		public void BackAtTheTitleAsksToQuitCancelReturnsAndOkQuits()
+		{
+			StartGame();
+			RunUntil("TITLE");
+			Assert.Contains(Dialog("DIALOG-EXIT"), Run("back", "wait 1", "show", "state"));
+			// a second back cancels the dialog
+			string title = Run("back", "wait 1", "show", "state");
+			Assert.DoesNotContain(Dialog("DIALOG-EXIT"), title);
+			Assert.EndsWith("sequence TITLE\n", title);
+			Run("back", "wait 1", "click MessageDialog.OnYesHandler", "frames 2");
+			Assert.True(Player.Quitting);
+		}
+
+		[Fact]
+		public void ANoticePageIsShownBeforeTheTitle()
+		{
+			Operate(s => s["files"]["information"]["url"] = "http://127.0.0.1/notice.html");
+			StartGame();
+			Assert.Contains("WebView: shows http://127.0.0.1/notice.html", Run("wait 3"));
+			Assert.Equal("sequence GAMESTOP\n", Run("state"));
+			Run("click InfoWebView.OnCloseHandler");
+			RunUntil("TITLE");
+			Assert.Equal("sequence TITLE\n", Run("state"));
+		}
+
+		[Fact]
+		public void SupportOrichalcumIsAnnouncedExchangedAndSavedWithWhatWasEarnedOffline()
+		{
+			Registered(support: 25, localOrichalcum: 5);
+			StartGame();
+			Assert.Contains(Dialog("DIALOG-PRESENT", 25), Run("wait 3", "show"));
+			Run("click MessageDialog.OnOKHandler");
+			RunUntil("TITLE");
+			JsonNode user = State.Load()["users"]["CODE"];
+			Assert.Equal((30, 0), ((int)user["orichalcum"], (int)user["support"]));
+			Storage s = Saved();
+			Assert.Equal((30, 0), (s.LoadGem(RockType.ORICHALCUM), s.LoadLocalOrichalcum()));
+		}
+
+		[Fact]
+		public void MaintenanceSkipsTheServerCallsUnlessTheUserIsOnTheIgnoreList()
+		{
+			Registered();
+			Operate(s => s["files"]["information"]["maintenance"] = "1");
+			StartGame();
+			string log = RunUntil("TITLE");
+			Assert.Contains("Check Version maintenance skip.", log);
+			Assert.Contains("Present maintenance skip.", log);
+			Assert.Equal("sequence TITLE\n", Run("state"));
+
+			Operate(s => s["files"]["maintenance"]["ignore"] = new JsonArray("DEVICE"));
+			StartGame();
+			Assert.Contains("messageLabel: Ignore Maintenance Mode.", Run("wait 3", "show"));
+			Run("click MessageDialog.OnOKHandler");
+			log = RunUntil("TITLE");
+			Assert.Contains("Present. orichalcum: 0", log);
+			Assert.Equal("sequence TITLE\n", Run("state"));
+		}
+	}
+}
