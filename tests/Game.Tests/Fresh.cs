@@ -53,7 +53,6 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("SYSTEM_LANGUAGE", language);
 			Player.Load("GameManager");
 			game = GameObject.Find("GameManager").GetComponent<GameManager>();
-			game.tapIntroduction.area = 7777; /*TEMP*/
 			return RunUntil("INIT_SDK") + Run("tap tapIntroduction");
 		}
 
