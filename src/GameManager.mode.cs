@@ -100,9 +100,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	{
 		sequence = Consts.GameSequence.GAMESTOP;
 		if (usesAdContinue) {
-			// 見た動画の枠を次のために準備し直す
 			KPI.ContinueSuccess(gamemode, KPI.ContinueSubEvent.MovieAD, GameLevel());
-			StartCoroutine(manageMovieAds.Prepare());
 		}
 		usesAdContinue = false;
 		usesRecharge = true;

@@ -667,6 +667,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			if (IsGameModeEndless() && GameCenter.IsSignIn()) {
 				Social.ReportScore(score, GPGSIds.leaderboard_endless_mode_score, null);
 			}
+			if (IsGameModeEndless() && GetDepthINT() > storage.LoadDepthENDLESS()) {
+				storage.SaveDepthENDLESS(GetDepthINT());
+			}
 			if (IsGameModeEndless() && score > storage.LoadScoreENDLESS()) {
 				storage.SaveScoreENDLESS(score);
 			} else if (IsGameModeChallenge() && score > storage.LoadScoreCHALLENGE()) {
@@ -696,6 +699,13 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 				endlessbonusDialog.SetNum(endlessbonus);
 				endlessbonusDialog.Show(true);
 			}
+		}
+		// 最高記録を超えたら、ボーナスを閉じてから新記録ダイアログ
+		if (!IsGameModeNormal() && oldHighScore >= 0 && score > oldHighScore) {
+			while (endlessbonusDialog.IsShow()) {
+				yield return null;
+			}
+			newrecordDialog.Show(true);
 		}
 		// 結果の表示
 		string hint = string.Empty;

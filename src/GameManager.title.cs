@@ -422,6 +422,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private void MovieManagerSuccess()
 	{
 		loadsAdContinue = false;
+		// 見た動画の枠を次のために準備し直す
+		StartCoroutine(manageMovieAds.Prepare());
 		switch (manageMovieAds.GetRewardProcess()) {
 		case Consts.RewardProcess.Present:
 			presentWindow.FinishMovie(true, storage.LoadMissionSize());

@@ -48,11 +48,11 @@ namespace GameServer
 					"information": {"maintenance": "0", "url": ""},
 					"maintenance": {"ignore": []},
 					"newadratio": {
-						"MovieAd": {"Tapjoy": "1", "Adfurikun": "1"},
+						"MovieAd": {"Tapjoy": "1", "Adfurikun": "0"},
 						"Interstitial": {"Time": "60", "Count": "0"},
 						"NewMovieAd": {
 							"Tapjoy": {"version": "0", "ratioAfter": "1", "ratioBefore": "0"},
-							"Adfurikun": {"version": "0", "ratioAfter": "1", "ratioBefore": "0"},
+							"Adfurikun": {"version": "0", "ratioAfter": "0", "ratioBefore": "0"},
 							"AdColony": {"version": "0", "ratioAfter": "1", "ratioBefore": "0"}
 						}
 					},

@@ -51,6 +51,9 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("GAME_SERVER", server ?? GameServer.Server.Start());
 			Environment.SetEnvironmentVariable("SYSTEM_LANGUAGE", language);
+			// NGUI's text table is static: a new run starts without it
+			Localization.dictionary = null;
+			Localization.localizationHasBeenSet = false;
 			Player.Load("GameManager");
 			game = GameObject.Find("GameManager").GetComponent<GameManager>();
 			return RunUntil("INIT_SDK") + Run("tap tapIntroduction");

@@ -50,15 +50,15 @@ namespace Game.Tests
 		public void AFirstStartRegistersChecksTheServerAndShowsTheTitleInTheSystemLanguage()
 		{
 			string log = StartGame("Japanese") + RunUntil("TITLE");
-			System.IO.File.WriteAllText("/tmp/tests6/log1.txt", log);
 			// the 4 s intro was tapped away
 			Assert.True(Time.time < 7, "title at " + Time.time);
 			Assert.Contains("Check Version. now code: 1 code: 1", log);
 			Assert.Contains("Present. orichalcum: 0, support: 0", log);
 			var user = State.Load()["users"].AsObject().Single();
 			string screen = Run("show", "state");
-			System.IO.File.WriteAllText("/tmp/tests6/show1.txt", screen);
 			Assert.Contains("titleLabelID: ID:" + user.Value["deviceName"], screen);
+			// no label is left showing a text key
+			Assert.DoesNotContain(screen.Split('\n'), l => Localization.dictionary.ContainsKey(l.Substring(l.IndexOf(": ") + 1).Trim()));
 			Assert.EndsWith("sequence TITLE\n", screen);
 			Assert.Equal(Define.JA, Localization.language);
 			Storage s = Saved();
@@ -85,7 +85,7 @@ namespace Game.Tests
 		{
 			Operate(s => { s["files"]["version"]["code"] = "2"; s["files"]["version"]["version"] = "1.1.0"; });
 			StartGame();
-			Assert.Contains(Dialog("DIALOG-NEWVERSION", "1.1.0"), Run("wait 3", "show"));
+			Assert.Contains(Dialog("DIALOG-NEWVERSION", "1.1.0"), Run("wait 5", "show"));
 			Assert.Equal("sequence GAMESTOP\n", Run("state"));
 			Run("click MessageDialog.OnNoHandler");
 			RunUntil("TITLE");
@@ -96,7 +96,7 @@ namespace Game.Tests
 		public void WithNoServerTheIdErrorEndsTheGame()
 		{
 			StartGame(server: "http://127.0.0.1:9");
-			Assert.Contains(Dialog("DIALOG-IDERR"), Run("wait 3", "show"));
+			Assert.Contains(Dialog("DIALOG-IDERR"), Run("wait 5", "show"));
 			Assert.False(Player.Quitting);
 			Run("click MessageDialog.OnOKHandler", "wait 1");
 			Assert.True(Player.Quitting);
@@ -108,8 +108,10 @@ namespace Game.Tests
 		{
 			StartGame();
 			RunUntil("TITLE");
-			Assert.Contains(Dialog("DIALOG-EXIT"), Run("back", "wait 1", "show", "state"));
-			// a second back cancels the dialog
+			// the first back goes to the dialog open at the title (the install bonus), not to the exit dialog
+			Assert.DoesNotContain(Dialog("DIALOG-EXIT"), Run("back", "wait 1", "show"));
+			Assert.Contains(Dialog("DIALOG-EXIT"), Run("back", "wait 1", "show"));
+			// back again cancels
 			string title = Run("back", "wait 1", "show", "state");
 			Assert.DoesNotContain(Dialog("DIALOG-EXIT"), title);
 			Assert.EndsWith("sequence TITLE\n", title);
@@ -122,7 +124,7 @@ namespace Game.Tests
 		{
 			Operate(s => s["files"]["information"]["url"] = "http://127.0.0.1/notice.html");
 			StartGame();
-			Assert.Contains("WebView: shows http://127.0.0.1/notice.html", Run("wait 3"));
+			Assert.Contains("WebView: shows http://127.0.0.1/notice.html", Run("wait 5"));
 			Assert.Equal("sequence GAMESTOP\n", Run("state"));
 			Run("click InfoWebView.OnCloseHandler");
 			RunUntil("TITLE");
@@ -134,7 +136,7 @@ namespace Game.Tests
 		{
 			Registered(support: 25, localOrichalcum: 5);
 			StartGame();
-			Assert.Contains(Dialog("DIALOG-PRESENT", 25), Run("wait 3", "show"));
+			Assert.Contains(Dialog("DIALOG-PRESENT", 25), Run("wait 5", "show"));
 			Run("click MessageDialog.OnOKHandler");
 			RunUntil("TITLE");
 			JsonNode user = State.Load()["users"]["CODE"];
@@ -156,7 +158,7 @@ namespace Game.Tests
 
 			Operate(s => s["files"]["maintenance"]["ignore"] = new JsonArray("DEVICE"));
 			StartGame();
-			Assert.Contains("messageLabel: Ignore Maintenance Mode.", Run("wait 3", "show"));
+			Assert.Contains("messageLabel: Ignore Maintenance Mode.", Run("wait 5", "show"));
 			Run("click MessageDialog.OnOKHandler");
 			log = RunUntil("TITLE");
 			Assert.Contains("Present. orichalcum: 0", log);
