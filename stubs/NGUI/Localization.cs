@@ -31,6 +31,8 @@ public static class Localization
 	public static string Get(string key)
 	{
 		string[] vals;
+		// As NGUI does, the table is loaded from Resources on first use.
+		if (mDictionary.Count == 0) LoadCSV(UnityEngine.Resources.Load("Localization") as UnityEngine.TextAsset);
 		int i = System.Array.IndexOf(mLanguages, language);
 		if (key != null && i >= 0 && mDictionary.TryGetValue(key, out vals) && i < vals.Length) return vals[i];
 		return key;

@@ -38,6 +38,8 @@ namespace UnityEngine
 		// Starts a fresh run: all engine state is dropped (PlayerPrefs are read again from GAME_DATA_DIR) and the scene is built.
 		public static void Load(string scene)
 		{
+			// The last run's scene is torn down as a scene change does (OnDisable, OnDestroy), then forgotten.
+			foreach (GameObject o in objects.ToArray()) if (o.transform.parent == null) Kill(o);
 			foreach (GameObject o in objects) Forget(o);
 			objects.Clear();
 			behaviours.Clear();
