@@ -136,7 +136,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		p.CanShow = true;
 		SetNums(Consts.NumCategory.MISSION_INFO_NUMBER, GameLevel());
 		SetNums(Consts.NumCategory.INFO_RATESCORE, m.rateGOLD);
-		untouchOnetimeItems.SetActive(false);
+		OnetimeItemInit();
 		ButtonObject(Consts.ButtonCategory.MISSION_INFORMATION, 2).SetActive(false);
 		ButtonObject(Consts.ButtonCategory.MISSION_INFORMATION, 3).SetActive(false);
 		if (IsGameModeEndless()) {
