@@ -422,9 +422,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private void MovieManagerSuccess()
 	{
 		loadsAdContinue = false;
+		Consts.RewardProcess process = manageMovieAds.GetRewardProcess();
 		// 見た動画の枠を次のために準備し直す
 		StartCoroutine(manageMovieAds.Prepare());
-		switch (manageMovieAds.GetRewardProcess()) {
+		switch (process) {
 		case Consts.RewardProcess.Present:
 			presentWindow.FinishMovie(true, storage.LoadMissionSize());
 			break;
