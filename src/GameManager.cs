@@ -806,11 +806,13 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			if (sequence == Consts.GameSequence.WAIT) {
 				sequence	= Consts.GameSequence.GAMEPAUSEIN;
 			}
-			if (sequence >= Consts.GameSequence.GAMEPAUSEIN && IsGameModeEndless ()) {
-				storage.SaveGemTemp (Consts.RockType.RUBY, countRUBY);
-				storage.SaveGemTemp (Consts.RockType.EMERALD, countEMERALD);
-				storage.SaveGemTemp (Consts.RockType.SAPPHIRE, countSAPPHIRE);
-				storage.SaveGemTemp (Consts.RockType.ORICHALCUM, countORICHALCUM);
+			if (startsMission && IsGameModeEndless ()) {
+				// The temporary save holds only this play's gems not saved yet, whatever the number of pauses.
+				storage.ResetTemp ();
+				storage.SaveGemTemp (Consts.RockType.RUBY, countRUBY - prevRUBY);
+				storage.SaveGemTemp (Consts.RockType.EMERALD, countEMERALD - prevEMERALD);
+				storage.SaveGemTemp (Consts.RockType.SAPPHIRE, countSAPPHIRE - prevSAPPHIRE);
+				storage.SaveGemTemp (Consts.RockType.ORICHALCUM, countORICHALCUM - prevORICHALCUM);
 				storage.MasterSaveTemp ();
 			}
 		} else {
