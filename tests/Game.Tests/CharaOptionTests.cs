@@ -16,14 +16,6 @@ namespace Game.Tests
 		static readonly string[] EndlessPlay = { "press TITLE_MODECHANGE MODECHANGE_ENDLESS", "wait 4", "press TITLE TITLE_GAMEPLAY", "wait 3", "press MISSION_INFORMATION MISSION_PLAY", "wait 5" };
 
 		// What the game saved, read as the next run reads it.
-		static Storage Saved()
-		{
-			Restart();
-			var s = new Storage();
-			s.MasterLoad();
-			return s;
-		}
-
 		// Clears that many stages with three stars through the debug scene, lets seed change the save, then starts the
 		// game and runs to the title, closing the bonus dialogs that open there.
 		string Title(int cleared = 0, Action<Storage> seed = null)

@@ -31,6 +31,15 @@ namespace Game.Tests
 			typeof(PlayerPrefs).GetMethod("Reload", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 		}
 
+		// The save as the next run reads it.
+		protected static Storage Saved()
+		{
+			Restart();
+			var s = new Storage();
+			s.MasterLoad();
+			return s;
+		}
+
 		protected static void LoadLocalization(string language)
 		{
 			Localization.LoadCSV(Resources.Load("Localization") as TextAsset, false);

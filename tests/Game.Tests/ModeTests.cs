@@ -22,7 +22,7 @@ namespace Game.Tests
 			JsonObject st = State.Load();
 			st["users"]["CODE"] = new JsonObject { ["deviceName"] = "DEVICE", ["secretKey"] = "KEY", ["orichalcum"] = orichalcum, ["support"] = 0 };
 			State.Save(st);
-			Storage s = Saved();
+			Storage s = SavedNow();
 			var m = new StorageMission();
 			m.MasterLoad();
 			s.SaveUserID("DEVICE");
@@ -47,7 +47,7 @@ namespace Game.Tests
 		}
 
 		// What the game has saved so far.
-		static Storage Saved()
+		static Storage SavedNow()
 		{
 			var s = new Storage();
 			s.MasterLoad();
@@ -118,14 +118,14 @@ namespace Game.Tests
 			Shows(screen, "titleLabel: Endless mode and map 2 are open!", "messageLabel: Clear 10 stages.");
 			Assert.DoesNotContain("MODECHANGE_ENDLESS]", screen);
 
-			Saved().SaveMission(9, true, false);
+			SavedNow().SaveMission(9, true, false);
 			Title();
 			Assert.Contains("titleLabelGameMode: Work", Run("show"));
 			screen = Run("press TITLE_MODECHANGE MODECHANGE_ENDLESS", "wait 3", "show", "state");
 			Assert.Contains("titleLabelGameMode: Endless", screen);
 			Assert.EndsWith("sequence TITLE\n", screen);
 			Restart();
-			Assert.Equal(GameMode.ENDLESS, Saved().LoadSelectMode());
+			Assert.Equal(GameMode.ENDLESS, SavedNow().LoadSelectMode());
 		}
 
 		[Fact]
@@ -139,14 +139,14 @@ namespace Game.Tests
 			info = Run("press MISSION_INFORMATION MISSION_ENDLESS_LVDOWN", "wait 1", "show");
 			Shows(info, "[TEXT-ENDLESS-LV1]", "MISSION_ENDLESS_LVUP]");
 			Assert.DoesNotContain("MISSION_ENDLESS_LVDOWN]", info);
-			Assert.Equal(1, Saved().LoadEndlessLV());
+			Assert.Equal(1, SavedNow().LoadEndlessLV());
 			Assert.Contains("[TEXT-ENDLESS-LV2]", Run("press MISSION_INFORMATION MISSION_ENDLESS_LVUP", "wait 1", "show"));
 
 			Run("press MISSION_INFORMATION MISSION_PLAY", "wait 5");
 			DigOut();
 			Run("wait 4");
 			// the gems found are saved; the bonus dialog is open, the new-record dialog waits for it
-			int[] found = Gems.Select(g => Saved().LoadGem(g)).ToArray();
+			int[] found = Gems.Select(g => SavedNow().LoadGem(g)).ToArray();
 			int bonus = (int)Math.Ceiling(found.Sum() * Define.ENDLESSBONUS_OFFSET[2]);
 			Assert.True(bonus > 0, "no gems found");
 			string screen = Run("show");
@@ -155,7 +155,7 @@ namespace Game.Tests
 			Run("press ENDLESS_BONUS ENDLESSBONUS_GET");
 			RunUntil("GAMERESULTWAIT");
 			Assert.Contains("newrecordDialog/dialog/labelText: New high score!", Run("wait 1", "show"));
-			Storage s = Saved();
+			Storage s = SavedNow();
 			Assert.Equal(found.Take(3).Select(n => n + bonus), Gems.Take(3).Select(g => s.LoadGem(g)));
 			Assert.Equal(((long)Field("scoreCounter"), (int)Field("depthMeter") / 10), (s.LoadScoreENDLESS(), s.LoadDepthENDLESS()));
 			Assert.True(s.LoadScoreENDLESS() > 0 && s.LoadDepthENDLESS() > 0);
@@ -166,7 +166,7 @@ namespace Game.Tests
 		{
 			// the title has no challenge button (the first commit hides it): the choice is a saved one
 			Seed(20, GameMode.CHALLENGE);
-			Storage s = Saved();
+			Storage s = SavedNow();
 			s.SaveScoreCHALLENGE(1000000);
 			s.MasterSave();
 			Title();
@@ -181,7 +181,7 @@ namespace Game.Tests
 			string screen = Run("wait 1", "show");
 			Assert.Contains("[btn RESULT GAME_NOTNEXTLV]", screen);
 			Assert.DoesNotContain("newrecordDialog", screen);
-			s = Saved();
+			s = SavedNow();
 			Assert.Equal((GameMode.CHALLENGE, 1000000L, 1), (s.LoadSelectMode(), s.LoadScoreCHALLENGE(), s.LoadTotalEndlessPlay()));
 		}
 
@@ -195,7 +195,7 @@ namespace Game.Tests
 			Assert.Contains("[btn RESULT GAME_CONTINUE]", Run("show"));
 			Shows(Run("press RESULT GAME_CONTINUE", "wait 2", "show", "state"), "explains[0]: 10 Orichalcum", "explains[1]: 25 / 10", "sequence RECHARGEWAIT");
 			Shows(Run("press CONTINUE CONTINUE_USEORICHALCUM", "wait 5", "state"), "UseOrichalcum. orichalcum: 15", "sequence WAIT");
-			Assert.Equal((15, 15), (ServerOrichalcum(), Saved().LoadGem(RockType.ORICHALCUM)));
+			Assert.Equal((15, 15), (ServerOrichalcum(), SavedNow().LoadGem(RockType.ORICHALCUM)));
 
 			// the next continue of this play costs more; too little offers the shop
 			RunUntil("GAMERESULTWAIT", 40);
@@ -225,13 +225,13 @@ namespace Game.Tests
 			Assert.EndsWith("sequence PRESENTWAIT\n", window);
 			Shows(Run("press PRESENT PRESENT_GET", "wait 3", "show"), "MovieManager | Play", "[btn PRESENT PRESENT_CLOSE]");
 			int[] gems = Game().managePresent.GetGems();
-			int[] before = Gems.Select(g => Saved().LoadGem(g)).ToArray();
+			int[] before = Gems.Select(g => SavedNow().LoadGem(g)).ToArray();
 			Assert.True(gems.Take(3).Sum() > 0 && gems[3] == 5);
 			Assert.Contains("Present: span = 180", Run("press PRESENT PRESENT_CLOSE", "wait 3"));
 			string result = Run("show", "state");
 			Assert.Contains("[btn RESULT GAME_PRESENT_WAIT]", result);
 			Assert.EndsWith("sequence GAMERESULTWAIT\n", result);
-			Storage s = Saved();
+			Storage s = SavedNow();
 			Assert.Equal(before.Zip(gems, (a, b) => a + b), Gems.Select(g => s.LoadGem(g)));
 			Assert.Equal((gems[3], 1), (s.LoadLocalOrichalcum(), Item().LoadPresent()));
 		}
@@ -239,7 +239,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheVersionUpBonusTheMissionBonusAndTheGoldRateBonusArePaidAndSaved()
 		{
-			Storage s = Saved();
+			Storage s = SavedNow();
 			s.SaveTutorial(true);
 			s.MasterSave();
 			Title();
@@ -259,7 +259,7 @@ namespace Game.Tests
 			// gold on a stage not paid for yet: one more orichalcum
 			Assert.Contains("goldrateDialog/dialog/labelExplain: Gold rate up to level 1!", Run("wait 1", "show"));
 			Run("press GOLDRATE GOLDRATE_GET", "wait 1");
-			Assert.Equal((6, 100), (Saved().LoadGem(RockType.ORICHALCUM), Saved().LoadGem(RockType.EMERALD)));
+			Assert.Equal((6, 100), (SavedNow().LoadGem(RockType.ORICHALCUM), SavedNow().LoadGem(RockType.EMERALD)));
 			Assert.True(Item().LoadGoldRateLevel(0));
 		}
 
@@ -278,7 +278,7 @@ namespace Game.Tests
 			info = Run("press TITLE TITLE_GAMEPLAY", "wait 3", "press MISSION_INFORMATION MISSION_ENDLESS_LVUP", "wait 1", "show");
 			Assert.Contains("[TEXT-ENDLESS-LV5]", info);
 			Assert.DoesNotContain("MISSION_ENDLESS_LVUP]", info);
-			Assert.Equal(5, Saved().LoadEndlessLV());
+			Assert.Equal(5, SavedNow().LoadEndlessLV());
 		}
 
 		[Fact]
@@ -346,7 +346,7 @@ namespace Game.Tests
 			Title();
 			Assert.Contains("goldrateDialog/dialog/numView/Num: [num_2]", Run("wait 1", "press ENDLESS_BONUS ENDLESSBONUS_GET", "wait 1", "show"));
 			Run("press GOLDRATE GOLDRATE_GET", "wait 1");
-			Assert.Equal(5 + 2, Saved().LoadGem(RockType.ORICHALCUM));
+			Assert.Equal(5 + 2, SavedNow().LoadGem(RockType.ORICHALCUM));
 			it = Item();
 			Assert.Equal((true, true, false), (it.LoadGoldRateLevel(1), it.LoadGoldRateLevel(2), it.LoadGoldRateLevel(3)));
 

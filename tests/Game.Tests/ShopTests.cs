@@ -30,14 +30,6 @@ namespace Game.Tests
 		}
 
 		// What the game saved, read as the next run reads it.
-		static Storage Saved()
-		{
-			Restart();
-			var s = new Storage();
-			s.MasterLoad();
-			return s;
-		}
-
 		static int ServerOrichalcum()
 		{
 			return (int)State.Load()["users"].AsObject().Single().Value["orichalcum"];

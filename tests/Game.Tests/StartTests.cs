@@ -12,14 +12,6 @@ namespace Game.Tests
 	public class StartTests : Fresh
 	{
 		// What the game saved, read as the next run reads it.
-		static Storage Saved()
-		{
-			Restart();
-			var s = new Storage();
-			s.MasterLoad();
-			return s;
-		}
-
 		// Changes the server's state file as an operator would.
 		static void Operate(Action<JsonObject> change)
 		{
