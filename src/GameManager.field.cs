@@ -156,6 +156,23 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		titleLabelEquip.text = currentEquipment.name;
 		SetLabel(Consts.LabelCategory.STATUS_EQUIPMENT, currentEquipment.name);
 		SetLabel(Consts.LabelCategory.PAUSE_EQUIPMENT, currentEquipment.name);
+		// 死の岩に耐える回数は装備から
+		if (automata != null) {
+			automata.SetTough(EquipValue(Consts.EnchantType.DEATH));
+		}
+	}
+
+	// 装備中の機材の、その種類のエンチャント値の合計
+	private int EquipValue(Consts.EnchantType type)
+	{
+		ShopItem item = currentEquipment.item;
+		int v = 0;
+		foreach (Enchant e in new Enchant[] { item.enchant1, item.enchant2, item.enchant3, item.enchant4 }) {
+			if (e.etype == type) {
+				v += e.value;
+			}
+		}
+		return v;
 	}
 
 	// 持っていない装備を選んでいたら外す
@@ -174,7 +191,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	// ステータス値: 基本値 + 買ったパワーアップ + キャラクター
 	private int StatusValue(int i)
 	{
-		int v = Define.PUK_BASE[i];
+		int v = Define.PUK_BASE[i] + EquipValue(Consts.EnchantType.POWER + i);
 		int lv = storage.LoadPowerUpKitRank((Consts.PowerUpType)i);
 		if (lv > 0) {
 			v += shops[i * 5 + Math.Min(lv, 5) - 1].item.enchant1.value;
@@ -561,7 +578,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	// バーストメーターが再び満ちるまでの秒数
 	private int GetBurst()
 	{
-		return BURST_TIME;
+		return BURST_TIME / (1 + EquipValue(Consts.EnchantType.BURST));
 	}
 
 	//---------------------------------------------

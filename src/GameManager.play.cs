@@ -481,12 +481,14 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			manageSound.PlayPanic();
 			break;
 		}
-		scoreCounter += score;
+		scoreCounter += score * (100 + EquipValue(Consts.EnchantType.SCORE)) / 100;
 		return drop;
 	}
 
 	private void AddGem(Consts.RockType type, int n)
 	{
+		// 宝石の機材は倍率
+		n *= Math.Max(1, EquipValue(Consts.EnchantType.RUBY + Utility.GemNum(type)));
 		gems[Utility.GemNum(type)] += n;
 		switch (type) {
 		case Consts.RockType.RUBY:		countRUBY += n; break;

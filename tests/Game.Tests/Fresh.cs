@@ -16,7 +16,8 @@ namespace Game.Tests
 		readonly string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		protected readonly StringWriter output = new StringWriter();
 		static readonly FieldInfo sequence = typeof(GameManager).GetField("sequence", BindingFlags.NonPublic | BindingFlags.Instance);
-		GameManager game;
+		// The game of the last StartGame.
+		protected GameManager game;
 
 		protected Fresh()
 		{

@@ -17,14 +17,12 @@ namespace Game.Tests
 		static readonly string[] GateDialog = { "press TITLE TITLE_GAMEPLAY", "wait 2", "press MISSION_SELECT PAGE_NEXT", "wait 1", "press MISSION_WORK MISSION_GATE", "wait 1", "show" };
 		const string Gate = "messageLabel: Map 1 is locked: {0} more stars needed.\\n\\n\\nStars: {1} / 15";
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-		GameManager game;
 
 		// A run from the start command to the title.
 		void Title()
 		{
 			StartGame();
 			RunUntil("TITLE");
-			game = (GameManager)typeof(Fresh).GetField("game", Private).GetValue(this);
 		}
 
 		// Runs commands given singly or in groups.

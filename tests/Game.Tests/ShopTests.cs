@@ -110,6 +110,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheWornEquipmentsEnchantsApplyInPlay()
+		{
+			// tools: power, battery and alchemy +3; charm: one death rock survived; lens: rubies doubled
+			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			var status = typeof(GameManager).GetMethod("StatusValue", flags);
+			Title(0, 0, (EquipmentType)3, (EquipmentType)5);
+			int[] bare = Enumerable.Range(0, 3).Select(i => (int)status.Invoke(game, new object[] { i })).ToArray();
+			foreach (int e in new[] { 3, 5 })
+			{
+				var s = Saved();
+				s.SaveUseEquipment((EquipmentType)e);
+				s.MasterSave();
+				StartGame();
+				RunUntil("TITLE", 20);
+				Run("press TITLE TITLE_GAMEPLAY", "wait 2", "press MISSION_WORK MISSION_WORK_SELECT", "wait 2", "press MISSION_INFORMATION MISSION_PLAY", "wait 3");
+				var automata = (Automata)typeof(GameManager).GetField("automata", flags).GetValue(game);
+				Assert.Equal(e == 5 ? 1 : 0, automata.GetCurrentTough());
+				for (int i = 0; i < 3; i++) Assert.Equal(bare[i] + (e == 3 ? 3 : 0), (int)status.Invoke(game, new object[] { i }));
+			}
+		}
+
+		[Fact]
 		public void EquipmentIsRefusedWhenLockedOrUnaffordableAndAnItemOwnedIsNotSoldAgain()
 		{
 			// Lucky Charm owned; Ruby Lens costs exactly the 100 held, Master Tools 2500; Guard Plate opens at 8 stages
