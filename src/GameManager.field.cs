@@ -158,8 +158,14 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		SetLabel(Consts.LabelCategory.PAUSE_EQUIPMENT, currentEquipment.name);
 		// 死の岩に耐える回数は装備から
 		if (automata != null) {
-			automata.SetTough(EquipValue(Consts.EnchantType.DEATH));
+			automata.SetTough(EquipValue(Consts.EnchantType.DEATH) + (UsesOnetime(Consts.OnetimeName.Persistence) ? 1 : 0));
 		}
+	}
+
+	// この作業のために選んで支払ったワンタイムアイテム
+	private bool UsesOnetime(Consts.OnetimeName name)
+	{
+		return onetimeItems != null && onetimeItems[(int)name].IsSelected() && getMission().useOneItem((int)name);
 	}
 
 	// 装備中の機材の、その種類のエンチャント値の合計
@@ -348,6 +354,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		int lv = 1 + rockCounter * DEPTH_ROW / DEPTH_LV;
 		for (int x = 0; x < Define.ROCK_MAX_X; x++) {
 			rockCells[x, y] = NewRock(x, lv);
+			// パンドラ: 死の岩は半分がルビーに変わる
+			if (rockCells[x, y].category == Consts.RockCategory.DEATH && UsesOnetime(Consts.OnetimeName.Pandra) && Utility.Random0ToN(2) == 0) {
+				rockCells[x, y] = new RockCell { category = Consts.RockCategory.JEWEL, type = Consts.RockType.RUBY, life = 1 };
+			}
 		}
 		// 両側とも死の岩では避けようがないので、右を普通の岩にする
 		if (rockCells[0, y].category == Consts.RockCategory.DEATH && rockCells[Define.ROCK_MAX_X - 1, y].category == Consts.RockCategory.DEATH) {
@@ -394,12 +404,12 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			r.category = Consts.RockCategory.DEATH;
 			if (m.spawnDEATH) types.Add(Consts.RockType.NORMAL);
 			if (m.spawnUNBREAK) types.Add(Consts.RockType.UNBREAK);
-		} else if (m.spawnXellUNIQUE && roll < (sum += inc.get(Consts.RockCategory.UNIQUE))) {
+		} else if (m.spawnXellUNIQUE && !UsesOnetime(Consts.OnetimeName.Filtering) && roll < (sum += inc.get(Consts.RockCategory.UNIQUE))) {
 			r.category = Consts.RockCategory.UNIQUE;
 			if (m.spawnBURST) types.Add(Consts.RockType.SPECIAL);
 			if (m.spawnMIRACLE) types.Add(Consts.RockType.MIRACLE);
 			if (m.spawnALCHEMIST) types.Add(Consts.RockType.ALCHEMIST);
-		} else if (m.spawnXellOTHER && roll < (sum += inc.get(Consts.RockCategory.OTHER))) {
+		} else if (m.spawnXellOTHER && !UsesOnetime(Consts.OnetimeName.Filtering) && roll < (sum += inc.get(Consts.RockCategory.OTHER))) {
 			r.category = Consts.RockCategory.OTHER;
 			if (m.spawnDROP) types.Add(Consts.RockType.DROP);
 			if (m.spawnINK) types.Add(Consts.RockType.INK);
@@ -563,7 +573,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	// 電力は BATTERY のステータス値。電力を使わないミッションでは減らない
 	private void BatteryInit()
 	{
-		batteryMax = StatusValue(1);
+		// やりくり: 予備のバッテリーで倍
+		batteryMax = StatusValue(1) * (UsesOnetime(Consts.OnetimeName.Makingdo) ? 2 : 1);
 		batteryCount = batteryMax;
 		canUseBattery = true;
 	}

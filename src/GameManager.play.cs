@@ -209,6 +209,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		bonusCounter = 1;
 		delayTime = 0f;
 		burst.Reset(0);
+		// オラクル: はじめからバーストできる
+		preparesBurst = UsesOnetime(Consts.OnetimeName.Oracle);
 		if (!IsGameModeNormal() || storage.LoadMissionIsAchieved(missionNo)) {
 			oldHighScore = IsGameModeNormal() ? storageM.LoadScoreN(missionNo) : IsGameModeEndless() ? storage.LoadScoreENDLESS() : storage.LoadScoreCHALLENGE();
 		}
@@ -487,8 +489,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 
 	private void AddGem(Consts.RockType type, int n)
 	{
-		// 宝石の機材は倍率
-		n *= Math.Max(1, EquipValue(Consts.EnchantType.RUBY + Utility.GemNum(type)));
+		// 宝石の機材は倍率、スノーマンはさらに倍
+		n *= Math.Max(1, EquipValue(Consts.EnchantType.RUBY + Utility.GemNum(type))) * (UsesOnetime(Consts.OnetimeName.Snowman) ? 2 : 1);
 		gems[Utility.GemNum(type)] += n;
 		switch (type) {
 		case Consts.RockType.RUBY:		countRUBY += n; break;
@@ -775,6 +777,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	{
 		isStarted = false;
 		startsMission = false;
+		// ワンタイムアイテムはその作業かぎり
+		foreach (OnetimeItem item in onetimeItems) {
+			item.SetSelected(false);
+		}
 		EndPlayTutorial();
 		automata.SetPause(false);
 		manageSound.StopJingle();

@@ -230,7 +230,12 @@ namespace Game.Tests
 			string picked = Run("click OnetimeSwitch.OnClick", "frames 2", "show");
 			Assert.Contains("OTItemData: [ONETIME-Makingdo-ON]", picked);
 			Assert.Contains("labeOnetimePrice: 10\n", picked);
+			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			int battery = (int)typeof(GameManager).GetMethod("StatusValue", flags).Invoke(game, new object[] { 1 });
+			var batteryMax = typeof(GameManager).GetField("batteryMax", flags);
 			string play = Run("press MISSION_INFORMATION MISSION_PLAY", "wait 3", "show", "state");
+			// Making Do's spare battery in this play only
+			Assert.Equal(2 * battery, (int)batteryMax.GetValue(game));
 			Assert.Contains(Label(LabelCategory.GEM_PURCHASE, "5"), play);
 			Assert.EndsWith("sequence WAIT\n", play);
 			Assert.Equal(5, ServerOrichalcum());
@@ -239,6 +244,8 @@ namespace Game.Tests
 			string again = Run("press TITLE TITLE_GAMEPLAY", "wait 2", "press MISSION_WORK MISSION_WORK_SELECT", "wait 2", "show");
 			Assert.Contains("OTItemData: [ONETIME-Makingdo]", again);
 			Assert.Contains("labeOnetimePrice: 0\n", again);
+			Run("press MISSION_INFORMATION MISSION_PLAY", "wait 3");
+			Assert.Equal(battery, (int)batteryMax.GetValue(game));
 		}
 
 		[Fact]
