@@ -25,12 +25,6 @@ namespace UnityEngine
 			if (routine != null) routine.done = true;
 		}
 
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in Player.routines)
-				if (c.owner == this) c.done = true;
-		}
-
 		public static void print(object message)
 		{
 			Debug.Log(message);

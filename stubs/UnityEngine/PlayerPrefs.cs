@@ -36,15 +36,11 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static int GetInt(string key, int defaultValue) { string v = Get(key, "i"); return v == null ? defaultValue : int.Parse(v); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static float GetFloat(string key, float defaultValue) { string v = Get(key, "f"); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static string GetString(string key, string defaultValue) { return Get(key, "s") ?? defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static void SetInt(string key, int value) { Prefs[key] = new[] { "i", value.ToString() }; }
-		public static void SetFloat(string key, float value) { Prefs[key] = new[] { "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture) }; }
 		public static void SetString(string key, string value) { Prefs[key] = new[] { "s", value ?? "" }; }
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
-		public static void DeleteAll() { Prefs.Clear(); }
 
 		public static void Save()
 		{

@@ -15,8 +15,6 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
 		public static Quaternion Euler(Vector3 euler)
 		{
 			double r = Math.PI / 360.0;

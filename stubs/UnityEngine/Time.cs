@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static float time { get { return (float)now; } }
 		public static float realtimeSinceStartup { get { return (float)now; } }
 		public static float deltaTime { get { return FrameSeconds; } }
-		public static float unscaledDeltaTime { get { return FrameSeconds; } }
 
 		internal static void Reset()
 		{
