@@ -3,9 +3,10 @@ using UnityEngine;
 // Game button: a release reports its category and type to the owner.
 public class Button : MonoBehaviour
 {
-	public Consts.ButtonCategory category = Consts.ButtonCategory.EMPTY;
-	public Consts.ButtonType type;
 	public bool touch = true;
+
+	[SerializeField] private Consts.ButtonCategory _category = Consts.ButtonCategory.EMPTY;
+	[SerializeField] private Consts.ButtonType _type;
 
 	private IButtonConfig owner;
 	private UISprite sprite;
@@ -36,11 +37,21 @@ public class Button : MonoBehaviour
 		set { Vector3 p = transform.localPosition; p.y = value; transform.localPosition = p; }
 	}
 
-	void Update()
+	public Consts.ButtonCategory category {
+		get { return _category; }
+		set { _category = value; ShowFace(); }
+	}
+
+	public Consts.ButtonType type {
+		get { return _type; }
+		set { _type = value; ShowFace(); }
+	}
+
+	// The face names what a press sends.
+	private void ShowFace()
 	{
-		// The face names what a press sends.
 		if (sprite != null) {
-			sprite.spriteName = "btn " + category + " " + type;
+			sprite.spriteName = "btn " + _category + " " + _type;
 		}
 	}
 

@@ -301,6 +301,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 									showsPauseMenu = true;
 									oldsequence = sequence;
 									sequence = Consts.GameSequence.OPTIONIN;
+									if (!manageOptions.setuped) {
+										manageOptions.Init (storage, manageSound, messageDialog);
+										UpdateOptionPage (0);
+									}
 									break;
 								case Consts.ButtonType.CANCEL_SQUARE:
 									sequence = Consts.GameSequence.GAMEPAUSEOUT;

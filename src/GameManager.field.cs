@@ -326,14 +326,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		int h = Define.ROCK_MAX_Y + Define.ROCK_MAX_Y_OFFSET;
 		rockCells = new RockCell[Define.ROCK_MAX_X, h];
 		rockCounter = 0;
-		addsSpecialRock = false;
-		addsRotationRock = false;
 		scoreCounter = 0;
 		mineCounter = 0;
 		breakCounter = 0;
-		sameCounter = 0;
-		pushCounter = 0;
-		mineTapAreaOld = -1;
 		mineTapAreaNow = 0;
 		for (int y = 0; y < h; y++) {
 			if (y < Define.ROCK_MAX_Y_OFFSET) {
@@ -634,8 +629,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		if (IsGameModeNormal() && m.maxvalue > 0) {
 			if (gaugeMission.max != m.maxvalue) {
 				gaugeMission.SetGaugeMax(m.maxvalue);
-				gaugeMission.SetMissionColor(m.type);
 			}
+			gaugeMission.SetMissionColor(m.type);
 			gaugeMission.Current(Math.Min(v, m.maxvalue));
 			rest = Math.Max(m.maxvalue - v, 0);
 			per = Math.Min(v * 100 / m.maxvalue, 100);
@@ -655,18 +650,19 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		int lv = 1 + depthMeter / DEPTH_LV;
 		if (lv > depthLV) {
 			depthLV = lv;
-			StartCoroutine(ShowLVUP());
+			StartCoroutine(ShowAlert(Consts.ViewCategory.LVUP));
 		}
 		SetNums(Consts.NumCategory.LEVEL, depthLV);
 	}
 
-	private IEnumerator ShowLVUP()
+	// LVUP や BURSTMAX の知らせを出して、1秒後に消す
+	private IEnumerator ShowAlert(Consts.ViewCategory view)
 	{
-		ViewObject(Consts.ViewCategory.LVUP).SetActive(true);
-		yield return StartCoroutine(manageAnim.AlertAnim(Consts.ViewCategory.LVUP, true));
+		ViewObject(view).SetActive(true);
+		yield return StartCoroutine(manageAnim.AlertAnim(view, true));
 		yield return new WaitForSeconds(1.0f);
-		yield return StartCoroutine(manageAnim.AlertAnim(Consts.ViewCategory.LVUP, false));
-		ViewObject(Consts.ViewCategory.LVUP).SetActive(false);
+		yield return StartCoroutine(manageAnim.AlertAnim(view, false));
+		ViewObject(view).SetActive(false);
 	}
 
 	// 深くなるほど霧が濃くなる (深度LV10で最大)
@@ -678,6 +674,12 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		}
 	}
 
+	// 今のモードの最高記録
+	private long LoadHighScore()
+	{
+		return IsGameModeNormal() ? storageM.LoadScoreN(missionNo) : IsGameModeEndless() ? storage.LoadScoreENDLESS() : storage.LoadScoreCHALLENGE();
+	}
+
 	private void UpdateNums()
 	{
 		SetLabel(Consts.LabelCategory.GEM_RUBY, storage.LoadGem(Consts.RockType.RUBY), true);
@@ -687,7 +689,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		SetLabel(Consts.LabelCategory.GAME_COUNTER, breakCounter, true);
 		SetLabel(Consts.LabelCategory.GAME_METER, string.Format("{0}.{1}m", GetDepthINT(), GetDepthDEC()));
 		int all = 0;
-		for (int i = 0; i < gems.Length && i < 8; i++) {
+		for (int i = 0; i < gems.Length; i++) {
 			SetNums(Consts.NumCategory.GEM_A + i, gems[i]);
 			all += gems[i];
 		}
@@ -695,7 +697,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		SetNums(Consts.NumCategory.DOLLAR, GetFinalScore());
 		SetNums(Consts.NumCategory.DEPTH_INT, GetDepthINT());
 		SetNums(Consts.NumCategory.DEPTH_DEC, GetDepthDEC());
-		long high = IsGameModeNormal() ? storageM.LoadScoreN(missionNo) : IsGameModeEndless() ? storage.LoadScoreENDLESS() : storage.LoadScoreCHALLENGE();
+		long high = LoadHighScore();
 		SetNums(Consts.NumCategory.GAME_HIGHSCORE, high);
 		SetNums(Consts.NumCategory.INFO_HIGHSCORE, high);
 	}

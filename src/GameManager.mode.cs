@@ -48,7 +48,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	{
 		rechargeCount = RECHARGE_PRICE * (rechargeNum + 1);
 		PopupManager popup = PopupObject(Consts.PopupCategory.RECHARGE);
-		string gem = Utility.LocalizeText("GEM-NAME-3");
+		string gem = Utility.GetGemName(Consts.RockType.ORICHALCUM);
 		popup.SetExplain(string.Format("{0:#,0} {1}", rechargeCount, gem));
 		popup.SetExplain2(string.Format("{0:#,0} / {1:#,0}", storage.LoadGem(Consts.RockType.ORICHALCUM), rechargeCount));
 		bool normal = IsGameModeNormal();

@@ -164,7 +164,6 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	// ステージ情報とステージ選択を閉じる (状態は呼び手が決める)
 	private IEnumerator StageInfoOut()
 	{
-		isStageInfoOuted = false;
 		manageSound.PlayPaperOUT();
 		yield return StartCoroutine(manageAnim.PopupAnim(Consts.PopupCategory.STAGEINFO, false));
 		ViewObject(Consts.ViewCategory.STAGEINFO).SetActive(false);
@@ -172,7 +171,6 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			yield return StartCoroutine(manageAnim.PopupAnim(Consts.PopupCategory.STAGE, false));
 			ViewObject(Consts.ViewCategory.STAGE).SetActive(false);
 		}
-		isStageInfoOuted = true;
 	}
 
 	// 盤面を作り直し、タイトルを下げてプレイの画面にする
@@ -201,7 +199,6 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		isStarted = true;
 		startsMission = true;
 		canUseBattery = true;
-		preparesBurst = false;
 		usesSpecialRock = false;
 		switchesAntiGrav = false;
 		switchesReverse = false;
@@ -212,7 +209,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		// オラクル: はじめからバーストできる
 		preparesBurst = UsesOnetime(Consts.OnetimeName.Oracle);
 		if (!IsGameModeNormal() || storage.LoadMissionIsAchieved(missionNo)) {
-			oldHighScore = IsGameModeNormal() ? storageM.LoadScoreN(missionNo) : IsGameModeEndless() ? storage.LoadScoreENDLESS() : storage.LoadScoreCHALLENGE();
+			oldHighScore = LoadHighScore();
 		}
 		manageSound.PlayStart(gamemode);
 		bgAlert.GameStart();
@@ -328,8 +325,6 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		} else {
 			int x = (area == 0) ? 1 : 0;
 			mineCounter++;
-			sameCounter = (area == mineTapAreaOld) ? sameCounter + 1 : 0;
-			mineTapAreaOld = area;
 			if (countdownPanic > 0) {
 				countdownPanic--;
 			}
@@ -439,7 +434,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			// 誘爆の岩: バーストの準備 (メーターが満ちていれば使える)
 			if (!usesSpecialRock && !preparesBurst) {
 				preparesBurst = true;
-				StartCoroutine(ShowBurstMax());
+				StartCoroutine(ShowAlert(Consts.ViewCategory.BURSTMAX));
 			}
 			manageSound.PlaySpecial();
 			break;
@@ -499,15 +494,6 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		case Consts.RockType.ORICHALCUM:	countORICHALCUM += n; break;
 		}
 		DrawUpMessageGem(n, type);
-	}
-
-	private IEnumerator ShowBurstMax()
-	{
-		ViewObject(Consts.ViewCategory.BURSTMAX).SetActive(true);
-		yield return StartCoroutine(manageAnim.AlertAnim(Consts.ViewCategory.BURSTMAX, true));
-		yield return new WaitForSeconds(1.0f);
-		yield return StartCoroutine(manageAnim.AlertAnim(Consts.ViewCategory.BURSTMAX, false));
-		ViewObject(Consts.ViewCategory.BURSTMAX).SetActive(false);
 	}
 
 	// 「+N 宝石」: 少し浮かんで消える
@@ -668,14 +654,16 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 				storage.SaveTotalWorkPlay(storage.LoadTotalWorkPlay() + 1);
 			}
 		} else {
-			if (IsGameModeEndless() && GameCenter.IsSignIn()) {
-				Social.ReportScore(score, GPGSIds.leaderboard_endless_mode_score, null);
-			}
-			if (IsGameModeEndless() && GetDepthINT() > storage.LoadDepthENDLESS()) {
-				storage.SaveDepthENDLESS(GetDepthINT());
-			}
-			if (IsGameModeEndless() && score > storage.LoadScoreENDLESS()) {
-				storage.SaveScoreENDLESS(score);
+			if (IsGameModeEndless()) {
+				if (GameCenter.IsSignIn()) {
+					Social.ReportScore(score, GPGSIds.leaderboard_endless_mode_score, null);
+				}
+				if (GetDepthINT() > storage.LoadDepthENDLESS()) {
+					storage.SaveDepthENDLESS(GetDepthINT());
+				}
+				if (score > storage.LoadScoreENDLESS()) {
+					storage.SaveScoreENDLESS(score);
+				}
 			} else if (IsGameModeChallenge() && score > storage.LoadScoreCHALLENGE()) {
 				storage.SaveScoreCHALLENGE(score);
 			}
@@ -705,7 +693,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			}
 		}
 		// 最高記録を超えたら、ボーナスを閉じてから新記録ダイアログ
-		if (!IsGameModeNormal() && oldHighScore >= 0 && score > oldHighScore) {
+		bool newRecord = oldHighScore >= 0 && score > oldHighScore;
+		if (!IsGameModeNormal() && newRecord) {
 			while (endlessbonusDialog.IsShow()) {
 				yield return null;
 			}
@@ -720,7 +709,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		}
 		ScoreBoard board = scoreboards[(int)Consts.ScoreBoardType.RESULT];
 		board.SetBoard(Consts.ScoreBoardType.RESULT, IsGameModeNormal(), IsGameModeEndless() ? endlessLV : 0, automata.atlas, automata.name(Consts.AutomataStatus.WAIT),
-			rate, clear, oldHighScore >= 0 && score > oldHighScore, m.explain, hint);
+			rate, clear, newRecord, m.explain, hint);
 		SetScoreBoardNum((int)Consts.ScoreBoardType.RESULT);
 		if (m.maxvalue > 0) {
 			board.SetGauge(m.type, m.maxvalue, Math.Min(GetMissionValue(), m.maxvalue));

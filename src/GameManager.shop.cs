@@ -9,10 +9,6 @@ using Soomla.Store;
 
 public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 {
-	// ShopDialog.Set の mode (ShopDialog の oktypes の並び)
-	private const int SHOPDIALOG_BUY		= 1;
-	private const int SHOPDIALOG_EQUIPMENT	= 2;
-	private const int SHOPDIALOG_SELECT		= 3;
 	// 宝石交換のレート (SHOP_TRADEMAG を押す毎に次へ、最後の次は最初)
 	private static readonly int[] TRADE_MAGS = { 1, 10, 100 };
 	private bool shopCellsBuilt			= false;	// セルにボタンを付けた
@@ -231,16 +227,16 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		}
 		cellCategory = list;
 		cellNo = no;
-		int mode = SHOPDIALOG_BUY;
+		int mode = (int)Consts.XellScale.BUY;
 		switch (type) {
 		case Consts.ButtonType.SHOP_CELL_NOTBUY:
 			ShowCloseDialog(string.Format(Utility.LocalizeText("UNLOCK-CONDITION-LEVELCLEAR"), shop.lv), 0);
 			return;
 		case Consts.ButtonType.SHOP_CELL_EQUIP:
-			mode = SHOPDIALOG_EQUIPMENT;
+			mode = (int)Consts.XellScale.EQUIPMENT;
 			break;
 		case Consts.ButtonType.SHOP_CELL_SELECT:
-			mode = SHOPDIALOG_SELECT;
+			mode = (int)Consts.XellScale.SELECT;
 			break;
 		}
 		shopDialog.Set(shop, mode);

@@ -36,11 +36,6 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		bool loading = category == Consts.PopupCategory.LOADING;
 		if (show) {
 			view.SetActive(true);
-			// 一時停止から先に開いたときも設定画面を準備する
-			if (category == Consts.PopupCategory.OPTION && !manageOptions.setuped) {
-				manageOptions.Init(storage, manageSound, messageDialog);
-				UpdateOptionPage(0);
-			}
 		}
 		if (!loading) {
 			if (show) manageSound.PlayPaperIN(); else manageSound.PlayPaperOUT();

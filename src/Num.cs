@@ -76,8 +76,7 @@ public class Num : MonoBehaviour
 	// RockType RUBY to ORICHALCUM run in the same order as NumType RUBY to ORICHALCUM.
 	public void SetIconGem(Consts.RockType type)
 	{
-		int i = type - Consts.RockType.RUBY;
-		SetIcon(i >= 0 && i <= Consts.RockType.ORICHALCUM - Consts.RockType.RUBY ? Consts.NumType.RUBY + i : Consts.NumType.GEM);
+		SetIcon(Utility.IsGem(type) ? Consts.NumType.RUBY + Utility.GemNum(type) : Consts.NumType.GEM);
 	}
 
 	public void SetSPlus(Consts.NumColor color)

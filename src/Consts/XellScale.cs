@@ -3,7 +3,9 @@ namespace Consts
 	// ShopDialog.Setの表示モード
 	public enum XellScale
 	{
-		BUY = 1,
 		SOLD = 0,
+		BUY = 1,
+		EQUIPMENT = 2,
+		SELECT = 3,
 	}
 }
