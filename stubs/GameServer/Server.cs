@@ -17,27 +17,18 @@ namespace GameServer
 		private static HttpListener listener;
 
 		// The base URL GAME_SERVER should hold while running, else null.
-		public static string Url { get; private set; }
+		internal static string Url { get; private set; }
 
-		// The player's hook, set when the game's assembly loads: start here and point GAME_SERVER at it.
-		[System.Runtime.CompilerServices.ModuleInitializer]
-		internal static void Hook()
-		{
-			UnityEngine.Player.StartGameServer = () => Environment.SetEnvironmentVariable("GAME_SERVER", Start());
-		}
-
-		// Starts on the port given (0: a free one) and returns the base URL.
-		public static string Start(int port = 0)
+		// Starts on a free port and returns the base URL.
+		public static string Start()
 		{
 			if (listener != null) {
 				return Url;
 			}
-			if (port == 0) {
-				var probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-			}
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
 			var l = new HttpListener();
 			l.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			l.Start();
@@ -57,15 +48,6 @@ namespace GameServer
 				}
 			}) { IsBackground = true }.Start();
 			return Url;
-		}
-
-		public static void Stop()
-		{
-			if (listener != null) {
-				listener.Close();
-				listener = null;
-				Url = null;
-			}
 		}
 
 		private static void Answer(HttpListenerContext ctx)

@@ -8,7 +8,7 @@ namespace GameServer
 	public static class State
 	{
 		// in GAME_DATA_DIR, the folder PlayerPrefs uses
-		public static string FilePath {
+		internal static string FilePath {
 			get { return Path.Combine(UnityEngine.Application.persistentDataPath, "gameserver.json"); }
 		}
 

@@ -38,15 +38,14 @@ public static class Localization
 		return key;
 	}
 
-	// Reads a header "KEY,<language>,..." then one row a key. Without merge the old table is dropped;
-	// with it the rows are added over it (same language columns expected).
+	// Reads a header "KEY,<language>,..." then one row a key; the old table is dropped (every caller passes merge false).
 	public static bool LoadCSV(TextAsset asset, bool merge = false)
 	{
 		if (asset == null) return false;
 		List<List<string>> rows = ReadCSV(asset.text);
 		if (rows.Count == 0 || rows[0].Count < 2) return false;
 		mLanguages = rows[0].GetRange(1, rows[0].Count - 1).ToArray();
-		if (!merge) mDictionary = new Dictionary<string, string[]>();
+		mDictionary = new Dictionary<string, string[]>();
 		for (int r = 1; r < rows.Count; r++)
 		{
 			List<string> row = rows[r];

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellWidth = 200f;
+	internal float cellWidth = 200f;
 
 	public void AddChild(Transform trans)
 	{

@@ -5,19 +5,15 @@ public class UIPanel : MonoBehaviour
 {
 	public int depth;
 
-	[SerializeField] float mX;
-	[SerializeField] float mY;
 	[SerializeField] float mWidth = Screen.width;
 	[SerializeField] float mHeight = Screen.height;
 
 	public float width { get { return mWidth; } }
 	public float height { get { return mHeight; } }
 
-	// Sets the clipping rectangle: its centre offset and size.
+	// Sets the clipping rectangle: its centre offset (not kept: nothing reads it) and size.
 	public void SetRect(float x, float y, float width, float height)
 	{
-		mX = x;
-		mY = y;
 		mWidth = width;
 		mHeight = height;
 	}

@@ -21,10 +21,5 @@ namespace UnityEngine
 		{
 			gameObject.SendMessage(methodName);
 		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			gameObject.SendMessage(methodName, value);
-		}
 	}
 }

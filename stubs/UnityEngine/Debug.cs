@@ -49,10 +49,5 @@ namespace UnityEngine
 				Console.Out.WriteLine("Assertion failed at " + (f.GetFileName() == null ? f.GetMethod()?.Name : System.IO.Path.GetFileName(f.GetFileName()) + ":" + f.GetFileLineNumber()));
 			}
 		}
-
-		public static void Assert(bool condition, object message)
-		{
-			if (!condition) Line("Assertion failed: ", message);
-		}
 	}
 }

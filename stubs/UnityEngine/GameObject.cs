@@ -11,10 +11,6 @@ namespace UnityEngine
 		// false for a prefab held by Resources: it gets no messages and no frames.
 		internal readonly bool live;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -67,7 +63,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			return components.Find(c => type.IsInstanceOfType(c));
 		}

@@ -19,15 +19,12 @@ namespace UnityEngine
 		internal static string nextScene;
 		static bool backPending;
 
-		// Called by Main before the first scene when GAME_SERVER is not set: starts the stand-in game server and sets GAME_SERVER.
-		public static Action StartGameServer;
-
-		public static string Scene { get; private set; }
 		public static bool Quitting { get { return quit; } }
 
 		public static int Main(string[] args)
 		{
-			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER")) && StartGameServer != null) StartGameServer();
+			// Without GAME_SERVER the stand-in game server runs here and GAME_SERVER points at it.
+			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER"))) Environment.SetEnvironmentVariable("GAME_SERVER", GameServer.Server.Start());
 			Load(args.Length > 0 ? args[0] : "GameManager");
 			string line;
 			while (!quit && (line = Console.In.ReadLine()) != null) Command(line);
@@ -38,12 +35,8 @@ namespace UnityEngine
 		// Starts a fresh run: all engine state is dropped (PlayerPrefs are read again from GAME_DATA_DIR) and the scene is built.
 		public static void Load(string scene)
 		{
-			// The last run's scene is torn down as a scene change does (OnDisable, OnDestroy), then forgotten.
-			foreach (GameObject o in objects.ToArray()) if (o.transform.parent == null) Kill(o);
-			foreach (GameObject o in objects) Forget(o);
-			objects.Clear();
-			behaviours.Clear();
-			routines.Clear();
+			// The last run's scene is torn down as a scene change does, then forgotten.
+			foreach (GameObject o in Unload()) Forget(o);
 			doomed.Clear();
 			defer = prefabMode = 0;
 			quit = backPending = Input.escapeDown = false;
@@ -69,7 +62,6 @@ namespace UnityEngine
 			if (SceneBuilder.SceneNames.TryGetValue(scene, out string s)) scene = s;
 			Type root = SceneBuilder.ComponentType(scene);
 			if (root == null) throw new ArgumentException("no scene " + scene);
-			Scene = scene;
 			SceneBuilder.Build(scene, root);
 		}
 
@@ -124,13 +116,22 @@ namespace UnityEngine
 			{
 				string scene = nextScene;
 				nextScene = null;
-				foreach (GameObject o in objects.ToArray())
-					if (o.transform.parent == null) Kill(o);
-				objects.Clear();
-				behaviours.Clear();
-				routines.Clear();
+				Unload();
 				Build(scene);
 			}
+		}
+
+		// Destroys the scene's root objects and their children (OnDisable, OnDestroy) and drops the scene's lists;
+		// returns the objects the scene held.
+		static GameObject[] Unload()
+		{
+			foreach (GameObject o in objects.ToArray())
+				if (o.transform.parent == null) Kill(o);
+			GameObject[] held = objects.ToArray();
+			objects.Clear();
+			behaviours.Clear();
+			routines.Clear();
+			return held;
 		}
 
 		static void Kill(Object o)
@@ -183,7 +184,7 @@ namespace UnityEngine
 				b.awoken = true;
 				Send(b, "Awake");
 			}
-			bool run = b.awoken && b.on && !b.destroyed && go.activeInHierarchy;
+			bool run = b.awoken && b.on && go.activeInHierarchy;
 			if (run != b.enabledSent)
 			{
 				b.enabledSent = run;
@@ -311,22 +312,23 @@ namespace UnityEngine
 		{
 			int k = member.IndexOf('[');
 			if (k > 0) return ((Array)Get(o, member.Substring(0, k))).GetValue(int.Parse(member.Substring(k + 1).TrimEnd(']')));
-			Type t = o as Type ?? o.GetType();
-			object target = o is Type ? null : o;
-			FieldInfo f = t.GetField(member, All);
-			if (f != null) return f.GetValue(target);
-			PropertyInfo p = t.GetProperty(member, All);
-			if (p != null) return p.GetValue(target);
-			throw new MissingMemberException(t.Name, member);
+			MemberInfo m = Member(o, member, out object target);
+			return m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
 		}
 
 		static void Set(object o, string member, object value)
 		{
+			MemberInfo m = Member(o, member, out object target);
+			if (m is FieldInfo f) f.SetValue(target, value);
+			else ((PropertyInfo)m).SetValue(target, value);
+		}
+
+		// The field, else the property, of that name: an instance one of o, or a static one when o is a Type.
+		static MemberInfo Member(object o, string member, out object target)
+		{
 			Type t = o as Type ?? o.GetType();
-			object target = o is Type ? null : o;
-			FieldInfo f = t.GetField(member, All);
-			if (f != null) f.SetValue(target, value);
-			else t.GetProperty(member, All).SetValue(target, value);
+			target = o is Type ? null : o;
+			return (MemberInfo)t.GetField(member, All) ?? t.GetProperty(member, All) ?? throw new MissingMemberException(t.Name, member);
 		}
 
 		static void Call(object o, string method)

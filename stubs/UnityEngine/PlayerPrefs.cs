@@ -35,7 +35,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static int GetInt(string key, int defaultValue) { string v = Get(key, "i"); return v == null ? defaultValue : int.Parse(v); }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static string GetString(string key, string defaultValue) { return Get(key, "s") ?? defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static void SetInt(string key, int value) { Prefs[key] = new[] { "i", value.ToString() }; }

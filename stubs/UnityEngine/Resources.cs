@@ -37,8 +37,7 @@ namespace UnityEngine
 			return new AsyncOperation();
 		}
 
-		// A file <path>.<ext> (a .png gives a blank texture of its size, anything else a TextAsset),
-		// else a prefab: "FadePanel" (a fading panel), or a GameObject holding the component class of that name.
+		// A file <path>.<ext> as a TextAsset, else a prefab: "FadePanel" (a fading panel), or a GameObject holding the component class of that name.
 		static Object Find(string path)
 		{
 			string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
@@ -47,8 +46,7 @@ namespace UnityEngine
 				foreach (string f in Directory.GetFiles(dir, Path.GetFileName(full) + ".*"))
 					if (Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full)) file = f;
 			Object asset = null;
-			if (file != null && Path.GetExtension(file).ToLowerInvariant() == ".png") asset = Texture2D.FromPNG(File.ReadAllBytes(file));
-			else if (file != null) asset = new TextAsset(File.ReadAllText(file));
+			if (file != null) asset = new TextAsset(File.ReadAllText(file));
 			else if (path == "FadePanel") asset = SceneBuilder.Prefab(path, "UISprite", "TweenAlpha");
 			else if (SceneBuilder.ComponentType(path) != null) asset = SceneBuilder.Prefab(path, path);
 			if (asset != null) asset.name = Path.GetFileName(path);

@@ -39,8 +39,6 @@ namespace UnityEngine
 		class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; private set; }
-			public string id { get { return authenticated ? "local-player" : "0"; } }
-			public string userName { get { return authenticated ? "Player" : ""; } }
 
 			public void Authenticate(Action<bool> callback)
 			{

@@ -9,6 +9,5 @@ namespace UnityEngine
 		}
 
 		public string text { get; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 }

@@ -112,18 +112,6 @@ namespace UnityEngine
 			BE(b, 8 + data.Length, (int)~crc);
 			s.Write(b);
 		}
-
-		// A blank texture the size a PNG file's header gives (8x8 for anything else).
-		internal static Texture2D FromPNG(byte[] data)
-		{
-			bool png = data != null && data.Length > 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G';
-			return png ? new Texture2D(Int(data, 16), Int(data, 20)) : new Texture2D(8, 8);
-		}
-
-		static int Int(byte[] b, int at)
-		{
-			return b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3];
-		}
 	}
 
 	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }

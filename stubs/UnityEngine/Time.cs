@@ -3,9 +3,9 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public const float FrameSeconds = 1f / 60f;
+		internal const float FrameSeconds = 1f / 60f;
 
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 		internal static double now { get { return frameCount / 60.0; } }
 
 		public static float time { get { return (float)now; } }

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public Vector3 localScale { get; set; } = Vector3.one;
 		public Vector3 localEulerAngles { get; set; }
 
-		public Quaternion localRotation
+		internal Quaternion localRotation
 		{
 			get { return Quaternion.Euler(localEulerAngles); }
 			set { localEulerAngles = value.eulerAngles; }
@@ -26,7 +26,7 @@ namespace UnityEngine
 		}
 
 		// World values; rotation is left out (the UI here is not rotated as a whole).
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); }
 		}

@@ -62,7 +62,8 @@ namespace UnityEngine
 		public byte[] bytes { get; } = new byte[0];
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public Dictionary<string, string> responseHeaders { get; }
-		public Texture2D texture { get { return Texture2D.FromPNG(bytes); } }
+		// Its one caller asks a host that always fails here, so the picture is a blank 8x8.
+		public Texture2D texture { get { return new Texture2D(8, 8); } }
 
 		public static string EscapeURL(string s)
 		{

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -15,24 +14,18 @@ namespace Game.Tests
 		static readonly string[] WorkPlay = { "press TITLE TITLE_GAMEPLAY", "wait 3", "press MISSION_WORK MISSION_WORK_SELECT", "wait 3", "press MISSION_INFORMATION MISSION_PLAY" };
 		static readonly string[] EndlessPlay = { "press TITLE_MODECHANGE MODECHANGE_ENDLESS", "wait 4", "press TITLE TITLE_GAMEPLAY", "wait 3", "press MISSION_INFORMATION MISSION_PLAY", "wait 5" };
 
-		// What the game saved, read as the next run reads it.
 		// Clears that many stages with three stars through the debug scene, lets seed change the save, then starts the
 		// game and runs to the title, closing the bonus dialogs that open there.
 		string Title(int cleared = 0, Action<Storage> seed = null)
 		{
-			if (cleared > 0)
-			{
-				Player.Load("DebugScene");
-				Run("wait 2");
-				for (int i = 0; i < cleared; i++) Run("gui Clear Work ★★★", "frames 2");
-			}
+			if (cleared > 0) ClearStages(cleared);
 			if (seed != null)
 			{
 				Storage s = Saved();
 				seed(s);
 				s.MasterSave();
 			}
-			string log = StartGame() + RunUntil("TITLE", 20);
+			string log = ToTitle(20);
 			return log + Run("wait 1", "press ENDLESS_BONUS ENDLESSBONUS_GET", "press GOLDRATE GOLDRATE_GET", "frames 2");
 		}
 
@@ -42,11 +35,6 @@ namespace Game.Tests
 			string log = "";
 			for (int i = 0; i < 60 && !log.Contains("Social.ReportScore") && !log.Contains("GameMode-Endless Die"); i++) log += Run("tap tapLeft", "wait 0.5");
 			return log + Run("wait 3");
-		}
-
-		static void Drive(IEnumerator routine)
-		{
-			while (routine.MoveNext()) { }
 		}
 
 		[Fact]
@@ -139,8 +127,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMigrationButtonShowsItsPageInTheWebView()
 		{
-			StartGame();
-			RunUntil("TITLE");
+			ToTitle();
 			string log = Run("click AppMigration.OnOpenButtonPressed", "wait 2");
 			Assert.Contains("AppMigration, url=http://apps.migration.example/wsn/en/and/", log);
 			Assert.Contains("WebView: shows http://apps.migration.example/wsn/en/and/", log);
@@ -224,18 +211,18 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("OFFLINE", "1");
 			GameCenter.GameSignIn(null, () => Console.WriteLine("shown"));
 			Environment.SetEnvironmentVariable("OFFLINE", null);
-			Drive(GameCenter.UnlockCheck(characters, s, null));
+			Finish(GameCenter.UnlockCheck(characters, s, null));
 			Assert.Equal(0, EasyStorage.LoadGPGSignIn());
 			Assert.DoesNotContain("shown", output.ToString());
 			Assert.DoesNotContain("ReportProgress", output.ToString());
 			// the saved sign-in of an earlier run is dropped on resume when the service is signed out
 			EasyStorage.SaveGPGSignIn(1);
-			Drive(GameCenter.OnResume());
+			Finish(GameCenter.OnResume());
 			Assert.Equal(0, EasyStorage.LoadGPGSignIn());
 
 			GameCenter.GameSignIn(null, () => Console.WriteLine("shown"));
-			Drive(GameCenter.UnlockCheck(characters, s, null));
-			Drive(GameCenter.OnResume());
+			Finish(GameCenter.UnlockCheck(characters, s, null));
+			Finish(GameCenter.OnResume());
 			Assert.Equal(1, EasyStorage.LoadGPGSignIn());
 			Assert.Equal(new[] { "Social.Authenticate signed in", "GameCenter sign-in: True", "shown", "Social.ReportProgress YOUR_ACHIEVEMENT_CHARACTER0001_ID 100",
 				"Social.ReportProgress YOUR_ACHIEVEMENT_CHARACTER0003_ID 100" }, output.ToString().Split('\n').SkipWhile(l => !l.EndsWith("signed in")).Where(l => l != ""));

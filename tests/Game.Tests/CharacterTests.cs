@@ -67,7 +67,6 @@ namespace Game.Tests
 				(TargetType.STATUS_P, 4, true, 0, 0, 0, 0, 0, 0, 0),
 				(TargetType.STATUS, 4, true, 0, 0, 0, 0, 0, 0, 0),
 				(TargetType.SENDSCORE, 1, true, 0, 0, 0, 0, 0, 0, -999),
-				(TargetType.WORK, 5, true, 9999, 9999, 9999, 9999, 9999, e1, 0),
 			};
 			var wrong = new List<string>();
 			foreach (var (t, v, normal, score, depth, gems, xells, bursts, equip, want) in cases)

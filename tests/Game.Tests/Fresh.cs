@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
+using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +19,9 @@ namespace Game.Tests
 		readonly TextWriter console = Console.Out;
 		readonly string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		protected readonly StringWriter output = new StringWriter();
-		static readonly FieldInfo sequence = typeof(GameManager).GetField("sequence", BindingFlags.NonPublic | BindingFlags.Instance);
+		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+		static readonly FieldInfo sequence = typeof(GameManager).GetField("sequence", Private);
+		static readonly MethodInfo reload = typeof(PlayerPrefs).GetMethod("Reload", BindingFlags.NonPublic | BindingFlags.Static);
 		// The game of the last StartGame.
 		protected GameManager game;
 
@@ -29,7 +35,7 @@ namespace Game.Tests
 		// What a new run of the program starts from: PlayerPrefs read again from the data folder.
 		protected static void Restart()
 		{
-			typeof(PlayerPrefs).GetMethod("Reload", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+			reload.Invoke(null, null);
 		}
 
 		// The save as the next run reads it.
@@ -75,6 +81,69 @@ namespace Game.Tests
 			output.GetStringBuilder().Clear();
 			for (int i = 0; i < seconds * 60 && !Player.Quitting && sequence.GetValue(game).ToString() != name; i++) Player.Frame();
 			return output.ToString();
+		}
+
+		// Starts the game and runs it to the title; gives what was printed.
+		protected string ToTitle(double seconds = 10, string language = "English")
+		{
+			return StartGame(language) + RunUntil("TITLE", seconds);
+		}
+
+		// Runs a coroutine through at once.
+		protected static void Finish(IEnumerator routine)
+		{
+			while (routine.MoveNext()) { }
+		}
+
+		// GameManager's private fields and methods, on the game of the last StartGame.
+		protected object Get(string field)
+		{
+			return typeof(GameManager).GetField(field, Private).GetValue(game);
+		}
+
+		protected void Set(string field, object value)
+		{
+			typeof(GameManager).GetField(field, Private).SetValue(game, value);
+		}
+
+		protected object Call(string method, params object[] args)
+		{
+			return typeof(GameManager).GetMethod(method, Private).Invoke(game, args);
+		}
+
+		// Clears that many work stages with three stars through the debug screen.
+		protected void ClearStages(int count)
+		{
+			Player.Load("DebugScene");
+			Run("wait 1");
+			for (int i = 0; i < count; i++) Run("gui Clear Work ★★★", "frames 2");
+		}
+
+		// Changes the server's state file as an operator would.
+		protected static void Operate(Action<JsonObject> change)
+		{
+			JsonObject s = State.Load();
+			change(s);
+			State.Save(s);
+		}
+
+		// A user the server knows with that orichalcum and support, stored on this device as after an earlier start.
+		protected static void Registered(int orichalcum = 0, int support = 0, int localOrichalcum = 0)
+		{
+			Operate(s => s["users"]["CODE"] = new JsonObject { ["deviceName"] = "DEVICE", ["secretKey"] = "KEY", ["orichalcum"] = orichalcum, ["support"] = support });
+			var st = new Storage();
+			st.MasterLoad();
+			st.SaveUserID("DEVICE");
+			st.SaveAccessCode("CODE");
+			st.SaveSecretKey("KEY");
+			st.SaveLocalOrichalcum(localOrichalcum);
+			st.MasterSave();
+		}
+
+		// The orichalcum the server holds for the one user it knows.
+		protected static int ServerOrichalcum()
+		{
+			return (int)State.Load()["users"].AsObject().Single().Value["orichalcum"];
 		}
 
 		public void Dispose()

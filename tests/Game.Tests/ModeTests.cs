@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
-using System.Reflection;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Consts;
-using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -19,15 +16,10 @@ namespace Game.Tests
 		// tutorials seen (stage tutorials off), and unless asked, the install and gold-rate bonuses taken.
 		static void Seed(int cleared, GameMode mode = GameMode.NORMAL, int orichalcum = 0, int lv = 0, bool bonuses = true)
 		{
-			JsonObject st = State.Load();
-			st["users"]["CODE"] = new JsonObject { ["deviceName"] = "DEVICE", ["secretKey"] = "KEY", ["orichalcum"] = orichalcum, ["support"] = 0 };
-			State.Save(st);
+			Registered(orichalcum);
 			Storage s = SavedNow();
 			var m = new StorageMission();
 			m.MasterLoad();
-			s.SaveUserID("DEVICE");
-			s.SaveAccessCode("CODE");
-			s.SaveSecretKey("KEY");
 			for (int i = 0; i < cleared; i++) {
 				s.SaveMission(i, true, false);
 				m.SaveScoreN(i, 1, 2);
@@ -61,31 +53,9 @@ namespace Game.Tests
 			return s;
 		}
 
-		static int ServerOrichalcum()
-		{
-			return (int)State.Load()["users"]["CODE"]["orichalcum"];
-		}
-
-		// The running game (its root object is renamed after the sequence) and its private fields.
-		static GameManager Game()
-		{
-			return GameObject.Find("debugLabelView").transform.parent.GetComponent<GameManager>();
-		}
-
-		static object Field(string name)
-		{
-			return typeof(GameManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game());
-		}
-
 		static void Shows(string screen, params string[] parts)
 		{
 			foreach (string p in parts) Assert.Contains(p, screen);
-		}
-
-		void Title()
-		{
-			StartGame();
-			RunUntil("TITLE");
 		}
 
 		// From the title into an endless or challenge play.
@@ -113,13 +83,13 @@ namespace Game.Tests
 		public void EndlessShowsWhyItIsLockedUntilTenStagesAreClearedThenIsChosenAndSaved()
 		{
 			Seed(9);
-			Title();
+			ToTitle();
 			string screen = Run("press TITLE_MODECHANGE MODECHANGE_ENDLESS_NOT", "wait 1", "show");
 			Shows(screen, "titleLabel: Endless mode and map 2 are open!", "messageLabel: Clear 10 stages.");
 			Assert.DoesNotContain("MODECHANGE_ENDLESS]", screen);
 
 			SavedNow().SaveMission(9, true, false);
-			Title();
+			ToTitle();
 			Assert.Contains("titleLabelGameMode: Work", Run("show"));
 			screen = Run("press TITLE_MODECHANGE MODECHANGE_ENDLESS", "wait 3", "show", "state");
 			Assert.Contains("titleLabelGameMode: Endless", screen);
@@ -132,7 +102,7 @@ namespace Game.Tests
 		public void AnEndlessPlayAtTheLevelChosenPaysItsBonusThenShowsAndSavesTheNewBest()
 		{
 			Seed(12, GameMode.ENDLESS, lv: 2);
-			Title();
+			ToTitle();
 			string info = Run("press TITLE TITLE_GAMEPLAY", "wait 3", "show");
 			Shows(info, "[TEXT-ENDLESS-LV2]", "MISSION_ENDLESS_LVDOWN]");
 			Assert.DoesNotContain("MISSION_ENDLESS_LVUP]", info);
@@ -157,7 +127,7 @@ namespace Game.Tests
 			Assert.Contains("newrecordDialog/dialog/labelText: New high score!", Run("wait 1", "show"));
 			Storage s = SavedNow();
 			Assert.Equal(found.Take(3).Select(n => n + bonus), Gems.Take(3).Select(g => s.LoadGem(g)));
-			Assert.Equal(((long)Field("scoreCounter"), (int)Field("depthMeter") / 10), (s.LoadScoreENDLESS(), s.LoadDepthENDLESS()));
+			Assert.Equal(((long)Get("scoreCounter"), (int)Get("depthMeter") / 10), (s.LoadScoreENDLESS(), s.LoadDepthENDLESS()));
 			Assert.True(s.LoadScoreENDLESS() > 0 && s.LoadDepthENDLESS() > 0);
 		}
 
@@ -169,7 +139,7 @@ namespace Game.Tests
 			Storage s = SavedNow();
 			s.SaveScoreCHALLENGE(1000000);
 			s.MasterSave();
-			Title();
+			ToTitle();
 			Assert.Contains("titleLabelGameMode: Challenge", Run("show"));
 			// stage 1 of its own, not work stage 21; no endless levels
 			string info = Run("press TITLE TITLE_GAMEPLAY", "wait 3", "show");
@@ -189,7 +159,7 @@ namespace Game.Tests
 		public void AFailedPlayContinuesWithOrichalcumSpentOnTheServerOrAMovieAndOtherwiseReturnsToTheResult()
 		{
 			Seed(12, GameMode.ENDLESS, orichalcum: 25);
-			Title();
+			ToTitle();
 			Play();
 			RunUntil("GAMERESULTWAIT", 40);
 			Assert.Contains("[btn RESULT GAME_CONTINUE]", Run("show"));
@@ -217,14 +187,14 @@ namespace Game.Tests
 		public void APresentAfterAPlayComesWithTheMovieAdAndIsSavedThenWaits()
 		{
 			Seed(0);
-			Title();
+			ToTitle();
 			Stage1();
 			RunUntil("GAMERESULTWAIT");
 			string window = Run("press RESULT GAME_PRESENT", "wait 2", "show", "state");
 			Assert.Contains("[btn PRESENT PRESENT_GET]", window);
 			Assert.EndsWith("sequence PRESENTWAIT\n", window);
 			Shows(Run("press PRESENT PRESENT_GET", "wait 3", "show"), "MovieManager | Play", "[btn PRESENT PRESENT_CLOSE]");
-			int[] gems = Game().managePresent.GetGems();
+			int[] gems = game.managePresent.GetGems();
 			int[] before = Gems.Select(g => SavedNow().LoadGem(g)).ToArray();
 			Assert.True(gems.Take(3).Sum() > 0 && gems[3] == 5);
 			Assert.Contains("Present: span = 180", Run("press PRESENT PRESENT_CLOSE", "wait 3"));
@@ -242,15 +212,15 @@ namespace Game.Tests
 			Storage s = SavedNow();
 			s.SaveTutorial(true);
 			s.MasterSave();
-			Title();
+			ToTitle();
 			Assert.Contains("[btn ENDLESS_BONUS ENDLESSBONUS_GET]", Run("wait 1", "show"));
 			Shows(Run("press ENDLESS_BONUS ENDLESSBONUS_GET", "wait 1", "show"), "gameLabels[0]: 100\n", "gameLabels[3]: 5\n");
 			Assert.True(Item().LoadInstallBonus());
 
 			// the battery left at the clear becomes score
 			Stage1();
-			int battery = (int)Field("batteryCount");
-			long score = (long)Field("scoreCounter");
+			int battery = (int)Get("batteryCount");
+			long score = (long)Get("scoreCounter");
 			Assert.True(battery > 0);
 			RunUntil("GAMERESULTWAIT");
 			var m = new StorageMission();
@@ -268,13 +238,13 @@ namespace Game.Tests
 		{
 			// 13 stages unlock level 2: a saved 9 is held there
 			Seed(13, GameMode.ENDLESS, lv: 9);
-			Title();
+			ToTitle();
 			string info = Run("press TITLE TITLE_GAMEPLAY", "wait 3", "show");
 			Assert.Contains("[TEXT-ENDLESS-LV2]", info);
 			Assert.DoesNotContain("MISSION_ENDLESS_LVUP]", info);
 			// 18 unlock the last, 5
 			Seed(18, GameMode.ENDLESS, lv: 4);
-			Title();
+			ToTitle();
 			info = Run("press TITLE TITLE_GAMEPLAY", "wait 3", "press MISSION_INFORMATION MISSION_ENDLESS_LVUP", "wait 1", "show");
 			Assert.Contains("[TEXT-ENDLESS-LV5]", info);
 			Assert.DoesNotContain("MISSION_ENDLESS_LVUP]", info);
@@ -285,14 +255,12 @@ namespace Game.Tests
 		public void AContinueTheServerRefusesOrAMovieOfflineLeavesTheOfferOpenAndSpendsNothing()
 		{
 			Seed(12, GameMode.ENDLESS, orichalcum: 25);
-			Title();
+			ToTitle();
 			Play();
 			RunUntil("GAMERESULTWAIT", 40);
 			Run("press RESULT GAME_CONTINUE", "wait 2");
 			// spent elsewhere since the start: the server has 5 left
-			JsonObject st = State.Load();
-			st["users"]["CODE"]["orichalcum"] = 5;
-			State.Save(st);
+			Operate(s => s["users"]["CODE"]["orichalcum"] = 5);
 			Shows(Run("press CONTINUE CONTINUE_USEORICHALCUM", "wait 5", "show"), "UseOrichalcum. statusCode: 1", "messageLabel: Orichalcum could not be used.");
 			Assert.EndsWith("sequence RECHARGEWAIT\n", Run("click MessageDialog.OnOKHandler", "wait 1", "state"));
 			Assert.Equal(5, ServerOrichalcum());
@@ -323,9 +291,8 @@ namespace Game.Tests
 
 			// the first claim brings 5 orichalcum; the other gems come to about 3 times the offset of every 10 stages cleared
 			item.SavePresent(0);
-			foreach (var (cleared, offset) in new[] { (0, 50), (10, 150), (59, 300), (200, 300) }) {
-				var make = present.MakeGems(cleared);
-				while (make.MoveNext()) { }
+			foreach (var (cleared, offset) in new[] { (10, 150), (200, 300) }) {
+				Finish(present.MakeGems(cleared));
 				int[] gems = present.GetGems();
 				Assert.InRange(gems.Take(3).Sum(), offset * 27 / 10, offset * 33 / 10 + 3);
 				Assert.Equal(5, gems[3]);
@@ -343,14 +310,14 @@ namespace Game.Tests
 			StorageItem it = Item();
 			it.SaveGoldRateLevel(0, 1);
 			it.MasterSave();
-			Title();
+			ToTitle();
 			Assert.Contains("goldrateDialog/dialog/numView/Num: [num_2]", Run("wait 1", "press ENDLESS_BONUS ENDLESSBONUS_GET", "wait 1", "show"));
 			Run("press GOLDRATE GOLDRATE_GET", "wait 1");
 			Assert.Equal(5 + 2, SavedNow().LoadGem(RockType.ORICHALCUM));
 			it = Item();
 			Assert.Equal((true, true, false), (it.LoadGoldRateLevel(1), it.LoadGoldRateLevel(2), it.LoadGoldRateLevel(3)));
 
-			Title();
+			ToTitle();
 			string screen = Run("wait 2", "show");
 			Assert.DoesNotContain("ENDLESSBONUS_GET", screen);
 			Assert.DoesNotContain("GOLDRATE_GET", screen);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Consts;
 using Xunit;
@@ -16,14 +15,6 @@ namespace Game.Tests
 		static readonly string[] Play = { "press MISSION_INFORMATION MISSION_PLAY", "wait 4" };
 		static readonly string[] GateDialog = { "press TITLE TITLE_GAMEPLAY", "wait 2", "press MISSION_SELECT PAGE_NEXT", "wait 1", "press MISSION_WORK MISSION_GATE", "wait 1", "show" };
 		const string Gate = "messageLabel: Map 1 is locked: {0} more stars needed.\\n\\n\\nStars: {1} / 15";
-		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-		// A run from the start command to the title.
-		void Title()
-		{
-			StartGame();
-			RunUntil("TITLE");
-		}
 
 		// Runs commands given singly or in groups.
 		string Do(params object[] commands)
@@ -85,20 +76,10 @@ namespace Game.Tests
 			return Number(screen, "numsViews[" + (int)c + "]");
 		}
 
-		object Get(string field)
-		{
-			return typeof(GameManager).GetField(field, Private).GetValue(game);
-		}
-
-		void Set(string field, object value)
-		{
-			typeof(GameManager).GetField(field, Private).SetValue(game, value);
-		}
-
 		[Fact]
 		public void TheStagePagesMoveAndAClosedGateTellsTheStarsStillNeeded()
 		{
-			Title();
+			ToTitle();
 			string s = Do("press TITLE TITLE_GAMEPLAY", "wait 2", "show", "state");
 			Assert.EndsWith("sequence STAGEWAIT\n", s);
 			Assert.Contains("[btn MISSION_WORK MISSION_WORK_SELECT]", s);
@@ -117,7 +98,7 @@ namespace Game.Tests
 		public void TheFirstMissionIsTaughtClearedAndKeptAcrossARestart()
 		{
 			Seed(false, 5);
-			Title();
+			ToTitle();
 			string s = Do(Info, "show");
 			Assert.Equal(new[] { "Break 20 xells" }, Shown(s, "managePopups[8]/explains[0]"));
 			Assert.Equal("1", Number(s, NumCategory.MISSION_INFO_NUMBER));
@@ -156,7 +137,7 @@ namespace Game.Tests
 			Assert.Equal(rubies, Label(s, LabelCategory.GEM_RUBY));
 			Assert.EndsWith("sequence TITLE\n", Do("press RESULT GAME_TITLE", "wait 3", "state"));
 
-			Title();
+			ToTitle();
 			s = Do("show");
 			Assert.Equal(rubies, Label(s, LabelCategory.GEM_RUBY));
 			Assert.Equal(score.ToString(), Number(s, NumCategory.INFO_HIGHSCORE));
@@ -172,7 +153,7 @@ namespace Game.Tests
 		public void AFullBurstMeterAndTheBurstTapBreakManyRowsAtOnce()
 		{
 			Seed(false, 0, (0, MaxScore(0)), (1, MaxScore(1)), (2, MaxScore(2)));
-			Title();
+			ToTitle();
 			string s = Do(Info, Play, Digs("tapRight", 10), "show");
 			Assert.Equal("4", Number(s, NumCategory.MISSION_INFO_NUMBER));
 			Assert.Equal(("10", "15.0m"), Dug(s));
@@ -188,7 +169,7 @@ namespace Game.Tests
 		public void AShortedPlayCanBeRetriedAndLeavingFromPauseAsksFirstAndLosesTheGems()
 		{
 			Seed(true, 0);
-			Title();
+			ToTitle();
 			Do(Info, Play);
 			Assert.Contains("message: [MESSAGE-SHORTED]", Do("wait 31", "show"));
 			string s = Do("wait 4", "show", "state");
@@ -220,15 +201,14 @@ namespace Game.Tests
 		[Fact]
 		public void RockCategoriesFollowTheIncidenceOfTheDepthLevel()
 		{
-			Title();
-			MethodInfo newRock = typeof(GameManager).GetMethod("NewRock", Private);
+			ToTitle();
 			string Of(object rock, string field) => rock.GetType().GetField(field).GetValue(rock).ToString();
 			List<object> Rocks(int stage, int lv)
 			{
 				Set("missionNo", stage - 1);
 				// before the first fixed rock of rockfix.csv
 				Set("rockCounter", 0);
-				return Enumerable.Range(0, 3000).Select(i => newRock.Invoke(game, new object[] { i % 2, lv })).ToList();
+				return Enumerable.Range(0, 3000).Select(i => Call("NewRock", i % 2, lv)).ToList();
 			}
 			// incidence.csv rows 1 and 20, in percent; stage 20 draws every category
 			string[] names = { "DEATH", "UNIQUE", "OTHER", "JEWEL" };
@@ -248,11 +228,11 @@ namespace Game.Tests
 		public void StarsFollowTheMissionThresholdsAndOpenTheNextMapAtTheGateValue()
 		{
 			Seed(true, 0, (0, MaxScore(0)), (1, MaxScore(1) / 2), (2, MaxScore(2) / 2 - 1), (3, MaxScore(3)), (4, MaxScore(4)), (5, MaxScore(5) / 2));
-			Title();
+			ToTitle();
 			Assert.Contains(string.Format(Gate, 1, 14), Do(GateDialog));
 
 			Seed(true, 0, (5, MaxScore(5)));
-			Title();
+			ToTitle();
 			string s = Do("press TITLE TITLE_GAMEPLAY", "wait 2", "press MISSION_SELECT PAGE_NEXT", "wait 1", "show");
 			Assert.Contains("[btn MISSION_WORK MISSION_WORK_SELECT]", s);
 			s = Do("press MISSION_WORK MISSION_WORK_SELECT", "wait 2", "show", "state");
@@ -269,7 +249,7 @@ namespace Game.Tests
 		public void ATapIsRefusedOnceTheBatteryIsOut()
 		{
 			Seed(true, 0);
-			Title();
+			ToTitle();
 			Do(Info, Play, Digs("tapRight", 2));
 			var taps = (IList)Get("tapstack");
 			Do("tap tapRight", "frames 1", "tap tapLeft");

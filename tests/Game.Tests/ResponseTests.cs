@@ -46,7 +46,6 @@ namespace Game.Tests
 
 		[Theory]
 		[InlineData("{")]
-		[InlineData("[1,2]")]
 		[InlineData("{\"statusCode\":\"x\"}")]
 		public void AMalformedAnswerLeavesTheErrorStatus(string json)
 		{

@@ -1,6 +1,5 @@
 using System.Linq;
 using Consts;
-using GameServer;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
@@ -14,9 +13,7 @@ namespace Game.Tests
 		// the play tutorials off, and these gems of each kind and orichalcum saved as the game saves them; then the game is run to its title.
 		void Title(int gems, int orichalcum, params EquipmentType[] owned)
 		{
-			Player.Load("DebugScene");
-			Run("wait 1.1");
-			for (int i = 0; i < 6; i++) Run("gui Clear Work ★★★", "frames 2");
+			ClearStages(6);
 			var s = new Storage();
 			s.MasterLoad();
 			foreach (RockType t in new[] { RockType.RUBY, RockType.EMERALD, RockType.SAPPHIRE }) s.SaveGem(t, gems);
@@ -25,14 +22,7 @@ namespace Game.Tests
 			s.SaveTutorial(true);
 			foreach (EquipmentType e in owned) s.SaveHasEquipment(e);
 			s.MasterSave();
-			StartGame();
-			RunUntil("TITLE", 20);
-		}
-
-		// What the game saved, read as the next run reads it.
-		static int ServerOrichalcum()
-		{
-			return (int)State.Load()["users"].AsObject().Single().Value["orichalcum"];
+			ToTitle(20);
 		}
 
 		static string Label(LabelCategory c, string text)
@@ -98,8 +88,7 @@ namespace Game.Tests
 			Assert.Equal(EquipmentType.EMPTY, Saved().LoadUseEquipment());
 			Run("press SHOP_CELL SHOP_CELL_SELECT", "wait 1", "press SHOPDIALOG SHOP_DIALOG_SELECT", "wait 2");
 			// the next run wears it from the first play
-			StartGame();
-			RunUntil("TITLE", 20);
+			ToTitle(20);
 			string play = Run("press TITLE TITLE_GAMEPLAY", "wait 2", "press MISSION_WORK MISSION_WORK_SELECT", "wait 2",
 				"press MISSION_INFORMATION MISSION_PLAY", "wait 3", "show", "state");
 			Assert.Contains(Label(LabelCategory.PAUSE_EQUIPMENT, "Lucky Charm"), play);
@@ -113,21 +102,18 @@ namespace Game.Tests
 		public void TheWornEquipmentsEnchantsApplyInPlay()
 		{
 			// tools: power, battery and alchemy +3; charm: one death rock survived; lens: rubies doubled
-			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-			var status = typeof(GameManager).GetMethod("StatusValue", flags);
 			Title(0, 0, (EquipmentType)3, (EquipmentType)5);
-			int[] bare = Enumerable.Range(0, 3).Select(i => (int)status.Invoke(game, new object[] { i })).ToArray();
+			int[] bare = Enumerable.Range(0, 3).Select(i => (int)Call("StatusValue", i)).ToArray();
 			foreach (int e in new[] { 3, 5 })
 			{
 				var s = Saved();
 				s.SaveUseEquipment((EquipmentType)e);
 				s.MasterSave();
-				StartGame();
-				RunUntil("TITLE", 20);
+				ToTitle(20);
 				Run("press TITLE TITLE_GAMEPLAY", "wait 2", "press MISSION_WORK MISSION_WORK_SELECT", "wait 2", "press MISSION_INFORMATION MISSION_PLAY", "wait 3");
-				var automata = (Automata)typeof(GameManager).GetField("automata", flags).GetValue(game);
+				var automata = (Automata)Get("automata");
 				Assert.Equal(e == 5 ? 1 : 0, automata.GetCurrentTough());
-				for (int i = 0; i < 3; i++) Assert.Equal(bare[i] + (e == 3 ? 3 : 0), (int)status.Invoke(game, new object[] { i }));
+				for (int i = 0; i < 3; i++) Assert.Equal(bare[i] + (e == 3 ? 3 : 0), (int)Call("StatusValue", i));
 			}
 		}
 
@@ -230,12 +216,10 @@ namespace Game.Tests
 			string picked = Run("click OnetimeSwitch.OnClick", "frames 2", "show");
 			Assert.Contains("OTItemData: [ONETIME-Makingdo-ON]", picked);
 			Assert.Contains("labeOnetimePrice: 10\n", picked);
-			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-			int battery = (int)typeof(GameManager).GetMethod("StatusValue", flags).Invoke(game, new object[] { 1 });
-			var batteryMax = typeof(GameManager).GetField("batteryMax", flags);
+			int battery = (int)Call("StatusValue", 1);
 			string play = Run("press MISSION_INFORMATION MISSION_PLAY", "wait 3", "show", "state");
 			// Making Do's spare battery in this play only
-			Assert.Equal(2 * battery, (int)batteryMax.GetValue(game));
+			Assert.Equal(2 * battery, (int)Get("batteryMax"));
 			Assert.Contains(Label(LabelCategory.GEM_PURCHASE, "5"), play);
 			Assert.EndsWith("sequence WAIT\n", play);
 			Assert.Equal(5, ServerOrichalcum());
@@ -245,7 +229,7 @@ namespace Game.Tests
 			Assert.Contains("OTItemData: [ONETIME-Makingdo]", again);
 			Assert.Contains("labeOnetimePrice: 0\n", again);
 			Run("press MISSION_INFORMATION MISSION_PLAY", "wait 3");
-			Assert.Equal(battery, (int)batteryMax.GetValue(game));
+			Assert.Equal(battery, (int)Get("batteryMax"));
 		}
 
 		[Fact]

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Consts;
@@ -11,28 +10,6 @@ namespace Game.Tests
 	// The way from the start command to the title, against the stand-in game server.
 	public class StartTests : Fresh
 	{
-		// What the game saved, read as the next run reads it.
-		// Changes the server's state file as an operator would.
-		static void Operate(Action<JsonObject> change)
-		{
-			JsonObject s = State.Load();
-			change(s);
-			State.Save(s);
-		}
-
-		// A user the server knows and this device has stored, as after an earlier start.
-		static void Registered(int support = 0, int localOrichalcum = 0)
-		{
-			Operate(s => s["users"]["CODE"] = new JsonObject { ["deviceName"] = "DEVICE", ["secretKey"] = "KEY", ["orichalcum"] = 0, ["support"] = support });
-			var st = new Storage();
-			st.MasterLoad();
-			st.SaveUserID("DEVICE");
-			st.SaveAccessCode("CODE");
-			st.SaveSecretKey("KEY");
-			st.SaveLocalOrichalcum(localOrichalcum);
-			st.MasterSave();
-		}
-
 		static string Dialog(string key, params object[] args)
 		{
 			return "messageLabel: " + string.Format(Utility.LocalizeText(key), args);
@@ -41,7 +18,7 @@ namespace Game.Tests
 		[Fact]
 		public void AFirstStartRegistersChecksTheServerAndShowsTheTitleInTheSystemLanguage()
 		{
-			string log = StartGame("Japanese") + RunUntil("TITLE");
+			string log = ToTitle(language: "Japanese");
 			// the 4 s intro was tapped away
 			Assert.True(Time.time < 7, "title at " + Time.time);
 			Assert.Contains("Check Version. now code: 1 code: 1", log);
@@ -64,8 +41,7 @@ namespace Game.Tests
 		{
 			Registered();
 			EasyStorage.SaveLanguage(Define.JA);
-			StartGame("English");
-			RunUntil("TITLE");
+			ToTitle(language: "English");
 			Assert.Contains("titleLabelID: ID:DEVICE", Run("show"));
 			Assert.Equal(Define.JA, Localization.language);
 			Assert.Equal("CODE", State.Load()["users"].AsObject().Single().Key);
@@ -98,8 +74,7 @@ namespace Game.Tests
 		[Fact]
 		public void BackAtTheTitleAsksToQuitCancelReturnsAndOkQuits()
 		{
-			StartGame();
-			RunUntil("TITLE");
+			ToTitle();
 			// the first back goes to the dialog open at the title (the install bonus), not to the exit dialog
 			Assert.DoesNotContain(Dialog("DIALOG-EXIT"), Run("back", "wait 1", "show"));
 			Assert.Contains(Dialog("DIALOG-EXIT"), Run("back", "wait 1", "show"));
@@ -142,8 +117,7 @@ namespace Game.Tests
 		{
 			Registered();
 			Operate(s => s["files"]["information"]["maintenance"] = "1");
-			StartGame();
-			string log = RunUntil("TITLE");
+			string log = ToTitle();
 			Assert.Contains("Check Version maintenance skip.", log);
 			Assert.Contains("Present maintenance skip.", log);
 			Assert.Equal("sequence TITLE\n", Run("state"));

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Soomla.Store;
@@ -20,11 +19,6 @@ namespace Game.Tests
 		static string Sprites(Num[] nums)
 		{
 			return string.Join(",", nums.Select(n => n.GetComponent<UISprite>().spriteName));
-		}
-
-		static void Run(IEnumerator routine)
-		{
-			while (routine.MoveNext()) { }
 		}
 
 		[Fact]
@@ -72,7 +66,7 @@ namespace Game.Tests
 		[Fact]
 		public void AShareHandsTextFooterAndImageToSocialConnector()
 		{
-			Run(Utility.Share(1234, 5000));
+			Finish(Utility.Share(1234, 5000));
 			string line = output.ToString().Split('\n').Single(l => l.StartsWith("Share: "));
 			Assert.Contains("Score:1,234pt!! " + Define.SHARE_FOOTER(), line);
 			Assert.Contains(Utility.ScreenshotPath(), line);
@@ -90,7 +84,7 @@ namespace Game.Tests
 			{
 				LoadLocalization(c.Key);
 				output.GetStringBuilder().Clear();
-				Run(Utility.Share(share));
+				Finish(Utility.Share(share));
 				if (!output.ToString().Contains("Share: t-" + c.Value + Define.SHARE_FOOTER())) wrong.Add(c.Key + ": " + output.ToString().Split('\n').First(l => l.StartsWith("Share: ")));
 			}
 			Assert.Empty(wrong);

@@ -6,8 +6,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		bool authenticated { get; }
-		string id { get; }
-		string userName { get; }
 		void Authenticate(Action<bool> callback);
 	}
 }
