@@ -15,7 +15,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	{
 		public Consts.RockCategory category;	// MINED: 掘った後
 		public Consts.RockType type;			// DEATH: NORMAL は即死、UNBREAK は壊れない
-		public int life;						// 壊すのに要る採掘数
+		public int life;						// 壊すのに要る基本パワー (PUK_BASE) での採掘数
+		public int dug;							// これまでに削ったパワー
 		public bool treasure;
 	}
 
@@ -50,10 +51,16 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		return gamemode == Consts.GameMode.CHALLENGE;
 	}
 
-	// KPI等のレベル: 作業はステージ番号、他はミッションのID (エンドレスLV / チャレンジ1)
+	// KPIのレベル: 作業はミッション番号 (KPIが1足す)、他はミッションのID (エンドレスLV / チャレンジ1)
 	private int GameLevel()
 	{
-		return IsGameModeNormal() ? missionNo + 1 : getMission().id;
+		return IsGameModeNormal() ? missionNo : getMission().id;
+	}
+
+	// 画面のレベル: 作業はステージ番号
+	private int StageNumber()
+	{
+		return GameLevel() + (IsGameModeNormal() ? 1 : 0);
 	}
 
 	// 今のミッション (作業は missionNo のステージ)
@@ -639,8 +646,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		SetLabel(Consts.LabelCategory.GAME_MISSIONTYPE, text);
 		SetNums(Consts.NumCategory.MISSION_PERCENT, per);
 		gaugeScoreRate.Current(GetFinalScore());
-		SetNums(Consts.NumCategory.MISSION_NUMBER, GameLevel());
-		SetNums(Consts.NumCategory.INFO_MISSIONLEVEL, GameLevel());
+		SetNums(Consts.NumCategory.MISSION_NUMBER, StageNumber());
+		SetNums(Consts.NumCategory.INFO_MISSIONLEVEL, StageNumber());
 		SetNums(Consts.NumCategory.MISSION_REST, rest);
 	}
 

@@ -59,10 +59,16 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		UpdateStageButton();
 	}
 
-	// マップ map のゲート: 前のマップの星が足りるか、一度開いた
+	// マップ map のゲート: 届いていて前のマップの星が足りるか、一度開いた
 	private bool IsMapOpen(int map)
 	{
-		return map <= 0 || map >= gates.Length || storage.LoadUnlockGate(map) || GetStarCount(map - 1) >= gates[map].value;
+		return map <= 0 || map >= gates.Length || storage.LoadUnlockGate(map) || (IsMapReached(map) && GetStarCount(map - 1) >= gates[map].value);
+	}
+
+	// 届いたマップ: クリアしたステージ数 / STAGE_COUNT まで (UpdateGateNum と同じ)
+	private bool IsMapReached(int map)
+	{
+		return map <= storage.LoadMissionSize() / Define.STAGE_COUNT;
 	}
 
 	private void UpdateStageButton()
@@ -76,7 +82,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		stageButton.type = IsMapOpen(stagePage) ? Consts.ButtonType.MISSION_WORK_SELECT : Consts.ButtonType.MISSION_GATE;
 	}
 
-	// 中央のマップの次に遊ぶステージ (未クリア、なければ金でないもの、なければ最初) を選ぶ。閉じたゲートは足りない星を出す
+	// 中央のマップの次に遊ぶステージ (未クリア、なければ金でないもの、なければ最初) を選ぶ。閉じたゲートは足りない星 (届いていなければクリアの案内) を出す
 	private void SelectStage()
 	{
 		if (sequence != Consts.GameSequence.STAGEWAIT) {
@@ -84,7 +90,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		}
 		int map = stagePage;
 		if (!IsMapOpen(map)) {
-			ShowGateDialog(map, -1);
+			ShowGateDialog(map, IsMapReached(map) ? -1 : 0);
 			UpdateStageButton();
 			return;
 		}
@@ -131,10 +137,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		p.SetGameMode(gamemode);
 		p.SetExplain(IsGameModeNormal() ? m.explain : string.Empty);
 		p.SetFlavor(m.flavor);
-		p.SetLevel(GameLevel().ToString());
+		p.SetLevel(StageNumber().ToString());
 		p.SetSubSprite(m, IsGameModeNormal() ? storageM.LoadRate(missionNo) : 0);
 		p.CanShow = true;
-		SetNums(Consts.NumCategory.MISSION_INFO_NUMBER, GameLevel());
+		SetNums(Consts.NumCategory.MISSION_INFO_NUMBER, StageNumber());
 		SetNums(Consts.NumCategory.INFO_RATESCORE, m.rateGOLD);
 		OnetimeItemInit();
 		ButtonObject(Consts.ButtonCategory.MISSION_INFORMATION, 2).SetActive(false);
@@ -313,8 +319,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private IEnumerator GameProcess()
 	{
 		int area = mineTapAreaNow;
-		// プレイ外 (タイトルの配達エリアのタップ) はタイトルに戻す
-		Consts.GameSequence back = !startsMission ? Consts.GameSequence.TITLE : showsTutorial ? Consts.GameSequence.TUTORIALWAIT : Consts.GameSequence.WAIT;
+		// プレイ外 (タイトル・ショップの配達エリアのタップ) はその画面に戻す
+		Consts.GameSequence back = !startsMission ? (ViewObject(Consts.ViewCategory.SHOP).activeSelf ? Consts.GameSequence.SHOPWAIT : Consts.GameSequence.TITLE)
+			: showsTutorial ? Consts.GameSequence.TUTORIALWAIT : Consts.GameSequence.WAIT;
 		if (usesSpecialRock) {
 			yield return StartCoroutine(BurstProcess());
 		} else if (area > 1 || !startsMission || (showsTutorial && tutorial.CanTouchArea() != area)) {
@@ -363,9 +370,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			manageSound.PlayUnbreak();
 			return;
 		}
-		c.life -= Math.Max(1, StatusValue(0) / 10);
-		rockCells[x, DIG_Y].life = c.life;
-		if (c.life > 0) {
+		c.dug += StatusValue(0);
+		rockCells[x, DIG_Y].dug = c.dug;
+		if (c.dug < c.life * Define.PUK_BASE[0]) {
 			bonusCounter = 1;
 			manageSound.PlayTough();
 			return;
@@ -413,7 +420,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		long score = 10 * depthLV;
 		int drop = 0;
 		if (Utility.IsRockTypeGem(t)) {
-			AddGem(t, Math.Max(1, StatusValue(2) / 10) * (c.treasure ? 3 : 1));
+			// 錬成力は PUK_BASE で宝石1個: 端数は次に砕いた岩へ持ち越す
+			int alchemy = StatusValue(2), unit = Define.PUK_BASE[2];
+			AddGem(t, (breakCounter * alchemy / unit - (breakCounter - 1) * alchemy / unit) * (c.treasure ? 3 : 1));
 		} else if (c.treasure) {
 			for (Consts.RockType g = Consts.RockType.RUBY; g <= Consts.RockType.SAPPHIRE; g++) {
 				AddGem(g, 1);
@@ -664,8 +673,12 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 				if (score > storage.LoadScoreENDLESS()) {
 					storage.SaveScoreENDLESS(score);
 				}
-			} else if (IsGameModeChallenge() && score > storage.LoadScoreCHALLENGE()) {
-				storage.SaveScoreCHALLENGE(score);
+				storageM.SaveScoreE(GameLevel(), score, GetDepthINT());
+			} else if (IsGameModeChallenge()) {
+				storageM.SaveScoreC(GameLevel(), score, GetDepthINT());
+				if (score > storage.LoadScoreCHALLENGE()) {
+					storage.SaveScoreCHALLENGE(score);
+				}
 			}
 			if (rechargeNum == 0) {
 				storage.SaveTotalEndlessPlay(storage.LoadTotalEndlessPlay() + 1);
@@ -683,6 +696,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		storage.SaveTotalBurst(storage.LoadTotalBurst() + burstCount - continueCurrentTotalBurst);
 		storage.SaveTotalScore(storage.LoadTotalScore() + score - continueCurrentTotalScore);
 		storage.MasterSave();
+		// 持ち帰った宝石は一時保管から消す (中断で保管した分を次の起動で足さない)
+		storage.ResetTemp();
 		CheckCharacterUnlock(true);
 		// エンドレスは見つけた宝石に応じたボーナス (ダイアログを閉じると保存)
 		if (IsGameModeEndless()) {
@@ -703,7 +718,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		// 結果の表示
 		string hint = string.Empty;
 		foreach (Hint h in hints) {
-			if (h != null && h.lv <= GameLevel()) {
+			if (h != null && h.lv <= StageNumber()) {
 				hint = h.text;
 			}
 		}

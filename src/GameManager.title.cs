@@ -143,10 +143,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		return seq >= Consts.TutorialSequence.START && seq < limit;
 	}
 
-	// はじめのチュートリアルが n の状態 (1: 出す) で、その解放に届いている
+	// はじめのチュートリアルが n の状態 (1: 出す)
 	private bool CheckShowFirst(int n)
 	{
-		return storage.LoadShowFirst() == n && IsUnlock(Consts.UnlockType.FIRST);
+		return storage.LoadShowFirst() == n;
 	}
 
 	private bool CheckShowFirst(Consts.TutorialSequence seq)

@@ -229,12 +229,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnAppPauseAfterAnEndlessPlayKeepsNoGemsThatWereAlreadyBanked()
+		public void GemsKeptAtAPauseInAnEndlessPlayAreNotAddedAgainOnceTheResultBanksThem()
 		{
 			Title(10);
 			Run(EndlessPlay);
+			Run("tap tapLeft", "wait 0.5", "tap tapLeft", "wait 0.5", "tap tapLeft", "wait 0.5", "pause", "wait 2", "resume", "press PAUSE GAME_PLAY", "wait 2");
 			DigUntilTheEnd();
-			Storage banked = Saved();
+			// what the game holds once the result has banked the gems, against what a restart reads, after another pause
+			var banked = (Storage)Get("storage");
 			Run("pause", "wait 1");
 			Storage s = Saved();
 			Assert.Equal((banked.LoadGem(RockType.RUBY), banked.LoadGem(RockType.EMERALD), banked.LoadGem(RockType.SAPPHIRE)),

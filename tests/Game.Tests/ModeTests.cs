@@ -46,6 +46,13 @@ namespace Game.Tests
 			return s;
 		}
 
+		static StorageMission Missions()
+		{
+			var m = new StorageMission();
+			m.MasterLoad();
+			return m;
+		}
+
 		static StorageItem Item()
 		{
 			var s = new StorageItem();
@@ -129,6 +136,8 @@ namespace Game.Tests
 			Assert.Equal(found.Take(3).Select(n => n + bonus), Gems.Take(3).Select(g => s.LoadGem(g)));
 			Assert.Equal(((long)Get("scoreCounter"), (int)Get("depthMeter") / 10), (s.LoadScoreENDLESS(), s.LoadDepthENDLESS()));
 			Assert.True(s.LoadScoreENDLESS() > 0 && s.LoadDepthENDLESS() > 0);
+			// the leaderboard event's best
+			Assert.Equal(s.LoadScoreENDLESS(), Missions().LoadHiScoreE(0));
 		}
 
 		[Fact]
@@ -153,6 +162,8 @@ namespace Game.Tests
 			Assert.DoesNotContain("newrecordDialog", screen);
 			s = SavedNow();
 			Assert.Equal((GameMode.CHALLENGE, 1000000L, 1), (s.LoadSelectMode(), s.LoadScoreCHALLENGE(), s.LoadTotalEndlessPlay()));
+			// the play is recorded with the missions too
+			Assert.Equal((long)Get("scoreCounter"), Missions().LoadHiScoreC(0));
 		}
 
 		[Fact]
@@ -211,6 +222,7 @@ namespace Game.Tests
 		{
 			Storage s = SavedNow();
 			s.SaveTutorial(true);
+			s.SaveShowFirst(2);
 			s.MasterSave();
 			ToTitle();
 			Assert.Contains("[btn ENDLESS_BONUS ENDLESSBONUS_GET]", Run("wait 1", "show"));
@@ -223,9 +235,7 @@ namespace Game.Tests
 			long score = (long)Get("scoreCounter");
 			Assert.True(battery > 0);
 			RunUntil("GAMERESULTWAIT");
-			var m = new StorageMission();
-			m.MasterLoad();
-			Assert.Equal(score + battery * 100, m.LoadScoreN(0));
+			Assert.Equal(score + battery * 100, Missions().LoadScoreN(0));
 			// gold on a stage not paid for yet: one more orichalcum
 			Assert.Contains("goldrateDialog/dialog/labelExplain: Gold rate up to level 1!", Run("wait 1", "show"));
 			Run("press GOLDRATE GOLDRATE_GET", "wait 1");

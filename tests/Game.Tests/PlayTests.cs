@@ -14,7 +14,8 @@ namespace Game.Tests
 		static readonly string[] Info = { "press TITLE TITLE_GAMEPLAY", "wait 2", "press MISSION_WORK MISSION_WORK_SELECT", "wait 2" };
 		static readonly string[] Play = { "press MISSION_INFORMATION MISSION_PLAY", "wait 4" };
 		static readonly string[] GateDialog = { "press TITLE TITLE_GAMEPLAY", "wait 2", "press MISSION_SELECT PAGE_NEXT", "wait 1", "press MISSION_WORK MISSION_GATE", "wait 1", "show" };
-		const string Gate = "messageLabel: Map 1 is locked: {0} more stars needed.\\n\\n\\nStars: {1} / 15";
+		const string Gate = "messageLabel: Earn {0} more stars on map 1 to open the next map.\\n\\n\\nStars: {1} / 15";
+		const string NotReached = "messageLabel: Clear every stage of map 1 first.";
 
 		// Runs commands given singly or in groups.
 		string Do(params object[] commands)
@@ -77,8 +78,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStagePagesMoveAndAClosedGateTellsTheStarsStillNeeded()
+		public void TheStagePagesMoveAndAMapNotReachedAsksForTheStagesBeforeItThoughItsStarsAreMet()
 		{
+			// five gold stages: map 1's 15 stars, but not its ten stages
+			Seed(true, 0, Enumerable.Range(0, 5).Select(i => (i, (long)MaxScore(i))).ToArray());
 			ToTitle();
 			string s = Do("press TITLE TITLE_GAMEPLAY", "wait 2", "show", "state");
 			Assert.EndsWith("sequence STAGEWAIT\n", s);
@@ -86,7 +89,7 @@ namespace Game.Tests
 			s = Do("press MISSION_SELECT PAGE_NEXT", "wait 1", "show");
 			Assert.Contains("[btn MISSION_WORK MISSION_GATE]", s);
 			Assert.Equal(new[] { "[pagelight]", "[pagelight-on]" }, Shown(s, "PageLight"));
-			Assert.Contains(string.Format(Gate, 15, 0), Do("press MISSION_WORK MISSION_GATE", "wait 1", "show"));
+			Assert.Contains(NotReached, Do("press MISSION_WORK MISSION_GATE", "wait 1", "show"));
 			s = Do("click MessageDialog.OnCloseHandler", "press MISSION_SELECT PAGE_PREV", "wait 1", "show", "state");
 			Assert.Contains("[btn MISSION_WORK MISSION_WORK_SELECT]", s);
 			Assert.Equal(new[] { "[pagelight-on]", "[pagelight]" }, Shown(s, "PageLight"));
@@ -106,6 +109,8 @@ namespace Game.Tests
 
 			s = Do(Info.Skip(2).ToArray(), Play, "show", "state");
 			Assert.EndsWith("sequence TUTORIALWAIT\n", s);
+			// analytics count stages from 1, as the screen does
+			Assert.Contains("FB: event GameMode-Work SubEvent=Play Param1=1\n", s);
 			Assert.Contains("announce/explain: Tap the right side to dig.", s);
 			s = Do("tap tapRight", "wait 1.5", "show");
 			Assert.Contains("announce/explain: Tap the left side to dig.", s);
@@ -145,7 +150,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Reach depth level 5" }, Shown(s, "managePopups[8]/explains[0]"));
 			Assert.Equal("2", Number(s, NumCategory.MISSION_INFO_NUMBER));
 			s = Do("press MISSION_INFORMATION CANCEL_SQUARE", "wait 2", GateDialog.Skip(2).ToArray());
-			Assert.Contains(string.Format(Gate, 12, 3), s);
+			Assert.Contains(NotReached, s);
 		}
 
 		// Stage 4 holds a special rock (rockfix.csv): breaking it fills the burst meter, and the burst tap breaks ten rows.
@@ -223,15 +228,16 @@ namespace Game.Tests
 			Assert.All(first.Where(r => Of(r, "category") == "JEWEL"), r => Assert.Equal("RUBY", Of(r, "type")));
 		}
 
-		// A stage counts 3 stars from its maxscore, 2 from half of it, 1 below; map 1 opens at gates[1] = 15 stars of map 0, and that is saved.
+		// A stage counts 3 stars from its maxscore, 2 from half of it, 1 below; map 1, reached once map 0's ten stages are
+		// cleared, opens at gates[1] = 15 stars of map 0, and that is saved.
 		[Fact]
-		public void StarsFollowTheMissionThresholdsAndOpenTheNextMapAtTheGateValue()
+		public void StarsFollowTheMissionThresholdsAndOpenTheReachedNextMapAtTheGateValue()
 		{
-			Seed(true, 0, (0, MaxScore(0)), (1, MaxScore(1) / 2), (2, MaxScore(2) / 2 - 1), (3, MaxScore(3)), (4, MaxScore(4)), (5, MaxScore(5) / 2));
+			Seed(true, 0, (0, MaxScore(0)), (1, MaxScore(1) / 2), (2, MaxScore(2) / 2 - 1), (3, MaxScore(3) / 2), (4, 1), (5, 1), (6, 1), (7, 1), (8, 1), (9, 1));
 			ToTitle();
 			Assert.Contains(string.Format(Gate, 1, 14), Do(GateDialog));
 
-			Seed(true, 0, (5, MaxScore(5)));
+			Seed(true, 0, (1, MaxScore(1)));
 			ToTitle();
 			string s = Do("press TITLE TITLE_GAMEPLAY", "wait 2", "press MISSION_SELECT PAGE_NEXT", "wait 1", "show");
 			Assert.Contains("[btn MISSION_WORK MISSION_WORK_SELECT]", s);
@@ -242,6 +248,29 @@ namespace Game.Tests
 			var saved = new Storage();
 			saved.MasterLoad();
 			Assert.True(saved.LoadUnlockGate(1));
+		}
+
+		// Power 15 (level 5 bought) breaks a hardness-3 xell in 2 taps, not 3; alchemy 15 gives 1.5 gems a gem xell, so the
+		// fourth break (stage 1's fixed ruby) gives 2.
+		[Fact]
+		public void BoughtPowerBreaksHardXellsInFewerTapsAndBoughtAlchemyYieldsMoreGems()
+		{
+			Seed(true, 0);
+			var s = new Storage();
+			s.MasterLoad();
+			s.SavePowerUpKit(PowerUpType.POWER, 4);
+			s.SavePowerUpKit(PowerUpType.ALCHEMY, 4);
+			ToTitle();
+			Do(Info, Play);
+			var cells = (Array)Get("rockCells");
+			object hard = cells.GetValue(1, Define.ROCK_MAX_Y_OFFSET);
+			hard.GetType().GetField("life").SetValue(hard, 3);
+			cells.SetValue(hard, 1, Define.ROCK_MAX_Y_OFFSET);
+			Assert.Equal(("0", "0.0m"), Dug(Do(Digs("tapRight", 1), "show")));
+			Assert.Equal(("1", "1.5m"), Dug(Do(Digs("tapRight", 1), "show")));
+			string s4 = Do(Digs("tapLeft", 1), Digs("tapRight", 1), Digs("tapLeft", 1), "show");
+			Assert.Equal(("4", "6.0m"), Dug(s4));
+			Assert.Contains("UpMessageGem: +2 Ruby", s4);
 		}
 
 		// OnRelease: once the battery is out, a tap made while the automaton digs is not queued; the play then ends shorted.

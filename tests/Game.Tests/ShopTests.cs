@@ -39,7 +39,9 @@ namespace Game.Tests
 		public void APowerUpLevelIsBoughtWithGemsAndBothAreSaved()
 		{
 			Title(100, 0);
-			string shop = Run("press TITLE SHOP_IN", "wait 2", "press SHOP_STATUS_POWER PUK_POWER_LV1_BUY", "wait 1",
+			// a tap on the deliver area leaves the shop open
+			Assert.EndsWith("sequence SHOPWAIT\n", Run("press TITLE SHOP_IN", "wait 2", "tap tapTutorial", "wait 1", "state"));
+			string shop = Run("press SHOP_STATUS_POWER PUK_POWER_LV1_BUY", "wait 1",
 				"press SHOPDIALOG SHOP_DIALOG_BUY", "wait 2", "show", "state");
 			Assert.Contains(Label(LabelCategory.GEM_RUBY, "90"), shop);
 			Assert.Contains("pukLevels[0]: [SHOP-PUK-LV1LV2]", shop);

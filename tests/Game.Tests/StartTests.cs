@@ -74,6 +74,10 @@ namespace Game.Tests
 		[Fact]
 		public void BackAtTheTitleAsksToQuitCancelReturnsAndOkQuits()
 		{
+			// a save that has seen the first-play tutorial
+			Storage s = Saved();
+			s.SaveShowFirst(2);
+			s.MasterSave();
 			ToTitle();
 			// the first back goes to the dialog open at the title (the install bonus), not to the exit dialog
 			Assert.DoesNotContain(Dialog("DIALOG-EXIT"), Run("back", "wait 1", "show"));
@@ -84,6 +88,23 @@ namespace Game.Tests
 			Assert.EndsWith("sequence TITLE\n", title);
 			Run("back", "wait 1", "click MessageDialog.OnYesHandler", "frames 2");
 			Assert.True(Player.Quitting);
+		}
+
+		// A fresh install: once the install bonus is taken, the first-play tutorial's taps lead into stage 1.
+		[Fact]
+		public void OnAFreshInstallTheFirstPlayTutorialLeadsIntoStageOne()
+		{
+			ToTitle();
+			Assert.Contains("announce/explain: Welcome to the mine!", Run("wait 1", "press ENDLESS_BONUS ENDLESSBONUS_GET", "wait 3", "show"));
+			Run("tap tapTutorial", "wait 1", "tap tapTutorial", "wait 1", "tap tapTutorial", "wait 1");
+			Assert.EndsWith("sequence STAGEWAIT\n", Run("tap tapStage", "wait 2", "state"));
+			string info = Run("tap tapSelect", "wait 2", "show", "state");
+			Assert.Contains("numsViews[18]/Num: [num_1]", info);
+			Assert.EndsWith("sequence STAGEINFOWAIT\n", info);
+			string play = Run("tap tapPlay", "wait 4", "tap tapTutorial", "wait 4", "show", "state");
+			Assert.Contains("announce/explain: Tap the right side to dig.", play);
+			Assert.EndsWith("sequence TUTORIALWAIT\n", play);
+			Assert.Equal(2, Saved().LoadShowFirst());
 		}
 
 		[Fact]
