@@ -59,16 +59,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		UpdateStageButton();
 	}
 
-	// マップ map のゲート: 届いていて前のマップの星が足りるか、一度開いた
+	// マップ map のゲート: 届いていて (前のマップまでクリア) 前のマップの星が足りるか、一度開いた
 	private bool IsMapOpen(int map)
 	{
-		return map <= 0 || map >= gates.Length || storage.LoadUnlockGate(map) || (IsMapReached(map) && GetStarCount(map - 1) >= gates[map].value);
-	}
-
-	// 届いたマップ: クリアしたステージ数 / STAGE_COUNT まで (UpdateGateNum と同じ)
-	private bool IsMapReached(int map)
-	{
-		return map <= storage.LoadMissionSize() / Define.STAGE_COUNT;
+		return map <= 0 || map >= gates.Length || storage.LoadUnlockGate(map) || (IsUnlock(map * Define.STAGE_COUNT) && GetStarCount(map - 1) >= gates[map].value);
 	}
 
 	private void UpdateStageButton()
@@ -90,7 +84,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		}
 		int map = stagePage;
 		if (!IsMapOpen(map)) {
-			ShowGateDialog(map, IsMapReached(map) ? -1 : 0);
+			ShowGateDialog(map, IsUnlock(map * Define.STAGE_COUNT) ? -1 : 0);
 			UpdateStageButton();
 			return;
 		}
