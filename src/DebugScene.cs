@@ -103,27 +103,28 @@ public class DebugScene : MonoBehaviour
 					// missionMax counts every stored stage and becomes the upper bound of the Work
 					// slider.
 					missionMax++;
+					nowCount++;
 				}
-				nowCount++;
 			}
 		}
 
 		using (CSVLoader characterLoader = new CSVLoader("CSV/character")) {
 			List<Dictionary<string, System.Object>> characterLoad = characterLoader.convert();
 			
-			// The array is sized to every row, but rows with a negative id are skipped. The slots
-			// left over at the end stay null.
+			// The array is sized to every row, but rows with a negative or missing id are skipped,
+			// and the array is cut to the rows kept.
 			characters = new Character[characterLoad.Count];
 			int chara = 0;
 			foreach (Dictionary<string, System.Object> param in characterLoad) {
-				System.Object tmp_id = -99;
-				param.TryGetValue("id", out tmp_id);
+				System.Object tmp_id;
+				if (!param.TryGetValue("id", out tmp_id)) tmp_id = -99;
 				int id = Convert.ToInt32(tmp_id);
 				if (id >= 0) {
 					characters[chara] = new Character(param);
 					chara++;
 				}
 			}
+			Array.Resize(ref characters, chara);
 		}
 		
 		using (CSVLoader unlockLoader = new CSVLoader("CSV/unlock")) {

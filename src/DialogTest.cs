@@ -32,10 +32,10 @@ public class DialogTest : MonoBehaviour {
 			int i = 0;
 			foreach (Dictionary<string, object> data in dataArray)
 			{
-				// Rows without an id default to -99 and are skipped; characters then has trailing
-				// null entries equal to the skipped rows.
-				object id = -99;
-				data.TryGetValue("id", out id);
+				// Rows without an id default to -99 and are skipped; characters is then cut to the
+				// rows kept.
+				object id;
+				if (!data.TryGetValue("id", out id)) id = -99;
 				int iD = System.Convert.ToInt32(id);
 				if (iD >= 0)
 				{
@@ -43,6 +43,7 @@ public class DialogTest : MonoBehaviour {
 					i++;
 				}
 			}
+			System.Array.Resize(ref characters, i);
 		}
 
 		charaIndex = 0;

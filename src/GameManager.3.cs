@@ -145,6 +145,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 					count++;
 				}
 			}
+			rockfixloader.Dispose();
 		}
 		yield return null;
 		using (CSVLoader unlockloader = new CSVLoader("CSV/unlock"))
@@ -169,7 +170,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		{
 			List<Dictionary<string, object>> characterlist = characterloader.convert();
 			// Characters are packed in file order, not placed by id. A row with a negative id is
-			// dropped and leaves a null slot at the end.
+			// dropped, and the array is cut to the rows kept.
 			characters = new Character[characterlist.Count];
 			int count = 0;
 			foreach (Dictionary<string, object> dictionary in characterlist)
@@ -183,6 +184,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 					count++;
 				}
 			}
+			Array.Resize(ref characters, count);
 		}
 		yield return null;
 		onetimeItems = OnetimeItem.LoadTable();

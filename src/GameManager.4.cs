@@ -169,10 +169,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
 					}
 					missions [iii] [n] = new MissionStageData (data);
 					missionMax++;
+					// n advances for kept rows only, so a skipped row uses up no slot in its map.
+					n++;
 				}
-				// n advances for every row, skipped versions too, so a skipped row inside a map
-				// still uses up a slot index in that map.
-				n++;
 				// Yields about every tenth of the rows so the load spreads over frames; with fewer
 				// than ten rows the divisor is zero and the modulo throws.
 				if (n % (missionList.Count / 10) == 0) {

@@ -143,8 +143,7 @@ public struct MissionStageData
         _lvmax = System.Convert.ToInt32(dictionary["hardlvmax"]);
 
         _chargerlvmin = System.Convert.ToInt32(dictionary["chargerlvmin"]);
-        // Both charger bounds are read from the chargerlvmin key.
-        _chargerlvmax = System.Convert.ToInt32(dictionary["chargerlvmin"]);
+        _chargerlvmax = System.Convert.ToInt32(dictionary["chargerlvmax"]);
 
         System.Object work = 0;
         _useRockType = 0;
@@ -205,7 +204,7 @@ public struct MissionStageData
         _chargerlvmin = 0;
         _chargerlvmax = 0;
         _lvmin = 0;
-        _lvmin = 0;
+        _lvmax = 0;
 
         // Every endless level gets death, unbreakable and all gem kinds, both used and spawned.
         SetXell(MissionStageData.XellName.Death);
@@ -222,7 +221,7 @@ public struct MissionStageData
                 _chargerlvmin = 0;
                 _chargerlvmax = 0;
                 _lvmin = 0;
-                _lvmin = 0;
+                _lvmax = 0;
 
                 SetOnetime(Consts.OnetimeName.Persistence);
                 break;
@@ -231,7 +230,7 @@ public struct MissionStageData
                 _chargerlvmin = 0;
                 _chargerlvmax = 0;
                 _lvmin = 0;
-                _lvmin = 2;
+                _lvmax = 2;
 
                 // Each higher level repeats the previous level's rock and item list and adds more,
                 // so keep the lists cumulative when editing.
@@ -247,7 +246,7 @@ public struct MissionStageData
                 _chargerlvmin = 0;
                 _chargerlvmax = 1;
                 _lvmin = 1;
-                _lvmin = 3;
+                _lvmax = 3;
 
                 SetXell(MissionStageData.XellName.FastCharger);
                 SetXell(MissionStageData.XellName.Hard);
@@ -265,7 +264,7 @@ public struct MissionStageData
                 _chargerlvmin = 0;
                 _chargerlvmax = 1;
                 _lvmin = 2;
-                _lvmin = 4;
+                _lvmax = 4;
 
                 SetXell(MissionStageData.XellName.FastCharger);
                 SetXell(MissionStageData.XellName.Hard);
@@ -286,7 +285,7 @@ public struct MissionStageData
                 _chargerlvmin = 1;
                 _chargerlvmax = 1;
                 _lvmin = 3;
-                _lvmin = 5;
+                _lvmax = 5;
 
                 SetXell(MissionStageData.XellName.FastCharger);
                 SetXell(MissionStageData.XellName.Hard);
@@ -310,7 +309,7 @@ public struct MissionStageData
                 _chargerlvmin = 1;
                 _chargerlvmax = 1;
                 _lvmin = 4;
-                _lvmin = 6;
+                _lvmax = 6;
 
                 SetXell(MissionStageData.XellName.FastCharger);
                 SetXell(MissionStageData.XellName.Hard);
@@ -350,7 +349,7 @@ public struct MissionStageData
         _chargerlvmin = 0;
         _chargerlvmax = 0;
         _lvmin = 0;
-        _lvmin = 0;
+        _lvmax = 0;
         
         SetXell(MissionStageData.XellName.Death);
 

@@ -421,8 +421,8 @@ public class ScoreBoard : MonoBehaviour
 		this.rateFlash.gameObject.SetActive(flash);
 		this.rateFlash.color = ScoreBoard.FLASH_COLORS[rate];
 		this.isNew = isNewRecord;
-		this.newrecord.SetActive(true);
-		this.worklv.SetActive(true);
+		this.newrecord.SetActive(isNewRecord);
+		this.worklv.SetActive(isNormal);
 		if (this.IsResult)
 		{
 			this.explain.gameObject.SetActive(false);

@@ -137,6 +137,6 @@ public class StopWatch
     {
         // Truncates toward zero to whole microseconds, e.g. 1.2345678 becomes 1.234567, subject to
         // float precision.
-        return (int)(t * 1000000) * 0.000001f;
+        return (long)(t * 1000000) * 0.000001f;
     }
 }

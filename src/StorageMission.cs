@@ -289,7 +289,7 @@ public sealed class StorageMission
 			if(count < Define.STAGE_COUNT)
 			{
 				MissionScore mission = data.missionScores[i];
-				if(mission.id == startId + count)
+				if(mission.id == startId + count && mission.type == 0)
 				{
 					long score = Utility.Convert(mission.score, mission.salt);
 					long rateMAX = mission.rateMAX;

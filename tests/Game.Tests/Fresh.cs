@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,6 +23,8 @@ namespace Game.Tests
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 		static readonly FieldInfo sequence = typeof(GameManager).GetField("sequence", Private);
 		static readonly MethodInfo reload = typeof(PlayerPrefs).GetMethod("Reload", BindingFlags.NonPublic | BindingFlags.Static);
+		static readonly IDictionary resources = (IDictionary)typeof(Resources).GetField("cache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		readonly Dictionary<string, TextAsset> tables = new Dictionary<string, TextAsset>();
 		// The game of the last StartGame.
 		protected GameManager game;
 
@@ -53,6 +56,21 @@ namespace Game.Tests
 			Localization.language = language;
 		}
 
+		// A table of src/Resources as the scenes of Load read it: its lines with that row (from 1) copied above itself, changed.
+		protected void TableRow(string path, int row, Func<string, string> change)
+		{
+			var lines = ((TextAsset)Resources.Load(path)).text.Split('\n').ToList();
+			lines.Insert(row, change(lines[row]));
+			tables[path] = new TextAsset(string.Join("\n", lines));
+		}
+
+		// Loads a scene that reads this test's changed tables.
+		protected void Load(string scene)
+		{
+			Player.Load(scene);
+			foreach (var table in tables) resources[table.Key] = table.Value;
+		}
+
 		// Runs player commands and gives what they printed.
 		protected string Run(params string[] commands)
 		{
@@ -70,7 +88,7 @@ namespace Game.Tests
 			// NGUI's text table is static: a new run starts without it
 			Localization.dictionary = null;
 			Localization.localizationHasBeenSet = false;
-			Player.Load("GameManager");
+			Load("GameManager");
 			game = GameObject.Find("GameManager").GetComponent<GameManager>();
 			return RunUntil("INIT_SDK") + Run("tap tapIntroduction");
 		}

@@ -261,6 +261,21 @@ namespace Game.Tests
 			Assert.Equal(5, SavedNow().LoadEndlessLV());
 		}
 
+		// A stage row keeps its charger range, each endless level its hardness range; the challenge sets both afresh.
+		[Fact]
+		public void TheChargerAndHardnessRangesOfAStageRowAndAnEndlessLevelAreKept()
+		{
+			System.Collections.Generic.Dictionary<string, object> row;
+			using (var csv = new CSVLoader("CSV/stage")) row = csv.convert()[0];
+			row["chargerlvmax"] = "3";
+			var m = new MissionStageData(row);
+			Assert.Equal((0, 3), (m.chargerlvmin, m.chargerlvmax));
+			m.SetEndless(3);
+			Assert.Equal((1, 3, 0, 1), (m.lvmin, m.lvmax, m.chargerlvmin, m.chargerlvmax));
+			m.SetChallenge();
+			Assert.Equal((0, 0), (m.lvmin, m.lvmax));
+		}
+
 		[Fact]
 		public void AContinueTheServerRefusesOrAMovieOfflineLeavesTheOfferOpenAndSpendsNothing()
 		{

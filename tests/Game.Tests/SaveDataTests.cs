@@ -85,6 +85,9 @@ namespace Game.Tests
 			m.SaveScoreN(0, Define.SCORE_MAX + 1, 1000);
 			Assert.Equal(Define.SCORE_MAX, m.LoadScoreN(0));
 			Assert.Equal(1, m.LoadRate(0));
+			// an endless record of the next stage earns no stars
+			m.SaveScoreE(1, 100, 5);
+			Assert.Equal(3, m.GetStarCount(0));
 		}
 	}
 }

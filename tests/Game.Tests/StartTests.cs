@@ -108,6 +108,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AStageRowNotYetUnlockedAndACharacterWithANegativeIdAreSkippedOnTheWayToTheTitle()
+		{
+			TableRow("CSV/stage", 2, row => "0,1," + row.Substring(4));
+			TableRow("CSV/character", 1, row => "-1," + row.Substring(2));
+			Assert.DoesNotContain("Exception", ToTitle());
+			Assert.Equal("sequence TITLE\n", Run("state"));
+		}
+
+		[Fact]
 		public void ANoticePageIsShownBeforeTheTitle()
 		{
 			Operate(s => s["files"]["information"]["url"] = "http://127.0.0.1/notice.html");

@@ -90,6 +90,17 @@ namespace Game.Tests
 			Assert.Empty(wrong);
 		}
 
+		// An hour's microseconds are more than an int holds.
+		[Fact]
+		public void AStopwatchReadsAnHour()
+		{
+			var advance = typeof(Time).GetMethod("Advance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			var watch = new StopWatch();
+			watch.Start();
+			for (int i = 0; i < 3600 * 60; i++) advance.Invoke(null, null);
+			Assert.InRange(watch.Stop(), 3599.9f, 3600.1f);
+		}
+
 		[Fact]
 		public void KpiReachesTapjoyAndFacebook()
 		{
