@@ -236,7 +236,7 @@ public class FBManager : MonoBehaviour
 				{
 					if(texture != null)
 					{
-						friendImages.Add(userId, texture);
+						friendImages[userId] = texture;
 						OnLoadPicture(userId,texture);
 					}
 				});

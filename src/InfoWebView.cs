@@ -137,7 +137,7 @@ public class InfoWebView : MonoBehaviour
 		}
 		//既に生成されていたら、削除する
 		if (webViewObject != null) {
-			Destroy (webViewObject);
+			Destroy (webViewObject.gameObject);
 			webViewObject = null;
 		}
 		webViewObject = (new GameObject("WebViewObject")).AddComponent<WebViewObject>();

@@ -156,11 +156,17 @@ public class MobileAdsManager : MonoBehaviour {
 	/// failures.
 	/// </summary>
 	public void ShowBannerView() {
+		if (null == banner) {
+			return;
+		}
 		this.banner.Show();
 		isBannerShow = true;
 	}
 	
 	public void HideBannerView() {
+		if (null == banner) {
+			return;
+		}
 		this.banner.Hide();
 		isBannerShow = false;
 	}

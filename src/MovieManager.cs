@@ -348,9 +348,9 @@ public class MovieManager : MonoBehaviour {
 					CloseReloadAdContinue();
 				}
 				
-				// A failed prepare in the background Prepare pass also calls Failure, so OnFailure
-				// can fire without a play request.
-				if (!succeeded) {
+				// Only a prepare made for a play reports a failure; the background Prepare pass
+				// just records it.
+				if (!succeeded && usePlay) {
 					Failure(10001);
 				}
 				else {

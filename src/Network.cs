@@ -544,6 +544,7 @@ public partial class Network : MonoBehaviour
 		
 		if (Maintenance) {
 			Debug.Log("Present maintenance skip.");
+			callback(0);
 			yield break;
 		}
 
@@ -570,6 +571,7 @@ public partial class Network : MonoBehaviour
 		}, DEFAULT_TIMEOUT);
 		
 		if (possession == null) {
+			callback(0);
 			yield break;
 		}
 
@@ -598,10 +600,6 @@ public partial class Network : MonoBehaviour
 					Debug.Log(string.Format("Exchange. status: {0}, error: {1}", status, error));
 				}
 			}, DEFAULT_TIMEOUT);
-			
-			if (possession == null) {
-				yield break;
-			}
 			
 			if (possession == null || (possession != null && possession.StatusCode != WEBAPI_SUCCESS)) {
 				yield return ShowAlertDialog(text:Utility.LocalizeText("DIALOG-PRESENT-ERROR"));

@@ -69,7 +69,8 @@ public class NewUnlockDialog : MonoBehaviour
 	{
 		if( b ) {
 			dialog.SetActive(true);
-			// The same in-tween is played in reverse to close.
+			// The same in-tween is played in reverse to close, so the close handler is dropped first.
+			tweenIN.onFinished.Clear();
 			tweenIN.PlayForward();	// こっち流用
 			tweenFade.PlayForward();
 			isShow = true;
@@ -78,9 +79,9 @@ public class NewUnlockDialog : MonoBehaviour
 			if( dialog.activeSelf ) {
 				tweenIN.PlayReverse();		// こっち流用
 				tweenFade.PlayReverse();
-				// The hide and OnClose are hooked to tweenOUT.onFinished, replacing any earlier
-				// handler, while the closing motion is tweenIN in reverse.
-				EventDelegate.Set( tweenOUT.onFinished, () => {
+				// The hide and OnClose are hooked to tweenIN.onFinished, the closing motion,
+				// replacing any earlier handler.
+				EventDelegate.Set( tweenIN.onFinished, () => {
 					dialog.SetActive( false );
 					if( OnClose != null ) OnClose();
 				});

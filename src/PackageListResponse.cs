@@ -55,8 +55,8 @@ public class PackageListResponse
 			
 		PackageListResponse res = new PackageListResponse();
 		
-		// A missing key, a wrong type or a non-numeric string is logged, and the partly filled
-		// result is returned. PackDetails then holds only the packs read before the failure.
+		// A missing key, a wrong type or a non-numeric string is logged, and the status is set back
+		// to WEBAPI_ERROR, so the packs read before the failure are not trusted.
 		try
 		{
 			Dictionary<string, object> dic = (Dictionary<string, object>) MiniJSON.Json.Deserialize(json_str);
@@ -93,6 +93,7 @@ public class PackageListResponse
 		catch(Exception e)
 		{
 			Debug.LogException(e);
+			res._statusCode = Network.WEBAPI_ERROR;
 		}
 
 		return res;	

@@ -161,6 +161,7 @@ public class Present : MonoBehaviour {
 					javaObject.Call("sendNotification", title, title, message, remain, PRIMARY_KEY);
 				}
 			}
+			javaObject.Dispose();
 		}
 	}
 

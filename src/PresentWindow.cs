@@ -139,7 +139,8 @@ public class PresentWindow : MonoBehaviour, IButtonConfig {
 	}
 
 	public void OnRelease(Consts.ButtonCategory category, Consts.ButtonType type) {
-		// Keeps one release at a time, so the ad or the grant cannot run twice at once.
+		// Releases come one at a time on the main thread; a second close during the close animation
+		// finds isSuccess cleared by AddGems and grants nothing.
 		lock(this) {
 			switch(category) {
 			case Consts.ButtonCategory.PRESENT:
@@ -217,6 +218,7 @@ public class PresentWindow : MonoBehaviour, IButtonConfig {
 		if(OnAdd != null) {
 			OnAdd(isSuccess);
 		}
+		isSuccess = false;
 	}
 
 	/// <summary>

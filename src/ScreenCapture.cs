@@ -103,6 +103,7 @@ public class ScreenCapture : MonoBehaviour
 
         var path = Utility.ScreenshotPath();
         Utility.WriteTexturePNG(path, texture);
+        Destroy(texture);
 
         return path;
     }

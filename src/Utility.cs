@@ -674,7 +674,7 @@ public class Utility : MonoBehaviour
         try
         {
             FileInfo info = new FileInfo( path );
-            using( FileStream stream = info.OpenWrite() )
+            using( FileStream stream = info.Create() )
             {
                 stream.Write( bytes, 0, bytes.Length );
                 stream.Flush();

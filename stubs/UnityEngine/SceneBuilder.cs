@@ -42,9 +42,6 @@ namespace UnityEngine
 			{ "DialogTest", new[] { "UI Root", "UI Camera:Camera UICamera" } },
 		};
 
-		// Fields that hold the same object as an earlier field of their component (the close reuses the open tween).
-		static readonly Dictionary<string, string> Same = new Dictionary<string, string> { { "NewUnlockDialog.tweenOUT", "tweenIN" } };
-
 		// GameObject fields of these names start inactive, as the scenes save their dialogs closed.
 		static readonly string[] Hidden = { "dialog", "fade" };
 
@@ -130,7 +127,6 @@ namespace UnityEngine
 					Type t = f.FieldType;
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(c) != null) continue;
 					string key = f.DeclaringType.Name + "." + f.Name;
-					if (Same.TryGetValue(key, out string same)) { f.SetValue(c, c.GetType().GetField(same).GetValue(c)); continue; }
 					// As Unity saves them, arrays and strings are never null.
 					if (t.IsArray && t.GetArrayRank() == 1)
 					{

@@ -208,13 +208,24 @@ namespace Game.Tests
 			int[] gems = game.managePresent.GetGems();
 			int[] before = Gems.Select(g => SavedNow().LoadGem(g)).ToArray();
 			Assert.True(gems.Take(3).Sum() > 0 && gems[3] == 5);
-			Assert.Contains("Present: span = 180", Run("press PRESENT PRESENT_CLOSE", "wait 3"));
+			// a second close during the close animation pays nothing more
+			Assert.Contains("Present: span = 180", Run("press PRESENT PRESENT_CLOSE", "frames 2", "press PRESENT PRESENT_CLOSE", "wait 3"));
 			string result = Run("show", "state");
 			Assert.Contains("[btn RESULT GAME_PRESENT_WAIT]", result);
 			Assert.EndsWith("sequence GAMERESULTWAIT\n", result);
 			Storage s = SavedNow();
 			Assert.Equal(before.Zip(gems, (a, b) => a + b), Gems.Select(g => s.LoadGem(g)));
 			Assert.Equal((gems[3], 1), (s.LoadLocalOrichalcum(), Item().LoadPresent()));
+		}
+
+		// Before the ads manager's Start has made the banner, showing or hiding it does nothing.
+		[Fact]
+		public void BannerCallsBeforeTheAdsManagerStartsDoNothing()
+		{
+			var ads = new GameObject("ads").AddComponent<MobileAdsManager>();
+			ads.ShowBannerView();
+			ads.HideBannerView();
+			Assert.False(ads.IsBannerShow());
 		}
 
 		[Fact]

@@ -57,11 +57,13 @@ namespace Game.Tests
 		{
 			Player.Load("DialogTest");
 			NewUnlockDialog dialog = GameObject.Find("DialogTest").GetComponent<DialogTest>().newUnlockDialog;
-			Assert.Contains("titleLabel: " + Utility.LocalizeText("CHARA-00-NAME"), Run("frames 1", "gui Show Dialog", "wait 1", "show"));
+			Assert.Contains("titleLabel: " + Utility.LocalizeText("CHARA-00-NAME"), Run("frames 1", "gui Show Dialog", "wait 2", "show"));
 			Assert.True(dialog.dialog.activeSelf);
 			Run("click NewUnlockDialog.OnOKHandler", "wait 2");
 			Assert.False(dialog.dialog.activeSelf);
-			Assert.Contains("titleLabel: " + Utility.LocalizeText("CHARA-01-NAME"), Run("gui Show Dialog", "frames 1", "show"));
+			// shown again, it stays until closed
+			Assert.Contains("titleLabel: " + Utility.LocalizeText("CHARA-01-NAME"), Run("gui Show Dialog", "wait 2", "show"));
+			Assert.True(dialog.dialog.activeSelf);
 			for (int i = 2; i < CharacterCount(); i++) Run("gui Show Dialog", "frames 1");
 			Assert.Contains("titleLabel: " + Utility.LocalizeText("CHARA-00-NAME"), Run("gui Show Dialog", "frames 1", "show"));
 		}

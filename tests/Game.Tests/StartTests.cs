@@ -140,6 +140,14 @@ namespace Game.Tests
 			Assert.Equal((30, 0), ((int)user["orichalcum"], (int)user["support"]));
 			Storage s = Saved();
 			Assert.Equal((30, 0), (s.LoadGem(RockType.ORICHALCUM), s.LoadLocalOrichalcum()));
+
+			// the server fails the exchange: that is shown, and the support stays there
+			Registered(support: 25);
+			StartGame();
+			Run("wait 5");
+			Operate(st => st["files"]["information"]["maintenance"] = "1");
+			Assert.Contains(Dialog("DIALOG-PRESENT-ERROR"), Run("click MessageDialog.OnOKHandler", "wait 3", "show"));
+			Assert.Equal(25, (int)State.Load()["users"]["CODE"]["support"]);
 		}
 
 		[Fact]

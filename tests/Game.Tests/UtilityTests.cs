@@ -72,6 +72,16 @@ namespace Game.Tests
 			Assert.Contains(Utility.ScreenshotPath(), line);
 		}
 
+		// The shared screenshot file holds only the last image written.
+		[Fact]
+		public void AFileWrittenOverALongerOneHoldsOnlyTheNewBytes()
+		{
+			string path = Utility.ScreenshotPath();
+			Assert.True(Utility.WriteFile(path, new byte[100]));
+			Assert.True(Utility.WriteFile(path, new byte[] { 1, 2, 3 }));
+			Assert.Equal(new byte[] { 1, 2, 3 }, System.IO.File.ReadAllBytes(path));
+		}
+
 		[Fact]
 		public void AServerShareTextIsTakenInThePlayersLanguage()
 		{
