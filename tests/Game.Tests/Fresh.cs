@@ -56,12 +56,18 @@ namespace Game.Tests
 			Localization.language = language;
 		}
 
-		// A table of src/Resources as the scenes of Load read it: its lines with that row (from 1) copied above itself, changed.
-		protected void TableRow(string path, int row, Func<string, string> change)
+		// Tables as the scenes of Load read them, with rows to skip: a stage row above the unlocked version between two rows of
+		// its map, and a character row with a negative id.
+		protected void WithSkippedRows()
 		{
-			var lines = ((TextAsset)Resources.Load(path)).text.Split('\n').ToList();
-			lines.Insert(row, change(lines[row]));
-			tables[path] = new TextAsset(string.Join("\n", lines));
+			void Copy(string path, int row, Func<string, string> change)
+			{
+				var lines = ((TextAsset)Resources.Load(path)).text.Split('\n').ToList();
+				lines.Insert(row, change(lines[row]));
+				tables[path] = new TextAsset(string.Join("\n", lines));
+			}
+			Copy("CSV/stage", 2, row => "0,1," + row.Substring(4));
+			Copy("CSV/character", 1, row => "-1," + row.Substring(2));
 		}
 
 		// Loads a scene that reads this test's changed tables.

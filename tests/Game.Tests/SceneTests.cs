@@ -40,12 +40,10 @@ namespace Game.Tests
 			for (int i = 0; i < CharacterCount(); i++) Assert.Equal(Define.AUTOMATA_UNLOCK_NEW, s.LoadUnlockCharaList(i));
 		}
 
-		// A stage row above the unlocked version between two rows of its map, and a character row with a negative id, are skipped.
 		[Fact]
 		public void TheDebugScreenSkipsAStageRowNotYetUnlockedAndACharacterWithANegativeId()
 		{
-			TableRow("CSV/stage", 2, row => "0,1," + row.Substring(4));
-			TableRow("CSV/character", 1, row => "-1," + row.Substring(2));
+			WithSkippedRows();
 			Load("DebugScene");
 			Assert.DoesNotContain("Exception", Run("wait 1", "gui Unlock All Character", "frames 1"));
 			Storage s = Saved();

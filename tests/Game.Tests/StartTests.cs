@@ -110,8 +110,7 @@ namespace Game.Tests
 		[Fact]
 		public void AStageRowNotYetUnlockedAndACharacterWithANegativeIdAreSkippedOnTheWayToTheTitle()
 		{
-			TableRow("CSV/stage", 2, row => "0,1," + row.Substring(4));
-			TableRow("CSV/character", 1, row => "-1," + row.Substring(2));
+			WithSkippedRows();
 			Assert.DoesNotContain("Exception", ToTitle());
 			Assert.Equal("sequence TITLE\n", Run("state"));
 		}
