@@ -50,15 +50,15 @@ public class DebugScene : MonoBehaviour
 			int page = 0;
 			List<int> counts = new List<int>();
 			foreach (Dictionary<string, System.Object> param in missionLoad) {
-				System.Object tmp_version;
-				param.TryGetValue("version", out tmp_version);
-				int version = Convert.ToInt32(tmp_version);
+				System.Object tmp_value;
+				param.TryGetValue("version", out tmp_value);
+				int version = Convert.ToInt32(tmp_value);
 				// Only stage rows whose version is at or below the unlocked mission version are
 				// kept. Both passes use this same filter, so the array sizes match the rows
 				// stored.
 				if (version <= storage.LoadUnlockMission()) {
-					param.TryGetValue("id", out tmp_version);
-					int id = Convert.ToInt32(tmp_version);
+					param.TryGetValue("id", out tmp_value);
+					int id = Convert.ToInt32(tmp_value);
 					// The page count is the highest kept id plus one, so ids index pages from 0.
 					if (page < id + 1) {
 						page = id + 1;
@@ -88,13 +88,13 @@ public class DebugScene : MonoBehaviour
 			int nowCount = 0;
 			missionMax = 0;
 			foreach (Dictionary<string, System.Object> param in missionLoad) {
-				System.Object tmp_version;
-				param.TryGetValue("version", out tmp_version);
-				int version = Convert.ToInt32(tmp_version);
+				System.Object tmp_value;
+				param.TryGetValue("version", out tmp_value);
+				int version = Convert.ToInt32(tmp_value);
 				if (version <= storage.LoadUnlockMission()) {
-					tmp_version = -99;
-					param.TryGetValue("id", out tmp_version);
-					int id = Convert.ToInt32(tmp_version);
+					tmp_value = -99;
+					param.TryGetValue("id", out tmp_value);
+					int id = Convert.ToInt32(tmp_value);
 					if (nowID != id) {
 						nowID = id;
 						nowCount = 0;
@@ -172,12 +172,11 @@ public class DebugScene : MonoBehaviour
 		float scaleH = Screen.height / (float)HEIGHT;
 				
 		// 座標変換行列を作成
-		Matrix4x4 scale_matrix = Matrix4x4.Scale(new Vector3(scaleW, scaleH, 1f));
-		GUI.matrix = scale_matrix;
+		GUI.matrix = Matrix4x4.Scale(new Vector3(scaleW, scaleH, 1f));
 		
 		int x = 40;
 		int y = 20;
-		int width = (int)WIDTH;
+		int width = WIDTH;
 		int height = 40;
 		GUI.Label(new Rect(x, y, width, height), "デバッグシーンへようこそ！！", Style (40));
 
@@ -189,7 +188,7 @@ public class DebugScene : MonoBehaviour
 		x = 0;
 		y += height + 20;
 		// 4 / 2 is integer division, so each half-width column is 318 units.
-		width = (int)WIDTH / 2 - 4 / 2;
+		width = WIDTH / 2 - 4 / 2;
 		height = 40;
 		if (GUI.Button(new Rect(x + 20, y, width - 40, height), "Clear Save Data")) {
 			soundManager.PlayCancel();
@@ -202,7 +201,7 @@ public class DebugScene : MonoBehaviour
 		}
 
 		x = width + 4;
-		width = (int)WIDTH / 2 - 4 / 2;
+		width = WIDTH / 2 - 4 / 2;
 		height = 40;
 		if (GUI.Button(new Rect(x + 20, y, width - 40, height), "Clear Save Data（IDそのまま）")) {
 			soundManager.PlayCancel();
@@ -227,7 +226,7 @@ public class DebugScene : MonoBehaviour
 		
 		x = 0;
 		y += height + 10;
-		width = (int)WIDTH;
+		width = WIDTH;
 		height = 110;
 		GUI.Box (new Rect(x + 20, y, width - 40, height), "Gem");
 		GUI.Label (new Rect(x + 40, y + 20, width, height), "RUBY: " + storage.LoadGem(Consts.RockType.RUBY)
@@ -244,7 +243,7 @@ public class DebugScene : MonoBehaviour
 
 		x = 0;
 		y += height + 10;
-		width = (int)WIDTH;
+		width = WIDTH;
 		height = 90;
 		GUI.Box (new Rect(x + 20, y, width - 40, height), "Debug Mode");
 		GUI.Label (new Rect(x + 40, y + 20, width, height), "Easy Mode: " + (Define.DEBUG_EASYMISSION ? "ON" : "OFF"));
@@ -269,7 +268,7 @@ public class DebugScene : MonoBehaviour
 
 		x = 0;
 		y += height + 10;
-		width = (int)WIDTH;
+		width = WIDTH;
 		height = 120;
 		GUI.Box (new Rect(x + 20, y, width - 40, height), "Work");
 		GUI.Label (new Rect(x + 50, y + 20, width, height), "Now Work Level: " + missionNow + ", Star: " + GetWorkStar(missionNow) + ", Score: " + GetWorkScore(missionNow));
@@ -312,7 +311,7 @@ public class DebugScene : MonoBehaviour
 		x = 0;
 		x = 0;
 		y += height + 10 + 10;
-		width = (int)WIDTH;
+		width = WIDTH;
 		height = 80;
 		GUI.Box (new Rect(x + 20, y, width - 40, height), "Character");
 		if (GUI.Button(new Rect(x + 40, y + 30, width - 80, 40), "Unlock All Character")) {
@@ -322,7 +321,7 @@ public class DebugScene : MonoBehaviour
 
 		x = 0;
 		y += height + 10;
-		width = (int)WIDTH;
+		width = WIDTH;
 		height = 80;
 		GUI.Box (new Rect(x + 20, y, width - 40, height), "Language Settings - " + EasyStorage.LoadLanguage());
 		
@@ -376,7 +375,7 @@ public class DebugScene : MonoBehaviour
 
 		x = 0;
 		y += height + 10;
-		width = (int)WIDTH;
+		width = WIDTH;
 		height = 80;
 		string movieAd = Define.DEBUG_MOVIEAD_TAPJOY ? "Tapjoy" : (Define.DEBUG_MOVIEAD_ADFURIKUN ? "Adfurikun" : (Define.DEBUG_MOVIEAD_ADCOLONY ? "AdColony" : "---"));
 		GUI.Box (new Rect(x + 20, y, width - 40, height), "MovieAds " + movieAd);
@@ -434,14 +433,14 @@ public class DebugScene : MonoBehaviour
 		
 		x = 0;
 		y += height + 10 + 10;
-		width = (int)WIDTH;
+		width = WIDTH;
 		height = 80;
 		
 		// The countdown runs from UTC now to the stored present time.
 		DateTime present =  storageI.LoadDateTime();
 		DateTime now = DateTime.UtcNow;
 		TimeSpan left = present - now;
-		int seMinute = 0;
+		int ssecond = 0;
 		
 		// Negative parts are clamped to 0, so an overdue present shows 00:00:00.
 		int sday = left.Days;
@@ -453,10 +452,10 @@ public class DebugScene : MonoBehaviour
 		if (shour > 99) shour = 99;
 		int sminute = left.Minutes;
 		if (sminute < 0) sminute = 0;
-		seMinute = left.Seconds;
-		if (seMinute < 0) seMinute = 0;
+		ssecond = left.Seconds;
+		if (ssecond < 0) ssecond = 0;
 		
-		string presentLabel = String.Format("{0:D2}:{1:D2}:{2:D2}", shour, sminute, seMinute);
+		string presentLabel = String.Format("{0:D2}:{1:D2}:{2:D2}", shour, sminute, ssecond);
 		GUI.Box (new Rect(x + 20, y, width - 40, height), "Present: Next " + present.ToString() + " | Time " + presentLabel);
 		
 		y += 30;
@@ -470,9 +469,9 @@ public class DebugScene : MonoBehaviour
 		x = 320;
 		// Sets the next present one minute ahead of now.
 		if (GUI.Button (new Rect(x + 10, y, width - 40, height), "プレゼント待機1分前")) {
-			TimeSpan addsec = new TimeSpan(0, 0, 1, 0);
+			TimeSpan oneMinute = new TimeSpan(0, 0, 1, 0);
 			
-			storageI.SaveDateTime(now + addsec);
+			storageI.SaveDateTime(now + oneMinute);
 		}
 
 		bool returnGame = false;
@@ -610,12 +609,12 @@ public class DebugScene : MonoBehaviour
 	{
 		// The stored rate indexes this table. 0 means no clear, and 1 to 3 map to three down to
 		// one star. Any value of 4 or more shows "ERROR".
-		string[] rate = {"☆☆☆", "★★★", "★★☆", "★☆☆"};
+		string[] stars = {"☆☆☆", "★★★", "★★☆", "★☆☆"};
 		// Levels on screen are 1-based, while storage ids are 0-based.
 		int mID = level - 1;
-		int star = storageM.LoadRate(mID);
-		if (star < 4) {
-			return rate[star];
+		int rate = storageM.LoadRate(mID);
+		if (rate < 4) {
+			return stars[rate];
 		}
 		return "ERROR";
 	}
@@ -653,31 +652,31 @@ public class DebugScene : MonoBehaviour
 
 		// Once level reaches the UNLOCK_LV entry for a tutorial, that tutorial is marked as
 		// already shown.
-		if (level >= Define.UNLOCK_LV[29]) {
+		if (level >= Define.UNLOCK_LV[(int)Consts.UnlockType.FIRST]) {
 			Debug.Log("-SKIP FIRST T");
 			storage.SaveShowFirst(2);
 		}
-		if (level >= Define.UNLOCK_LV[32]) {
+		if (level >= Define.UNLOCK_LV[(int)Consts.UnlockType.ONETIMEITEM]) {
 			Debug.Log("-SKIP ONETIMEITEM T");
 			storageI.SaveTutorial(2);
 		}
 		
-		if (level >= Define.UNLOCK_LV[25]) {
+		if (level >= Define.UNLOCK_LV[(int)Consts.UnlockType.ENDLESS]) {
 			Debug.Log("-SKIP ENDLESS T");
 			storage.SaveShowEndless(3);
 			storage.SaveShowModeChange(2);
 		}
 		
-		int unlock = 0;
+		int endlessLv = 0;
 		// The endless level is the 1-based position of the last threshold at or below level. For
 		// example, thresholds {5,10} with level 7 give 1, and a level below every threshold gives
 		// 0.
 		for (int i = 0; i < Define.ENDLESS_UNLOCK_MISSIONCOUNT.Length; i++) {
 			if (Define.ENDLESS_UNLOCK_MISSIONCOUNT[i] <= level) {
-				unlock = i + 1;
+				endlessLv = i + 1;
 			}
 		}
-		storage.SaveEndlessLV(unlock);
+		storage.SaveEndlessLV(endlessLv);
 	}
 
 	/// <summary>

@@ -13,8 +13,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
         if ( stagecellLists == null ) {
             return;
         }
-        int sql_mission = storage.LoadMissionSize() / Define.STAGE_COUNT;
-        Debug.Log( "mission = " + sql_mission );
+        int cleared_maps = storage.LoadMissionSize() / Define.STAGE_COUNT;
+        Debug.Log( "mission = " + cleared_maps );
         // Stage 0 has no gate; each stage i is gated by the star count earned through stage i-1
         // against gates[i].value.
         for ( int i = 1; i < stagecellLists.Length; i++ ) {
@@ -23,8 +23,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
             int gate_num = gates[i].value;
             // Stages whose index is within the number of completed mission groups are flagged as
             // reached; the mission size is divided by STAGE_COUNT to get that group count.
-            bool mode = i <= sql_mission;
-            stagecellLists[i].SetGateNum( score_now, gate_num, mode );
+            bool reached = i <= cleared_maps;
+            stagecellLists[i].SetGateNum( score_now, gate_num, reached );
         }
     }
 
@@ -330,7 +330,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
         }
         sequence = Consts.GameSequence.GAMESTOP;
 
-        scoreboards[0].SetUseShare();
+        scoreboards[(int)Consts.ScoreBoardType.RESULT].SetUseShare();
         yield return new WaitForSeconds( 0.2f );
 
         // every play share は ScreenshotPreview での画像で代替なのでexec_capture不要
@@ -361,7 +361,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
                 break;
             case 3:
                 // every playへのシェア
-                everyplayRecorder.Share( (int)gamemode == 0 ? missionNo : endlessLV, GetFinalScore() );
+                everyplayRecorder.Share( gamemode == Consts.GameMode.NORMAL ? missionNo : endlessLV, GetFinalScore() );
                 KPI.ShareResult( gamemode, "EveryPlay", GameLevel(), GetFinalScore() );
                 KPI.Share( KPI.SharePoint.Result, "EveryPlay", null );
                 break;
@@ -428,26 +428,26 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
     }
 
     // バナー広告の表示
-    void ShowBanner( bool flg ) {
-        Debug.Log ( "ShowBanner(" + flg + ") START" );
+    void ShowBanner( bool show ) {
+        Debug.Log ( "ShowBanner(" + show + ") START" );
         if (Define.USE_ADMOB) {
-            if ( flg ) { // 表示
+            if ( show ) { // 表示
                 mobileAdsManager.ShowBannerView();
             }
             else { // 非表示
                 mobileAdsManager.HideBannerView();
             }
         }
-        Debug.Log ( "ShowBanner(" + flg + ") END" );
+        Debug.Log ( "ShowBanner(" + show + ") END" );
     }
 
     // インタースティシャル広告の表示
-    void ShowInterstitial( bool flg ) {
+    void ShowInterstitial( bool show ) {
         if (!Utility.IsNetworkConnected()) {
-            Debug.Log ( "ShowInterstitial(" + flg + ") !Utility.IsNetworkConnected()" );
+            Debug.Log ( "ShowInterstitial(" + show + ") !Utility.IsNetworkConnected()" );
             return;
         }
-        Debug.Log ( "ShowInterstitial(" + flg + ") START" );
+        Debug.Log ( "ShowInterstitial(" + show + ") START" );
         int settingCount = storage.LoadAdRatioInterstitialCount();
         int settingTime = storage.LoadAdRatioInterstitialTime();
         int currentTime = (int) Time.realtimeSinceStartup;
@@ -494,7 +494,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
         Debug.Log ( "adInterstitialShowCount=" + adInterstitialShowCount + ", adInterstitialLastShowTime=" + adInterstitialLastShowTime + ", currentTime=" + currentTime );
         Debug.Log ( "canShow=" + canShow );
         if ( !canShow ) {
-            Debug.Log ( "ShowInterstitial(" + flg + ") CAN NOT" );
+            Debug.Log ( "ShowInterstitial(" + show + ") CAN NOT" );
             // インタースティシャル広告をロードする
             if ( !mobileAdsManager.IsInterstitialLoaded() ) {
                 mobileAdsManager.RequestLoadInterstitial();
@@ -502,7 +502,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
             return;
         }
         if (Define.USE_ADMOB) {
-        if ( flg ) { // 表示
+        if ( show ) { // 表示
             if ( mobileAdsManager != null ) {
                 // The handlers are attached once only; adding them on every call would fire them
                 // repeatedly.
@@ -535,7 +535,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
             }
         }
         }
-        Debug.Log ( "ShowInterstitial(" + flg + ") END" );
+        Debug.Log ( "ShowInterstitial(" + show + ") END" );
     }
 
     private delegate void InterstitialClosedCallback();
@@ -578,7 +578,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
         }
         unlockcharacters = new List< int > ();
         nextunlockcharacters = new List< int[] > ();
-        bool flg       = IsGameModeNormal();
+        bool isNormal  = IsGameModeNormal();
         long score     = GetFinalScore();
         int  depth     = GetDepthINT();
         int  gemcount  = ( countRUBY + countEMERALD + countSAPPHIRE + countORICHALCUM );
@@ -587,10 +587,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
         int  equipment = currentEquipment.id;
         for ( int i = 0; i < characters.Length; i++ ) {
             // Only locked characters at or below the stored unlock version are checked.
-            if ( storage.LoadUnlockCharaList( i ) == 0 && characters[ i ].version <= storage.LoadUnlockCharacter() ) {
+            if ( storage.LoadUnlockCharaList( i ) == Define.AUTOMATA_UNLOCK_CLOSE && characters[ i ].version <= storage.LoadUnlockCharacter() ) {
                 long rate = characters[ i ].IsCharacterUnlocked(
                     storage,
-                    flg,
+                    isNormal,
                     score,
                     depth,
                     gemcount,
@@ -611,11 +611,11 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
                     // "next unlock" hint. value must not be 0.
                     long per   = rate*100/value;
                     if ( per >= 50 ) {
-                        int[] add = new int[3];
-                        add[0] = i;
-                        add[1] = (int)rate;
-                        add[2] = (int)value;
-                        nextunlockcharacters.Add( add );
+                        int[] candidate = new int[3];
+                        candidate[0] = i;
+                        candidate[1] = (int)rate;
+                        candidate[2] = (int)value;
+                        nextunlockcharacters.Add( candidate );
                     }
                 }
                 
@@ -657,10 +657,10 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
             Debug.Log( "rand = " + randam + " / randoffset = " + randoffset );
             if ( randam == 0 ) { // N%の確率で発表
                 randam = Utility.Random0ToN( nextunlockcharacters.Count-1 ); // 複数該当した場合はランダムで
-                int[] add = nextunlockcharacters[ randam ];
-                chara_no = add[0];
-                rate     = add[1];
-                value    = add[2];
+                int[] candidate = nextunlockcharacters[ randam ];
+                chara_no = candidate[0];
+                rate     = candidate[1];
+                value    = candidate[2];
                 randoffset = 1;
             }
             else {
@@ -819,20 +819,20 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
 
     // スコアボードセット
     void SetScoreBoardNum( int i ) {
-        bool flg       = IsGameModeNormal();
+        bool isNormal  = IsGameModeNormal();
         int  goal      = gaugeMission.max;
         int  depth     = GetDepthINT();
         int  depth2    = GetDepthDEC();
         long score     = GetFinalScore();
         // A new high score only counts for board 0; -99 means no previous score, so no improvement
         // is shown.
-        bool isBeat    = oldHighScore < score && i == 0;
+        bool isBeat    = oldHighScore < score && i == (int)Consts.ScoreBoardType.RESULT;
         long improve   = -99;
         if ( isBeat && oldHighScore != -99 ) {
             improve = score - oldHighScore;
         }
         // スコアの格納
-        int mission    = ( flg ? ( missionNo + 1 ) : 0 );
+        int mission    = ( isNormal ? ( missionNo + 1 ) : 0 );
         // SetNum takes these values in this fixed order.
         scoreboards[i].SetNum( new long[] {
             countRUBY,
@@ -857,8 +857,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
         if ( !checkScoreBoard ) { // 何もないので終わり
             return;
         }
-        int i = 0;
-        scoreboards[i].PlayGaugeAnim();
+        scoreboards[(int)Consts.ScoreBoardType.RESULT].PlayGaugeAnim();
         checkScoreBoard = false;
     }
 
@@ -869,14 +868,14 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
         }
     }
 
-    void UpdateOptionPage( int i ) {
-        if ( i != 0 ) {
-            manageOptions.Move( i );
+    void UpdateOptionPage( int delta ) {
+        if ( delta != 0 ) {
+            manageOptions.Move( delta );
         }
-        if ( i != 0 ) {
+        if ( delta != 0 ) {
             manageSound.PlayPaperIN();
         }
-        int button = 5; // option
+        int button = (int)Consts.ButtonCategory.OPTION_PAGE;
         // Arrow buttons hide on the first and last option pages.
         ButtonObject( button, 1 ).SetActive( !manageOptions.IsFirstPage() );
         ButtonObject( button, 2 ).SetActive( !manageOptions.IsLastPage() );
@@ -928,8 +927,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
         Debug.Log( "New index is " + UIPopupList.current.index );
         PopupViewActive( false );
         // プルダウンの内容で更新
-        int maginification = UIPopupList.current.index;
-        cellLists[cellCategory][cellNo].changeMagnification( maginification );
+        cellLists[cellCategory][cellNo].changeMagnification( UIPopupList.current.index );
         if ( sequence == Consts.GameSequence.SHOPWAIT ) {
             manageSound.PlaySelect();
         }
@@ -945,21 +943,21 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
     }
 
     // プルダウンの内容を表示して良いか確認
-    void PopupViewActive( int type, bool flg) {
-        popuplistView.transform.localScale = ( flg ? Vector3.one : Vector3.zero );
+    void PopupViewActive( int type, bool show) {
+        popuplistView.transform.localScale = ( show ? Vector3.one : Vector3.zero );
         for ( int i = 0; i < popuplists.Length; i++ ) {
-            Vector3 scale = flg ? Vector3.one : Vector3.zero;
-            // Type -1 applies flg to every list; otherwise only that list is shown.
+            Vector3 scale = show ? Vector3.one : Vector3.zero;
+            // Type -1 applies show to every list; otherwise only that list is shown.
             if ( type != -1 ) {
-                scale = ( ( flg && type == i ) ? Vector3.one : Vector3.zero );
+                scale = ( ( show && type == i ) ? Vector3.one : Vector3.zero );
             }
             popuplists[i].transform.localScale = scale;
         }
     }
 
     // プルダウンの内容を表示して良いか確認
-    void PopupViewActive( bool flg ) {
-        PopupViewActive( -1, flg );
+    void PopupViewActive( bool show ) {
+        PopupViewActive( -1, show );
     }
 
     void OnGUI () {

@@ -331,20 +331,20 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		float inputVertical   = UnityEngine.Input.GetAxisRaw("Vertical");
 		if (prevInputHorizontal > -0.2f && inputHorizontal <= -0.2f) { OnRelease(1);  }
 		if (prevInputHorizontal <  0.2f && inputHorizontal >=  0.2f) { OnRelease(0);  }
-		if (prevInputVertical   > -0.2f && inputVertical   <  -0.2f) { OnRelease(99); }
+		if (prevInputVertical   > -0.2f && inputVertical   <  -0.2f) { OnRelease((int)Consts.MineTapPoint.TAP_AREA_NOTOUCHPANEL); }
 		prevInputHorizontal = inputHorizontal;
 		prevInputVertical   = inputVertical;
 
 		if (tapstack != null && tapstack.Count > 0) {
 			if (sequence == Consts.GameSequence.WAIT || sequence == Consts.GameSequence.TUTORIALWAIT || sequence == Consts.GameSequence.SHOPWAIT || sequence == Consts.GameSequence.TITLE || showTitleTutorial) {
-				TapInfo t = (TapInfo)tapstack [0];
+				TapInfo t = tapstack [0];
 				int area = t.area;
 				tapstack.RemoveAt (0);
 				if (sequence == Consts.GameSequence.TITLE || (sequence != Consts.GameSequence.TUTORIALWAIT && showTitleTutorial)) {
 					if (area == 5555 || area == 3333 || area == 1111) {
 						NextTutorial (area);
 						area = -1;
-					} else if (area == 1000) {
+					} else if (area == (int)Consts.MineTapPoint.TAP_AREA_DELIVER) {
 					} else {
 						area = -1;
 					}

@@ -211,7 +211,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		}
 		if (automata != null && automata.character != null) {
 			Character c = automata.character;
-			v += (i == 0) ? c.power : (i == 1) ? c.battery : c.alchemy;
+			v += (i == (int)Consts.PowerUpType.POWER) ? c.power : (i == (int)Consts.PowerUpType.BATTERY) ? c.battery : c.alchemy;
 		}
 		return v;
 	}
@@ -226,7 +226,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	{
 		int ng = (int)Consts.ButtonType.PUK_POWER_LV1_NG - (int)Consts.ButtonType.PUK_POWER_LV1;
 		int buy = (int)Consts.ButtonType.PUK_POWER_LV1_BUY - (int)Consts.ButtonType.PUK_POWER_LV1;
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < (int)Consts.PowerUpType.MAX; i++) {
 			int lv = storage.LoadPowerUpKitRank((Consts.PowerUpType)i);
 			statusLVs[i] = lv;
 			bool canbuy = lv < 5 && CanBuy(shops[i * 5 + lv]);
@@ -576,16 +576,16 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private void BatteryInit()
 	{
 		// やりくり: 予備のバッテリーで倍
-		batteryMax = StatusValue(1) * (UsesOnetime(Consts.OnetimeName.Makingdo) ? 2 : 1);
+		batteryMax = StatusValue((int)Consts.PowerUpType.BATTERY) * (UsesOnetime(Consts.OnetimeName.Makingdo) ? 2 : 1);
 		batteryCount = batteryMax;
 		canUseBattery = true;
 	}
 
 	private void UpdateBattery()
 	{
-		bool use = getMission().battery;
-		SetNums(Consts.NumCategory.BATTERY_COUNT, use ? batteryCount : -1);
-		SetNums(Consts.NumCategory.BATTERY_MAXCOUNT, use ? batteryMax : -1);
+		bool usesBattery = getMission().battery;
+		SetNums(Consts.NumCategory.BATTERY_COUNT, usesBattery ? batteryCount : -1);
+		SetNums(Consts.NumCategory.BATTERY_MAXCOUNT, usesBattery ? batteryMax : -1);
 	}
 
 	// バーストメーターが再び満ちるまでの秒数

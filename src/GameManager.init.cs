@@ -236,7 +236,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			gamePositions[i] = gameViews[i].transform.localPosition;
 		}
 		yield return null;
-		max = 22;
+		max = (int)Consts.ButtonCategory.MAX;
 		buttons = new Button[max][];
 		buttonPositions = new Vector3[max];
 		for (int i = 0; i < max; i++)
@@ -279,16 +279,16 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			}
 		}
 		yield return null;
-		max = 34;
+		max = (int)Consts.NumCategory.MAX;
 		nums = new Num[max][];
 		numsPositions = new Vector3[max];
-		for (int use = 0; use < max; use++)
+		for (int i = 0; i < max; i++)
 		{
-			Consts.NumCategory category = (Consts.NumCategory)use;
+			Consts.NumCategory category = (Consts.NumCategory)i;
 			// Each counter gets one Num per digit. The depth depends only on the category, so
 			// every digit of a counter sits on the same layer.
-			nums[use] = new Num[Define.NUM_MAX_DIGIT_MAIN[use]];
-			for (int digit = 0; digit < Define.NUM_MAX_DIGIT_MAIN[use]; digit++)
+			nums[i] = new Num[Define.NUM_MAX_DIGIT_MAIN[i]];
+			for (int digit = 0; digit < Define.NUM_MAX_DIGIT_MAIN[i]; digit++)
 			{
 				int depth = 110;
 				switch (category)
@@ -332,12 +332,12 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 					depth = 13;
 					break;
 				}
-				GameObject numObject = Num.Instantiate(numsViews[use], depth);
-				nums[use][digit] = numObject.GetComponentInChildren<Num>();
+				GameObject numObject = Num.Instantiate(numsViews[i], depth);
+				nums[i][digit] = numObject.GetComponentInChildren<Num>();
 			}
-			numsPositions[use] = numsViews[use].transform.localPosition;
+			numsPositions[i] = numsViews[i].transform.localPosition;
 			// Yields after counters 0, 10, 20 and 30 to spread the build over several frames.
-			if (use % 10 == 0)
+			if (i % 10 == 0)
 			{
 				yield return null;
 			}
@@ -387,7 +387,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			}
 		}
 		yield return null;
-		max = 3;
+		max = (int)Consts.CutlineType.MAX;
 		cutlines = new Cutline[max];
 		for (int i = 0; i < max; i++)
 		{
@@ -429,11 +429,11 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			}
 		}
 		yield return null;
-		GameObject obj = Instantiate(Resources.Load("NewUnlockDialog")) as GameObject;
+		GameObject unlockDialogObject = Instantiate(Resources.Load("NewUnlockDialog")) as GameObject;
 		// With false, the prefab keeps its own local layout under the main view instead of its
 		// world position.
-		obj.transform.SetParent(rootMainView.transform, false);
-		newUnlockDialog = obj.GetComponent<NewUnlockDialog>();
+		unlockDialogObject.transform.SetParent(rootMainView.transform, false);
+		newUnlockDialog = unlockDialogObject.GetComponent<NewUnlockDialog>();
 		newUnlockDialog.gameManager = this;
 		yield return null;
 		unlockcharacters = new List<int>();
@@ -448,7 +448,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		yield return null;
 		randoffset = 1;
 		characterSelect.OnSelect = CharacterButtonSelect;
-		statusLVs = new int[3];
+		statusLVs = new int[(int)Consts.PowerUpType.MAX];
 		for (int i = 0; i < statusLVs.Length; i++)
 		{
 			statusLVs[i] = 0;

@@ -154,7 +154,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
 				missions [i] = new MissionStageData[pages [i]];
 			}
 			currentMission = new MissionStageData (0);
-			int iii = -99;
+			int currentMap = -99;
 			int n = 0;
 			foreach (Dictionary<string,object> data in missionList) {
 				object obj;
@@ -163,11 +163,11 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
 				if (version <= storage.LoadUnlockMission ()) {
 					data.TryGetValue ("id", out obj);
 					int id = Convert.ToInt32 (obj);
-					if (iii != id) {
-						iii = id;
+					if (currentMap != id) {
+						currentMap = id;
 						n = 0;
 					}
-					missions [iii] [n] = new MissionStageData (data);
+					missions [currentMap] [n] = new MissionStageData (data);
 					missionMax++;
 					// n advances for kept rows only, so a skipped row uses up no slot in its map.
 					n++;
@@ -201,8 +201,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
 					// maps up to that many full blocks of stages.
 					stage = (i <= mission ? true : false);
 				}
-				Consts.StageBGType type = Consts.StageBGType.MAP;
-				GameObject stagecellObject = StageCell.Instantiate (ViewObject (Consts.ViewCategory.STAGESCROLLVIEW), hash, type, i, max, star, need, stage);
+				GameObject stagecellObject = StageCell.Instantiate (ViewObject (Consts.ViewCategory.STAGESCROLLVIEW), hash, Consts.StageBGType.MAP, i, max, star, need, stage);
 				StageCell stagecell = stagecellObject.GetComponentInChildren<StageCell> ();
 				// Waits until the cell reports it is set up before storing it and moving on.
 				while (stagecell.Initialized == false) {
@@ -212,8 +211,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
 
 				// ページライトセットアップ
 				GameObject lightObject = PageLight.Instantiate (PageLightView, i);
-				PageLight pagelight = lightObject.GetComponentInChildren<PageLight> ();
-				pagelights [i] = pagelight;
+				pagelights [i] = lightObject.GetComponentInChildren<PageLight> ();
 				yield return null;
 			}
 			// The field is only assigned once every cell is built, so other code never sees a
@@ -251,29 +249,28 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
 
 		yield return null;
 		Consts.ViewCategory[] categories = new Consts.ViewCategory[] { Consts.ViewCategory.SCROLL_EQUIPMENT, Consts.ViewCategory.SCROLL_GEMTRADE, Consts.ViewCategory.SCROLL_PURCHASE };
-		max = 3;
+		max = (int)Consts.CellType.MAX;
 		Cell[][] tempCellLists = new Cell[max][];
 		for (int i = 0; i < max; i++) {
 			// Slot zero (STATUS) gets no cell list; list i takes the shops counted in slot i + 1.
 			tempCellLists [i] = new Cell[counts [i + 1]];
 			Consts.ViewCategory category = categories [i];
 			for (int j = 0; j < tempCellLists [i].Length; j++) {
-				int cnt = 0;
+				int shopIndex = 0;
 				// Sums the counts up to slot i to find where this list's shops start in the shops
-				// array. For example, with counts 2, 5, 3 and i = 1, j = 0, cnt = 2 + 5 + 0 = 7.
+				// array. For example, with counts 2, 5, 3 and i = 1, j = 0, shopIndex = 2 + 5 + 0 = 7.
 				// This relies on shops being ordered by type in the same order as the slots.
 				for (int k = i; k >= 0; k--) {
-					cnt += counts [k];
+					shopIndex += counts [k];
 				}
-				cnt += j;
-				GameObject cellObject = Cell.Instantiate (ViewObject (category), (Consts.CellType)i, j, shops [cnt], IsUnlock (shops [cnt].lv));
+				shopIndex += j;
+				GameObject cellObject = Cell.Instantiate (ViewObject (category), (Consts.CellType)i, j, shops [shopIndex], IsUnlock (shops [shopIndex].lv));
 
 				Cell cell = cellObject.GetComponentInChildren<Cell> ();
 				// Cells for items above the stored unlock level are created but hidden.
-				cell.gameObject.SetActive (shops [cnt].version <= storage.LoadUnlockItem ());
+				cell.gameObject.SetActive (shops [shopIndex].version <= storage.LoadUnlockItem ());
 				if (i == 0) {
-					bool flg = IsUnlock (cell.shopdata.lv);
-					cell.SetUnlock (flg, true);
+					cell.SetUnlock (IsUnlock (cell.shopdata.lv), true);
 				}
 				tempCellLists [i] [j] = cell;
 			}
@@ -367,8 +364,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig {
 
 		// KPIボタンの設定値を送る
 		KPI.Boot();
-		KPI.Setting(KPI.GameSettingEvent.BGM,storage.LoadSound(0));
-		KPI.Setting(KPI.GameSettingEvent.SE,storage.LoadSound(1));
+		KPI.Setting(KPI.GameSettingEvent.BGM,storage.LoadSound(Consts.SoundType.BGM));
+		KPI.Setting(KPI.GameSettingEvent.SE,storage.LoadSound(Consts.SoundType.SE));
 		KPI.Setting(KPI.GameSettingEvent.ShowTutorial,storage.LoadTutorial());
 		KPI.Setting(KPI.GameSettingEvent.PlayMovieShare,storage.LoadEverPlay());
 		KPI.Setting(KPI.GameSettingEvent.Language,Localization.language);

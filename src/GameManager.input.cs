@@ -135,8 +135,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 									// The help topic is taken from the enum name, so the POWER,
 									// BATTERY and ALCHEMY suffixes must match what SetStatus
 									// expects.
-									string helpstatus = type.ToString ().Replace ("SHOP_HELP_", string.Empty);
-									xellDialog.SetStatus (helpstatus);
+									xellDialog.SetStatus (type.ToString ().Replace ("SHOP_HELP_", string.Empty));
 									StartCoroutine (ShowStatusHelpDialog());
 									break;
 							}
@@ -165,40 +164,40 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 				case Consts.ButtonCategory.SHOP_STATUS_ALCHEMY:
 					switch (ns) {
 						case Consts.GameSequence.SHOPWAIT:
-							bool xelly = false;
-							Consts.ButtonType xellbt = Consts.ButtonType.PUK_POWER_LV1;
+							bool isPukButton = false;
+							Consts.ButtonType firstButton = Consts.ButtonType.PUK_POWER_LV1;
 							// Only types in these two numeric ranges open the item dialog. Any
 							// other type in these categories leaves the sequence unchanged.
-							if (116 <= (int)type && (int)type <= 130) {
-								xelly = true;
-								xellbt = Consts.ButtonType.PUK_POWER_LV1;
+							if ((int)Consts.ButtonType.PUK_POWER_LV1 <= (int)type && (int)type <= (int)Consts.ButtonType.PUK_ALCHEMY_LV5) {
+								isPukButton = true;
+								firstButton = Consts.ButtonType.PUK_POWER_LV1;
 							}
-							if (146 <= (int)type && (int)type <= 160) {
-								xelly = true; 
-								xellbt = Consts.ButtonType.PUK_POWER_LV1_BUY;
+							if ((int)Consts.ButtonType.PUK_POWER_LV1_BUY <= (int)type && (int)type <= (int)Consts.ButtonType.PUK_ALCHEMY_LV5_BUY) {
+								isPukButton = true; 
+								firstButton = Consts.ButtonType.PUK_POWER_LV1_BUY;
 							}
-							if (xelly) {
+							if (isPukButton) {
 								// The level slot is the offset from the range's first button,
 								// modulo 5. For example, an offset of 7 gives slot 2, and an
 								// offset of 0 gives slot 0.
-								int lvv = ((int)type - (int)xellbt) % 5;
+								int slot = ((int)type - (int)firstButton) % 5;
 								// The three status categories must stay consecutive after
 								// SHOP_STATUS_POWER, because this difference is used as the index
 								// into statusLVs. It is 0 for POWER, 1 for BATTERY and 2 for
 								// ALCHEMY.
-								int shoptype = (int)category - (int)Consts.ButtonCategory.SHOP_STATUS_POWER;
+								int statusIndex = (int)category - (int)Consts.ButtonCategory.SHOP_STATUS_POWER;
 								// A slot is buyable when the stored level has reached it, and
 								// counts as already bought when the stored level is past it. With
 								// a level of 2, slot 2 is buyable and not bought, and slot 1 is
 								// bought.
-								bool isbuyable = statusLVs [shoptype] >= lvv;
-								bool isbought = statusLVs [shoptype] > lvv;
-								int indexx = (int)type - (int)xellbt;
+								bool isbuyable = statusLVs [statusIndex] >= slot;
+								bool isbought = statusLVs [statusIndex] > slot;
+								int shopIndex = (int)type - (int)firstButton;
 								// The full offset, not the slot, selects the shops entry. Both
 								// button ranges map onto the same shops entries. The dialog shows
 								// SOLD for a bought slot or one not yet reachable, and BUY
 								// otherwise.
-								shopDialog.Set (shops [indexx], isbought || !isbuyable ? (int)Consts.XellScale.SOLD : (int)Consts.XellScale.BUY);
+								shopDialog.Set (shops [shopIndex], isbought || !isbuyable ? (int)Consts.XellScale.SOLD : (int)Consts.XellScale.BUY);
 								sequence = Consts.GameSequence.PUKDIALOGPROCESS;
 							}
 							break;
@@ -231,8 +230,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 									// Every item is checked with no early exit. The flag only says
 									// whether at least one is selected.
 									for (int i = 0; i < onetimeItems.Length; i++) {
-										OnetimeItem item = onetimeItems [i];
-										if (item.IsSelected()) isSelected_OnetimeItem = true;
+										if (onetimeItems [i].IsSelected()) isSelected_OnetimeItem = true;
 									}
 									// Item toggles are blocked before the sequence changes, so the
 									// selection cannot change while play starts.
@@ -470,7 +468,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	public void OnRelease(int taparea) {
 		// Taps are dropped until the tap queue exists.
 		if (tapstack == null) return;
-		bool b = true;
+		bool accepts = true;
 		// Taps are queued only in these interactive sequences, or while the title tutorial is
 		// showing.
 		if (sequence != Consts.GameSequence.WAIT
@@ -479,16 +477,16 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			&& sequence != Consts.GameSequence.PRECEDE_TAP
 			&& sequence != Consts.GameSequence.SHOPWAIT
 			&& sequence != Consts.GameSequence.TITLE
-			&& !showTitleTutorial) b = false;
-		if (b) {
+			&& !showTitleTutorial) accepts = false;
+		if (accepts) {
 			// -1 means the tutorial allows any area. Otherwise only the area it names is accepted.
-			if (tutorial.CanTouchArea() != -1 && tutorial.CanTouchArea() != taparea) b = false;
+			if (tutorial.CanTouchArea() != -1 && tutorial.CanTouchArea() != taparea) accepts = false;
 			// After the first mine, taps are refused unless a recharge or battery allows them. The
 			// one exception is the tutorial: a tutorial touch point enables the battery.
 			if (isStarted && mineCounter > 1
 				&& !usesRecharge && !canUseBattery) {
 				if (sequence != Consts.GameSequence.TUTORIALWAIT) {
-					b = false;
+					accepts = false;
 				} else {
 					if (tutorial.touch () != (int)Consts.TutorialTouchPoint.NONE) {
 						canUseBattery = true;
@@ -496,9 +494,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 				}
 			}
 			// No taps are queued while a special rock or bonus time is running.
-			if (usesSpecialRock || usesBonusTime) b = false;
+			if (usesSpecialRock || usesBonusTime) accepts = false;
 		}
-		if (b) tapstack.Add(new TapInfo(taparea));
+		if (accepts) tapstack.Add(new TapInfo(taparea));
 	}
 
 	#endregion
@@ -507,7 +505,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		// Taps are ignored while the tutorial is waiting on its own animation.
 		if (showsTutorial && tutorial.IsWait()) return;
 		// This is true when any tutorial step is waiting for the player to advance it.
-		bool tuto = (showsTutorial && !showTitleTutorial)
+		bool tutorialWaiting = (showsTutorial && !showTitleTutorial)
 			|| (CheckShowFirst(Consts.TutorialSequence.DIALOG_2) && firstSequence == Consts.TutorialSequence.WAIT)
 			|| (CheckShowShop(Consts.TutorialSequence.DIALOG_2) && shopSequence == Consts.TutorialSequence.WAIT)
 			|| (CheckShowEndless(Consts.Mode.ENDLESS) && endlessSequence == Consts.TutorialSequence.WAIT)
@@ -516,7 +514,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			|| (CheckShowCharaChange(Consts.TutorialSequence.DIALOG_2) && charachangeSequence == Consts.TutorialSequence.WAIT);
 		// When a tutorial is waiting, the deliver area only advances the tutorial and never starts
 		// mining.
-		if (taparea == (int)Consts.MineTapPoint.TAP_AREA_DELIVER && tuto) {
+		if (taparea == (int)Consts.MineTapPoint.TAP_AREA_DELIVER && tutorialWaiting) {
 			tutorial.Next();
 			return;
 		} else if (taparea == (int)Consts.MineTapPoint.TAP_AREA_BURST) {

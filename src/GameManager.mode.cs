@@ -63,16 +63,16 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		sequence = Consts.GameSequence.RECHARGEIN;
 	}
 
-	// a: 続ける (b: 動画で / でなければオリハルコンで)、!a: リザルトへ戻る
-	private IEnumerator ProcessRecharge(bool a, bool b)
+	// continues: 続ける (usesMovie: 動画で / でなければオリハルコンで)、!continues: リザルトへ戻る
+	private IEnumerator ProcessRecharge(bool continues, bool usesMovie)
 	{
 		sequence = Consts.GameSequence.GAMESTOP;
-		if (!a) {
+		if (!continues) {
 			usesAdContinue = false;
 			yield return StartCoroutine(ShowPopup(Consts.PopupCategory.RECHARGE, false));
 			yield break;
 		}
-		if (b) {
+		if (usesMovie) {
 			// 結果は MovieManagerSuccess (RECHARGEWORK) / Failure (RECHARGEWAIT)
 			KPI.Continue(gamemode, KPI.ContinueSubEvent.MovieAD, GameLevel());
 			loadsAdContinue = true;

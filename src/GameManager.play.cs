@@ -234,9 +234,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	private IEnumerator PlayClock()
 	{
 		while (startsMission) {
-			bool use = getMission().battery;
+			bool usesBattery = getMission().battery;
 			Consts.GameSequence s = sequence;
-			if (use && batteryCount > 0 && !showsTutorial && !usesSpecialRock
+			if (usesBattery && batteryCount > 0 && !showsTutorial && !usesSpecialRock
 				&& (s == Consts.GameSequence.WAIT || s == Consts.GameSequence.PROCESS || s == Consts.GameSequence.GAMESTOP)) {
 				delayTime += Time.deltaTime;
 				if (delayTime >= BATTERY_SPAN) {
@@ -248,7 +248,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 					}
 				}
 			}
-			canUseBattery = !use || batteryCount > 0;
+			canUseBattery = !usesBattery || batteryCount > 0;
 			if (!canUseBattery && s == Consts.GameSequence.WAIT) {
 				startsMission = false;
 				sequence = Consts.GameSequence.GAMECLEAR;
@@ -364,9 +364,9 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			manageSound.PlayUnbreak();
 			return;
 		}
-		c.dug += StatusValue(0);
+		c.dug += StatusValue((int)Consts.PowerUpType.POWER);
 		rockCells[x, DIG_Y].dug = c.dug;
-		if (c.dug < c.life * Define.PUK_BASE[0]) {
+		if (c.dug < c.life * Define.PUK_BASE[(int)Consts.PowerUpType.POWER]) {
 			bonusCounter = 1;
 			manageSound.PlayTough();
 			return;
@@ -415,7 +415,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		int drop = 0;
 		if (Utility.IsRockTypeGem(t)) {
 			// 錬成力は PUK_BASE で宝石1個: 端数は次に砕いた岩へ持ち越す
-			int alchemy = StatusValue(2), unit = Define.PUK_BASE[2];
+			int alchemy = StatusValue((int)Consts.PowerUpType.ALCHEMY), unit = Define.PUK_BASE[(int)Consts.PowerUpType.ALCHEMY];
 			AddGem(t, (breakCounter * alchemy / unit - (breakCounter - 1) * alchemy / unit) * (c.treasure ? 3 : 1));
 		} else if (c.treasure) {
 			for (Consts.RockType g = Consts.RockType.RUBY; g <= Consts.RockType.SAPPHIRE; g++) {
@@ -554,20 +554,20 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	}
 
 	// 作業を途中でやめる時だけ確かめる (ポーズから。リザルトからは確かめない)
-	private bool CanShowWorkExitDialog(bool flag)
+	private bool CanShowWorkExitDialog(bool fromPause)
 	{
-		return flag && IsGameModeNormal() && startsMission;
+		return fromPause && IsGameModeNormal() && startsMission;
 	}
 
 	// はいでタイトル (true) かリトライ (false) へ。いいえでポーズのまま
-	private void ShowWorkExitDialog(bool flag)
+	private void ShowWorkExitDialog(bool toTitle)
 	{
 		messageDialog.SetType(MessageDialog.MessageDialogType.YES_NO, MessageDialog.MessageDialogColor.NORMAL);
 		messageDialog.SetText(Utility.LocalizeText("DIALOG-WORK-EXIT"), string.Empty);
 		messageDialog.OnYesClicked = delegate() {
 			manageSound.PlayOK();
 			if (sequence == Consts.GameSequence.PAUSEMENU) {
-				sequence = flag ? Consts.GameSequence.GAMEMISSIONEXIT : Consts.GameSequence.GAMERETRY;
+				sequence = toTitle ? Consts.GameSequence.GAMEMISSIONEXIT : Consts.GameSequence.GAMERETRY;
 			}
 		};
 		messageDialog.OnNoClicked = delegate() {

@@ -32,16 +32,15 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         tapguideL.Init();
         tapguideR.Init();
 
-        bool a = IsGameModeNormal();
-        bool b = IsGameModeEndless();
-        bool c = IsGameModeChallenge();
-        if (b) {
+        bool isEndless = IsGameModeEndless();
+        bool isChallenge = IsGameModeChallenge();
+        if (isEndless) {
             // Endless and challenge modes use the negative sentinel mission numbers -99 and -77,
             // not a real mission index. Normal mode keeps whatever missionNo it already had.
             missionNo = -99;    // エンドレスは99
             SetEndlessLV();
         } else
-        if (c) {
+        if (isChallenge) {
             missionNo = -77;    // チャレンジは77
         }
         // -99 marks the old high score and depth as not yet recorded for this session.
@@ -103,7 +102,6 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         bgCounter = 0;
         bgStopper = false;
 
-        Vector3 initialPos = Vector3.zero;
         // BG_MAX + ROCK_MAX_Y_OFFSET background rows are built, which covers the extra rows beyond
         // the visible background.
         for (int i=0; i<(Define.BG_MAX+Define.ROCK_MAX_Y_OFFSET); i++)
@@ -201,7 +199,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
         //-------------------------------------------------
         // アクティブー設定
         //-------------------------------------------------
-        for (int i=0; i<22; i++)
+        for (int i=0; i<(int)Consts.ButtonCategory.MAX; i++)
         {
             // The first 22 button groups are reset to their stored positions. Each button is
             // cleared to position zero and made touchable before the per-group layout below.
@@ -213,23 +211,22 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
             }
         }
         // ボタン配置設定
-        int counter = 0;
+        int category = 0;
 
-        counter = (int)Consts.ButtonCategory.PURCHASE;
-        ButtonObject(counter, 0).type = Consts.ButtonType.PURCHASE;
+        category = (int)Consts.ButtonCategory.PURCHASE;
+        ButtonObject(category, 0).type = Consts.ButtonType.PURCHASE;
 
-        counter = (int)Consts.ButtonCategory.PURCHASE_INFORMATION;
-        ButtonObject(counter, 0).type = Consts.ButtonType.CANCEL_SQUARE;
-        ButtonObject(counter, 1).type = Consts.ButtonType.PURCHASE_SCTRANSACTION;
-        ButtonObject(counter, 2).type = Consts.ButtonType.PURCHASE_SETTLEMENT;
+        category = (int)Consts.ButtonCategory.PURCHASE_INFORMATION;
+        ButtonObject(category, 0).type = Consts.ButtonType.CANCEL_SQUARE;
+        ButtonObject(category, 1).type = Consts.ButtonType.PURCHASE_SCTRANSACTION;
+        ButtonObject(category, 2).type = Consts.ButtonType.PURCHASE_SETTLEMENT;
         int localCounter;
-        for (int i=0; i<ButtonSize(counter); i++)
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             localCounter = i;
 
             if (i == 0) {
-                localCounter = localCounter;
                 locX = +65; locY = +87;
             }
             if (i >= 1 && i <= 2) {
@@ -238,21 +235,20 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
                 // The same pattern with other widths is used for the other popups.
                 locX = -35 * (1 - localCounter * 2); locY = -84;
             }
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.TITLE;
-        ButtonObject(counter, 0).type = Consts.ButtonType.TITLE_GAMEPLAY;
-        ButtonObject(counter, 1).type = Consts.ButtonType.SHOP_IN;
-        ButtonObject(counter, 2).type = Consts.ButtonType.CHARACHANGE_IN;
-        for (int i=0; i<ButtonSize(counter); i++)
+        category = (int)Consts.ButtonCategory.TITLE;
+        ButtonObject(category, 0).type = Consts.ButtonType.TITLE_GAMEPLAY;
+        ButtonObject(category, 1).type = Consts.ButtonType.SHOP_IN;
+        ButtonObject(category, 2).type = Consts.ButtonType.CHARACHANGE_IN;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             localCounter = i;
 
             if (i == 0) {
-                localCounter = localCounter;
                 locX = +20; locY = -48;
             }
             if (i >= 1 && i <= 2) {
@@ -260,151 +256,147 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
                 // Index 1 gives -60 and index 2 gives +60.
                 locX = -60 * (1 - localCounter * 2); locY = -48;
             }
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
-        ButtonObject(counter, 1).gameObject.SetActive( IsUnlock(Consts.UnlockType.SHOP) );
-        ButtonObject(counter, 2).gameObject.SetActive( IsUnlock(Consts.UnlockType.CHARACHANGE) );
+        ButtonObject(category, 1).gameObject.SetActive( IsUnlock(Consts.UnlockType.SHOP) );
+        ButtonObject(category, 2).gameObject.SetActive( IsUnlock(Consts.UnlockType.CHARACHANGE) );
 
 
-        counter = (int)Consts.ButtonCategory.TITLE_MODECHANGE;
-        ButtonObject(counter, 0).type = Consts.ButtonType.MODECHANGE_WORK;
+        category = (int)Consts.ButtonCategory.TITLE_MODECHANGE;
+        ButtonObject(category, 0).type = Consts.ButtonType.MODECHANGE_WORK;
         // The locked variant is used until the mode is unlocked, so the same slot shows a
         // different button type.
-        ButtonObject(counter, 1).type = (!IsUnlock(Consts.UnlockType.ENDLESS)) ? Consts.ButtonType.MODECHANGE_ENDLESS_NOT : Consts.ButtonType.MODECHANGE_ENDLESS;
-        ButtonObject(counter, 2).type = (!IsUnlock(Consts.UnlockType.CHALLENGE)) ? Consts.ButtonType.MODECHANGE_CHALLENGE_NOT : Consts.ButtonType.MODECHANGE_CHALLENGE;
-        for (int i=0; i<ButtonSize(counter); i++)
+        ButtonObject(category, 1).type = (!IsUnlock(Consts.UnlockType.ENDLESS)) ? Consts.ButtonType.MODECHANGE_ENDLESS_NOT : Consts.ButtonType.MODECHANGE_ENDLESS;
+        ButtonObject(category, 2).type = (!IsUnlock(Consts.UnlockType.CHALLENGE)) ? Consts.ButtonType.MODECHANGE_CHALLENGE_NOT : Consts.ButtonType.MODECHANGE_CHALLENGE;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             if (i == 0) { locX = -36; locY =   0;}
             if (i == 1) { locX = +36; locY =   0;}
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
         // The challenge button keeps its type but is hidden. The loop above places only slots 0
         // and 1, so slot 2 stays at zero.
-        ButtonObject(counter, 2).SetActive(false);
+        ButtonObject(category, 2).SetActive(false);
 
 
-        counter = (int)Consts.ButtonCategory.STATUS;
-        ButtonObject(counter, 0).type = Consts.ButtonType.TITLE_OPTION;
-        ButtonObject(counter, 1).type = (!IsUnlock(Consts.UnlockType.ENDLESS)) ? Consts.ButtonType.TITLE_LEADERBOARD_NOT : Consts.ButtonType.TITLE_LEADERBOARD;
-        ButtonObject(counter, 2).type = (!IsUnlock(Consts.UnlockType.CHARACHANGE)) ? Consts.ButtonType.TITLE_ACHIEVEMENT_NOT : Consts.ButtonType.TITLE_ACHIEVEMENT;
-        ButtonObject(counter, 3).type = Consts.ButtonType.TITLE_SHARE;
+        category = (int)Consts.ButtonCategory.STATUS;
+        ButtonObject(category, 0).type = Consts.ButtonType.TITLE_OPTION;
+        ButtonObject(category, 1).type = (!IsUnlock(Consts.UnlockType.ENDLESS)) ? Consts.ButtonType.TITLE_LEADERBOARD_NOT : Consts.ButtonType.TITLE_LEADERBOARD;
+        ButtonObject(category, 2).type = (!IsUnlock(Consts.UnlockType.CHARACHANGE)) ? Consts.ButtonType.TITLE_ACHIEVEMENT_NOT : Consts.ButtonType.TITLE_ACHIEVEMENT;
+        ButtonObject(category, 3).type = Consts.ButtonType.TITLE_SHARE;
 
-        for (int i=0; i<ButtonSize(counter); i++)
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             if (i == 0) { locX = -64;}
             if (i == 1) { locX = -32;}
             if (i == 2) { locX =   0;}
             if (i == 3) { locX = +32;}
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.OPTION_PAGE;
-        ButtonObject(counter, 0).type = Consts.ButtonType.CANCEL_SQUARE;
-        ButtonObject(counter, 1).type = Consts.ButtonType.PAGE_PREV;
-        ButtonObject(counter, 2).type = Consts.ButtonType.PAGE_NEXT;
-        for (int i=0; i<ButtonSize(counter); i++)
+        category = (int)Consts.ButtonCategory.OPTION_PAGE;
+        ButtonObject(category, 0).type = Consts.ButtonType.CANCEL_SQUARE;
+        ButtonObject(category, 1).type = Consts.ButtonType.PAGE_PREV;
+        ButtonObject(category, 2).type = Consts.ButtonType.PAGE_NEXT;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             localCounter = i;
 
             if (i == 0) {
-                localCounter = localCounter;
                 locX = +60; locY = +80;
             }
             if (i >= 1 && i <= 2) {
                 localCounter -= 1;
                 locX = -48 * (1 - localCounter * 2); locY = -76;
             }
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
         UpdateOptionPage(0);
 
-        counter = (int)Consts.ButtonCategory.OPTION_SWITCH;
-        for (int i=0; i<ButtonSize(counter); i++)
+        category = (int)Consts.ButtonCategory.OPTION_SWITCH;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             int j = (int)Consts.ButtonType.SWITCH_BGM;
             // Button types follow OPTION_BGM in enum order, so the OPTION enum values have to stay
             // consecutive and match the button count.
-            ButtonObject(counter, i).type = (Consts.ButtonType)(j+i);
+            ButtonObject(category, i).type = (Consts.ButtonType)(j+i);
 
             float locX = 0, locY = 0;
             localCounter = i;
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.OPTION_LANGUAGE;
-        for (int i=0; i<ButtonSize(counter); i++)
+        category = (int)Consts.ButtonCategory.OPTION_LANGUAGE;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             int j = (int)Consts.ButtonType.LANGUAGE_EN_US;
             // This needs TERM_ALL and the types after it to be consecutive.
-            ButtonObject(counter, i).type = (Consts.ButtonType)(j+i);
+            ButtonObject(category, i).type = (Consts.ButtonType)(j+i);
 
             float locX = 0, locY = 0;
             localCounter = i;
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.OPTION_LINK;
-        for (int i=0; i<ButtonSize(counter); i++)
+        category = (int)Consts.ButtonCategory.OPTION_LINK;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             int j = (int)Consts.ButtonType.LINK_TERMS;
             // This needs MISSION_1 and the types after it to be consecutive.
-            ButtonObject(counter, i).type = (Consts.ButtonType)(j+i);
+            ButtonObject(category, i).type = (Consts.ButtonType)(j+i);
 
             float locX = 0, locY = 0;
             localCounter = i;
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.MISSION_SELECT;
-        ButtonObject(counter, 0).type = Consts.ButtonType.MISSION_CANCEL;
-        ButtonObject(counter, 1).type = Consts.ButtonType.PAGE_PREV;
-        ButtonObject(counter, 2).type = Consts.ButtonType.PAGE_NEXT;
-        for (int i=0; i<ButtonSize(counter); i++)
+        category = (int)Consts.ButtonCategory.MISSION_SELECT;
+        ButtonObject(category, 0).type = Consts.ButtonType.MISSION_CANCEL;
+        ButtonObject(category, 1).type = Consts.ButtonType.PAGE_PREV;
+        ButtonObject(category, 2).type = Consts.ButtonType.PAGE_NEXT;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             localCounter = i;
 
             if (i == 0) {
-                localCounter = localCounter;
                 locX = +40; locY = +84;
             }
             if (i >= 1 && i <= 2) {
                 localCounter -= 1;
                 locX = -69 * (1 - localCounter * 2); locY = +0;
             }
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
         UpdatePageButton();
 
-        counter = (int)Consts.ButtonCategory.MISSION_INFORMATION;
-        ButtonObject(counter, 0).type = Consts.ButtonType.CANCEL_SQUARE;
-        ButtonObject(counter, 1).type = Consts.ButtonType.MISSION_PLAY;
-        ButtonObject(counter, 2).type = Consts.ButtonType.MISSION_ENDLESS_LVDOWN;
-        ButtonObject(counter, 3).type = Consts.ButtonType.MISSION_ENDLESS_LVUP;
-        ButtonObject(counter, 4).type = Consts.ButtonType.MISSION_LEADERBOARD;
-        for (int i=0; i<ButtonSize(counter); i++)
+        category = (int)Consts.ButtonCategory.MISSION_INFORMATION;
+        ButtonObject(category, 0).type = Consts.ButtonType.CANCEL_SQUARE;
+        ButtonObject(category, 1).type = Consts.ButtonType.MISSION_PLAY;
+        ButtonObject(category, 2).type = Consts.ButtonType.MISSION_ENDLESS_LVDOWN;
+        ButtonObject(category, 3).type = Consts.ButtonType.MISSION_ENDLESS_LVUP;
+        ButtonObject(category, 4).type = Consts.ButtonType.MISSION_LEADERBOARD;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             localCounter = i;
 
             if (i == 0) {
-                localCounter = localCounter;
                 locX = +66; locY = +85;
             }
             if (i == 1) {
-                localCounter = localCounter;
                 locX = +26; locY = -85;
             }
             if (i == 2 || i == 3) {
@@ -414,34 +406,30 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
                 locX = -61 * (1 - localCounter * 2); locY = +41;
             }
             if (i == 4) {
-                localCounter = localCounter;
                 locX = -58; locY = +73;
             }
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
-        int lv = (int) storage.LoadEndlessLV();
-        int mLV = EndlessMaxLV();
-        SetLVButtonActive(lv, mLV);
+        SetLVButtonActive(storage.LoadEndlessLV(), EndlessMaxLV());
 
-        counter = (int)Consts.ButtonCategory.GAME;
-        ButtonObject(counter, 0).type = Consts.ButtonType.GAME_PAUSE;
+        category = (int)Consts.ButtonCategory.GAME;
+        ButtonObject(category, 0).type = Consts.ButtonType.GAME_PAUSE;
 
-        counter = (int)Consts.ButtonCategory.PAUSE;
-        ButtonObject(counter, 0).type = Consts.ButtonType.CANCEL_SQUARE;
-        ButtonObject(counter, 1).type = Consts.ButtonType.GAME_TITLE;
-        ButtonObject(counter, 2).type = Consts.ButtonType.GAME_RETRY;
-        ButtonObject(counter, 3).type = Consts.ButtonType.GAME_PLAY;
-        ButtonObject(counter, 4).type = Consts.ButtonType.GAME_OPTION;
+        category = (int)Consts.ButtonCategory.PAUSE;
+        ButtonObject(category, 0).type = Consts.ButtonType.CANCEL_SQUARE;
+        ButtonObject(category, 1).type = Consts.ButtonType.GAME_TITLE;
+        ButtonObject(category, 2).type = Consts.ButtonType.GAME_RETRY;
+        ButtonObject(category, 3).type = Consts.ButtonType.GAME_PLAY;
+        ButtonObject(category, 4).type = Consts.ButtonType.GAME_OPTION;
 
-        for (int i=0; i<ButtonSize(counter); i++)
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             localCounter = i;
 
             if (i == 0) {
-                localCounter = localCounter;
                 locX = +65; locY = +85;
             }
             if (i >= 1 && i <= 3) {
@@ -449,28 +437,27 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
                 // The indices are spaced 49 apart: 1 gives -49, 2 gives 0 and 3 gives +49.
                 locX = -49 * (1 - localCounter); locY = +0;
             }
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
         // The close button of the pause popup is placed and then hidden.
-        ButtonObject(counter, 0).gameObject.SetActive(false);
+        ButtonObject(category, 0).gameObject.SetActive(false);
 
-        counter = (int)Consts.ButtonCategory.RESULT;
-        ButtonObject(counter, 0).type = Consts.ButtonType.GAME_TITLE;
-        ButtonObject(counter, 1).type = Consts.ButtonType.GAME_RETRY;
-        ButtonObject(counter, 2).type = Consts.ButtonType.GAME_NEXTLV;
-        ButtonObject(counter, 3).type = Consts.ButtonType.SHARE_TW;
-        ButtonObject(counter, 4).type = Consts.ButtonType.SHARE_FB;
-        ButtonObject(counter, 5).type = Consts.ButtonType.SHARE_EP;
-        ButtonObject(counter, 6).type = Consts.ButtonType.GAME_PRESENT;
+        category = (int)Consts.ButtonCategory.RESULT;
+        ButtonObject(category, 0).type = Consts.ButtonType.GAME_TITLE;
+        ButtonObject(category, 1).type = Consts.ButtonType.GAME_RETRY;
+        ButtonObject(category, 2).type = Consts.ButtonType.GAME_NEXTLV;
+        ButtonObject(category, 3).type = Consts.ButtonType.SHARE_TW;
+        ButtonObject(category, 4).type = Consts.ButtonType.SHARE_FB;
+        ButtonObject(category, 5).type = Consts.ButtonType.SHARE_EP;
+        ButtonObject(category, 6).type = Consts.ButtonType.GAME_PRESENT;
 
-        for (int i=0; i<ButtonSize(counter); i++)
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             localCounter = i;
 
             if (i >= 0 && i <= 2) {
-                localCounter = localCounter;
                 // Indices 0, 1 and 2 give -52, 0 and +52.
                 locX = -52 * (1 - localCounter); locY = +0;
             }
@@ -483,33 +470,33 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
                 localCounter -= 6;
                 locX = -35; locY = +28;
             }
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
         // The blink effect is reparented onto the slot 5 share button and centred on it.
-        buttonBlink.transform.parent = ButtonObject(counter, 5).transform;
+        buttonBlink.transform.parent = ButtonObject(category, 5).transform;
         buttonBlink.transform.localPosition = Vector3.zero;
 
-        counter = (int)Consts.ButtonCategory.CONTINUE;
-        ButtonObject(counter, 0).type = Consts.ButtonType.CONTINUE_USEORICHALCUM;
-        ButtonObject(counter, 1).type = Consts.ButtonType.CONTINUE_USEMOVIE;
-        ButtonObject(counter, 2).type = Consts.ButtonType.CONTINUE_CANCEL;
+        category = (int)Consts.ButtonCategory.CONTINUE;
+        ButtonObject(category, 0).type = Consts.ButtonType.CONTINUE_USEORICHALCUM;
+        ButtonObject(category, 1).type = Consts.ButtonType.CONTINUE_USEMOVIE;
+        ButtonObject(category, 2).type = Consts.ButtonType.CONTINUE_CANCEL;
 
-        for (int i=0; i<ButtonSize(counter); i++)
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             // The buttons are stacked down from +20: 0 gives +20, 1 gives 0 and 2 gives -20.
             locY = -20 * (i - 1);
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.SHOP;
-        ButtonObject(counter, 0).type = Consts.ButtonType.SHOP_EXIT;
-        ButtonObject(counter, 1).type = Consts.ButtonType.SHOP_HELP_POWER;
-        ButtonObject(counter, 2).type = Consts.ButtonType.SHOP_HELP_BATTERY;
-        ButtonObject(counter, 3).type = Consts.ButtonType.SHOP_HELP_ALCHEMY;
-        for (int i=0; i<ButtonSize(counter); i++)
+        category = (int)Consts.ButtonCategory.SHOP;
+        ButtonObject(category, 0).type = Consts.ButtonType.SHOP_EXIT;
+        ButtonObject(category, 1).type = Consts.ButtonType.SHOP_HELP_POWER;
+        ButtonObject(category, 2).type = Consts.ButtonType.SHOP_HELP_BATTERY;
+        ButtonObject(category, 3).type = Consts.ButtonType.SHOP_HELP_ALCHEMY;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             if (i == 0) {
@@ -518,58 +505,57 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
                 // The help buttons are reparented under pukHelps[i-1], so pukHelps needs one entry
                 // for each help button. The scale is reset to one so the new parent does not
                 // inherit the old scale.
-                ButtonObject(counter, i).transform.parent = pukHelps[i-1].transform;
-                ButtonObject(counter, i).transform.localScale = Vector3.one;
-                ButtonObject(counter, i).transform.localPosition = Vector3.zero;
+                ButtonObject(category, i).transform.parent = pukHelps[i-1].transform;
+                ButtonObject(category, i).transform.localScale = Vector3.one;
+                ButtonObject(category, i).transform.localPosition = Vector3.zero;
             }
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
-        counter = (int)Consts.ButtonCategory.SHOP_TRADEMAG;
-        ButtonObject(counter, 0).type = Consts.ButtonType.SHOP_TRADEMAG;
-        float btnX = 0, btnY = 0;
-        ButtonObject(counter, 0).positionX = btnX;
-        ButtonObject(counter, 0).positionY = btnY;
+        category = (int)Consts.ButtonCategory.SHOP_TRADEMAG;
+        ButtonObject(category, 0).type = Consts.ButtonType.SHOP_TRADEMAG;
+        ButtonObject(category, 0).positionX = 0;
+        ButtonObject(category, 0).positionY = 0;
 
-        counter = (int)Consts.ButtonCategory.SHOP_TAB;
-        for (int i=0; i<ButtonSize(counter); i++)
+        category = (int)Consts.ButtonCategory.SHOP_TAB;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             int j = (int)Consts.ButtonType.SHOP_TAB_STATUS;
-            ButtonObject(counter, i).type = (Consts.ButtonType)(j+i);
+            ButtonObject(category, i).type = (Consts.ButtonType)(j+i);
             localCounter = i;
             // The types follow TRADEMAG_C in order. The x positions are -49, 0, +49 and so on.
             float locX = -49 * (1 - localCounter), locY = +0;
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
-        for (int i=0; i<3; i++)
+        for (int i=0; i<(int)Consts.PowerUpType.MAX; i++)
         {
-            counter = (int)Consts.ButtonCategory.SHOP_STATUS_POWER + i;
+            category = (int)Consts.ButtonCategory.SHOP_STATUS_POWER + i;
             for (int j=0; j<5; j++)
             {
                 // Each of the three groups takes five consecutive icon types, for example group 1
                 // slot 0 is ICON_1 + 5. Its buttons sit at x = -24, -3, 18, 39 and 60.
-                buttons[counter][j].type = (Consts.ButtonType)((int)Consts.ButtonType.PUK_POWER_LV1 + i * 5 + j);
+                buttons[category][j].type = (Consts.ButtonType)((int)Consts.ButtonType.PUK_POWER_LV1 + i * 5 + j);
                 float locX = 18 + 21 * (j - 2), locY = -1;
-                buttons[counter][j].positionX = locX;
-                buttons[counter][j].positionY = locY;
+                buttons[category][j].positionX = locX;
+                buttons[category][j].positionY = locY;
             }
         }
         UpdatePUKButtons();
 
-        counter = (int)Consts.ButtonCategory.SHOP_DIALOG;
-        ButtonObject(counter, 0).type = Consts.ButtonType.CANCEL_SQUARE;
-        ButtonObject(counter, 1).type = Consts.ButtonType.SHOP_DIALOG_OK;
-        for (int i=0; i<ButtonSize(counter); i++)
+        category = (int)Consts.ButtonCategory.SHOP_DIALOG;
+        ButtonObject(category, 0).type = Consts.ButtonType.CANCEL_SQUARE;
+        ButtonObject(category, 1).type = Consts.ButtonType.SHOP_DIALOG_OK;
+        for (int i=0; i<ButtonSize(category); i++)
         {
             float locX = 0, locY = 0;
             localCounter = i;
             if (i == 0) { locX = -54; locY = -34; }
             if (i == 1) { locX = +11; locY = -34; }
-            ButtonObject(counter, i).positionX = locX;
-            ButtonObject(counter, i).positionY = locY;
+            ButtonObject(category, i).positionX = locX;
+            ButtonObject(category, i).positionY = locY;
         }
 
         UpdateGateNum();
@@ -577,7 +563,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 
     private void ShopInit()
     {
-        for (int i=0; i<3; i++)
+        for (int i=0; i<(int)Consts.CellType.MAX; i++)
         {
             shopScrollViews[i].ResetPosition();
         }

@@ -106,12 +106,12 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		} else if (shop.type == Consts.ShopType.EQUIP || shop.type == Consts.ShopType.TRADE) {
 			bool trade = shop.type == Consts.ShopType.TRADE;
 			int mag = trade ? tradeMag : 1;
-			Consts.RockType get = (Consts.RockType)((int)shop.item.enchant1.etype - (int)Consts.EnchantType.RUBY + (int)Consts.RockType.RUBY);
+			Consts.RockType tradeGem = (Consts.RockType)((int)shop.item.enchant1.etype - (int)Consts.EnchantType.RUBY + (int)Consts.RockType.RUBY);
 			if (storage.LoadGem(Consts.RockType.ORICHALCUM) < shop.paygem(mag)) {
 				// 足りない: ダイアログを閉じてから購入を勧める
 				shopDialog.Show(false);
 				yield return new WaitForSeconds(0.3f);
-				if (trade) KPI.PurchasePromptTrade(get, mag); else KPI.PurchasePromptEquipment(shop.nameEn);
+				if (trade) KPI.PurchasePromptTrade(tradeGem, mag); else KPI.PurchasePromptEquipment(shop.nameEn);
 				ShowOrichalcumBuyPrompt();
 				yield break;
 			}
@@ -121,14 +121,14 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			HidePopupLoading(loading);
 			success = result == Network.UseOrichalcumResult.Success;
 			if (success && trade) {
-				storage.SaveGem(get, shop.getgem(mag));
+				storage.SaveGem(tradeGem, shop.getgem(mag));
 				storage.MasterSave();
 				storage.SaveTotalGemTrade(storage.LoadTotalGemTrade() + shop.getgem(mag));
 				storage.SaveTotalGemTradeCount(storage.LoadTotalGemTradeCount() + 1);
-				DrawUpMessageGem(shop.getgem(mag), get);
-				KPI.ShopTrade(Consts.RockType.ORICHALCUM, get, mag);
-				KPI.OrichalcumTrade(get, mag);
-				KPI.UsedOrichalcum(get, shop.paygem(mag));
+				DrawUpMessageGem(shop.getgem(mag), tradeGem);
+				KPI.ShopTrade(Consts.RockType.ORICHALCUM, tradeGem, mag);
+				KPI.OrichalcumTrade(tradeGem, mag);
+				KPI.UsedOrichalcum(tradeGem, shop.paygem(mag));
 			} else if (success) {
 				storage.SaveHasEquipment(shop.etype);
 				storage.SaveTotalEquipBuy(storage.LoadTotalEquipBuy() + 1);
@@ -254,11 +254,11 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		private int no;
 		private Button button;
 
-		public void Init(GameManager gm, int l, int n)
+		public void Init(GameManager gm, int listIndex, int cellIndex)
 		{
 			owner = gm;
-			list = l;
-			no = n;
+			list = listIndex;
+			no = cellIndex;
 			button = Button.Instantiate(this, gameObject, 10).GetComponent<Button>();
 			button.category = Consts.ButtonCategory.SHOP_CELL;
 			Update();
@@ -363,16 +363,16 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 		bool open = IsUnlock(Consts.UnlockType.ONETIMEITEM);
 		for (int i = 0; i < onetimeItems.Length; i++) {
 			OnetimeItem item = onetimeItems[i];
-			GameObject o = onetimeItemDatas[i].gameObject;
-			if (o.GetComponent<OnetimeSwitch>() == null) {
-				OnetimeSwitch sw = o.AddComponent<OnetimeSwitch>();
+			GameObject itemObject = onetimeItemDatas[i].gameObject;
+			if (itemObject.GetComponent<OnetimeSwitch>() == null) {
+				OnetimeSwitch sw = itemObject.AddComponent<OnetimeSwitch>();
 				sw.owner = this;
 				sw.index = i;
-				o.AddComponent<UISprite>();
+				itemObject.AddComponent<UISprite>();
 			}
 			item.SetSelected(false);
-			bool lv = IsGameModeNormal() ? size >= item.GetOpenNormalMission() : endlessLV >= item.GetOpenEndlessLevel();
-			o.SetActive(open && lv && item.IsUnlock(size) && m.useOneItem((int)item.GetOnetimeName()));
+			bool levelReached = IsGameModeNormal() ? size >= item.GetOpenNormalMission() : endlessLV >= item.GetOpenEndlessLevel();
+			itemObject.SetActive(open && levelReached && item.IsUnlock(size) && m.useOneItem((int)item.GetOnetimeName()));
 		}
 		untouchOnetimeItems.SetActive(false);
 		UpdateOnetimeItems(-1);

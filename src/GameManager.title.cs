@@ -31,8 +31,8 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	// ポップアップの出し入れ。Update から来て GAMESTOP のままなら、次の状態へ進める
 	private IEnumerator ShowPopup(Consts.PopupCategory category, bool show)
 	{
-		int v = POPUP_VIEWS[(int)category];
-		GameObject view = (v < 0) ? PopupObject(category).gameObject : ViewObject(v);
+		int viewIndex = POPUP_VIEWS[(int)category];
+		GameObject view = (viewIndex < 0) ? PopupObject(category).gameObject : ViewObject(viewIndex);
 		bool loading = category == Consts.PopupCategory.LOADING;
 		if (show) {
 			view.SetActive(true);
@@ -394,20 +394,20 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 	}
 
 	// 動画を見終えていれば宝石を足して保存し、次のプレゼントを予約
-	private void PresentWindowAdd(bool flg)
+	private void PresentWindowAdd(bool isSuccess)
 	{
-		if (!flg) {
+		if (!isSuccess) {
 			return;
 		}
-		int[] g = managePresent.GetGems();
+		int[] presentGems = managePresent.GetGems();
 		Consts.RockType[] types = { Consts.RockType.RUBY, Consts.RockType.EMERALD, Consts.RockType.SAPPHIRE, Consts.RockType.ORICHALCUM };
 		for (int i = 0; i < types.Length; i++) {
-			if (g[i] > 0) {
-				DrawUpMessageGem(g[i], types[i]);
-				storage.SaveGem(types[i], g[i]);
+			if (presentGems[i] > 0) {
+				DrawUpMessageGem(presentGems[i], types[i]);
+				storage.SaveGem(types[i], presentGems[i]);
 			}
 		}
-		storage.SaveLocalOrichalcum(g[3]);
+		storage.SaveLocalOrichalcum(presentGems[3]);
 		storage.MasterSave();
 		managePresent.Reservation();
 		manageSound.PlaySpecial();

@@ -46,10 +46,10 @@ public class InitializeResponse
 				Dictionary<string, System.Object> api = (Dictionary<string, System.Object>)json["api"];
 				foreach (var kv in api)
 				{
-					Dictionary<string, System.Object> inj = (Dictionary<string, System.Object>)kv.Value;
+					Dictionary<string, System.Object> apiEntry = (Dictionary<string, System.Object>)kv.Value;
 					// Each api entry must be an object with a url field. A duplicate key makes Add
 					// throw, and the logged exception leaves the URLs read so far in place.
-					ret._apiURL.Add(kv.Key, (string)inj["url"]);
+					ret._apiURL.Add(kv.Key, (string)apiEntry["url"]);
 				}
 			}
 		} catch (System.Exception e) {

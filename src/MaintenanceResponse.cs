@@ -15,8 +15,8 @@ public class MaintenanceResponse
 	/// </summary>
 	public bool Ignore(string userId)
 	{
-		return _ignores.Exists (delegate(string i) {
-			return (i == userId);
+		return _ignores.Exists (delegate(string id) {
+			return (id == userId);
 		});
 	}
 
@@ -31,8 +31,8 @@ public class MaintenanceResponse
 			// When the ignore key is missing, the indexer throws before this check. The error is
 			// logged and the list stays empty, so no user is exempt.
 			if (ignore != null) {
-				foreach (var i in ignore) {
-					ret._ignores.Add((string)i);
+				foreach (var id in ignore) {
+					ret._ignores.Add((string)id);
 				}
 			}
 		} catch (System.Exception e) {

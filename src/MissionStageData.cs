@@ -439,36 +439,36 @@ public struct MissionStageData
     {
         get
         {
-            string temp = string.Empty;
+            string key = string.Empty;
 
             switch (type)
             {
                 //破砕数
                 case Consts.MissionType.BREAKCOUNT:
-                    temp = "MISSION-BREAKCOUNT";
+                    key = "MISSION-BREAKCOUNT";
                     break;
 
                 //深度Lv　今回は使わない（未実装）
                 case Consts.MissionType.DEPTHLV:
-                    temp = "MISSION-DEPTHLV";
+                    key = "MISSION-DEPTHLV";
                     break;
 
                 //誘爆数
                 case Consts.MissionType.BURST:
-                    temp = "MISSION-BURST";
+                    key = "MISSION-BURST";
                     break;
 
                 case Consts.MissionType.DOLLAR:
-                    temp = "MISSION-DOLLAR";
+                    key = "MISSION-DOLLAR";
                     break;
 
                 //指定数
                 case Consts.MissionType.ALLGEM:
-                    temp = "MISSION-ALLGEM";
+                    key = "MISSION-ALLGEM";
                     break;
                     
                 case Consts.MissionType.METER:
-                    temp = "MISSION-METER";
+                    key = "MISSION-METER";
                     break;
                 case Consts.MissionType.RUBY:
                 case Consts.MissionType.EMERALD:
@@ -478,16 +478,14 @@ public struct MissionStageData
                 case Consts.MissionType.GARNET:
                 case Consts.MissionType.ALEXANDRITE:
                 case Consts.MissionType.ORICHALCUM:
-                    temp = "MISSION-GEM";
+                    key = "MISSION-GEM";
                     break;
             }
 
-            Debug.Log(Utility.LocalizeText(temp));
+            Debug.Log(Utility.LocalizeText(key));
             // The localized text gets {0} as the undecremented value and {1} as the gem name for
             // the mission type; types not listed use an empty key.
-            string work = string.Format(Utility.LocalizeText(temp), _maxvalueM, Utility.GetGemName(type));
-
-            return work;
+            return string.Format(Utility.LocalizeText(key), _maxvalueM, Utility.GetGemName(type));
         }
     }
 

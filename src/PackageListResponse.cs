@@ -70,22 +70,22 @@ public class PackageListResponse
 				
 				foreach(KeyValuePair<string, object> entry in suiteDic)
 				{
-					Dictionary<string, object> Dic = (Dictionary<string, object>)entry.Value;
-					Dictionary<string, object> causeDic = (Dictionary<string, object>)Dic["cause"];
+					Dictionary<string, object> packDic = (Dictionary<string, object>)entry.Value;
+					Dictionary<string, object> causeDic = (Dictionary<string, object>)packDic["cause"];
 					Dictionary<string, object> OnerousDic = (Dictionary<string, object>)causeDic["onerous"];
 					Dictionary<string, object> FreeDic = (Dictionary<string, object>)causeDic["free"];
 					// キャンペーンがない場合対応
 					Dictionary<string, object> CampaignDic = causeDic.ContainsKey("campaign")? (Dictionary<string, object>)causeDic["campaign"]: new Dictionary<string, object>();
 					
-					PackDetail detailsclass = new PackDetail();
+					PackDetail detail = new PackDetail();
 					// Point values must arrive as JSON strings such as "100". A JSON number fails
 					// the string cast.
-					detailsclass.onerous		= Int32.Parse((string)OnerousDic["pointValue"]);
-					detailsclass.free			= Int32.Parse((string)FreeDic["pointValue"]);
+					detail.onerous		= Int32.Parse((string)OnerousDic["pointValue"]);
+					detail.free			= Int32.Parse((string)FreeDic["pointValue"]);
 					// A pack with no campaign value gets 0.
-					detailsclass.campaign	= CampaignDic.ContainsKey("pointValue")? Int32.Parse((string)CampaignDic["pointValue"]): 0;
+					detail.campaign	= CampaignDic.ContainsKey("pointValue")? Int32.Parse((string)CampaignDic["pointValue"]): 0;
 
-					res._packDetails.Add(entry.Key, detailsclass);
+					res._packDetails.Add(entry.Key, detail);
 				}
 				
 			}

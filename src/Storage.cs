@@ -498,37 +498,33 @@ public sealed class Storage
 	{
 		int toint = flg ? 1 : 0;
 		
-		if (sound == 0) data.soundBGM = toint;
-		if (sound == 1) data.soundSE  = toint;
+		if (sound == Consts.SoundType.BGM) data.soundBGM = toint;
+		if (sound == Consts.SoundType.SE) data.soundSE  = toint;
 		
 		MasterSave();
 	}
 
 	public void SaveTap(bool flg)
 	{
-		int toint = flg ? 1 : 0;
-		data.showTAPAREA = toint;
+		data.showTAPAREA = flg ? 1 : 0;
 		MasterSave();
 	}
 
     public void SaveMissionProgress(bool flg)
     {
-        int toint = flg ? 1 : 0;
-        data.showMISSIONPROGRESS = toint;
+        data.showMISSIONPROGRESS = flg ? 1 : 0;
         MasterSave();
     }
 
     public void SaveTutorial(bool flg)
     {
-        int toint = flg ? 1 : 0;
-        data.showTUTORIAL = toint;
+        data.showTUTORIAL = flg ? 1 : 0;
         MasterSave();
     }
 
     public void SaveShowStatus(bool flg)
     {
-        int toint = flg ? 1 : 0;
-        data.showSTATUS = toint;
+        data.showSTATUS = flg ? 1 : 0;
         MasterSave();
     }
 
@@ -578,8 +574,7 @@ public sealed class Storage
 
 	public void ResetLocalOrichalcum()
 	{
-        int count = LoadLocalOrichalcum();
-        SaveLocalOrichalcum(-count);
+        SaveLocalOrichalcum(-LoadLocalOrichalcum());
 	}
 
     public void EnqueueReceipt(PurchaseReceipt receipt)
@@ -725,17 +720,15 @@ public sealed class Storage
 
 	public void SaveOrichalcumAbsolute(int value)
 	{
-		int gem = LoadGem(Consts.RockType.ORICHALCUM);
-		SaveGem(Consts.RockType.ORICHALCUM, value - gem);
+		SaveGem(Consts.RockType.ORICHALCUM, value - LoadGem(Consts.RockType.ORICHALCUM));
 	}
 
 	// 所持装備を保存する
 	public void SaveHasEquipment(Consts.EquipmentType etype)
 	{
-		int type = (int)etype;
 		int load = (int)LoadHasEquipment();
 		data.salts[(int)Consts.SALT.HASEQUIPMENT] = Utility.SprinkleSalt();
-		data.hasEquipment = (load | Utility.Bit(type)) + data.salts[(int)Consts.SALT.HASEQUIPMENT];
+		data.hasEquipment = (load | Utility.Bit((int)etype)) + data.salts[(int)Consts.SALT.HASEQUIPMENT];
 	
 		MasterSave();
 	}
@@ -743,9 +736,8 @@ public sealed class Storage
 	// 選択装備を保存する
 	public void SaveUseEquipment(Consts.EquipmentType etype)
 	{
-		int type = (int)etype;
 		data.salts[(int)Consts.SALT.USEEQUIPMENT] = Utility.SprinkleSalt();
-		data.useEquipment = type + data.salts[(int)Consts.SALT.USEEQUIPMENT];
+		data.useEquipment = (int)etype + data.salts[(int)Consts.SALT.USEEQUIPMENT];
 
 		MasterSave();
 	}
@@ -770,19 +762,19 @@ public sealed class Storage
         bool found = false;
         for (int i = 0; i < data.missionLists.Count; i++)
         {
-            MissionSaveData data = this.data.missionLists[i];
-            if (data.number == number)
+            MissionSaveData missionData = this.data.missionLists[i];
+            if (missionData.number == number)
             {
                 if (isAchieved)
                 {
-                    data.isAchived = isAchieved;
+                    missionData.isAchived = isAchieved;
                 }
 
                 if (checkBonus)
                 {
-                    data.checkBonus = checkBonus;
+                    missionData.checkBonus = checkBonus;
                 }
-                this.data.missionLists[i] = data;
+                this.data.missionLists[i] = missionData;
                 found = true;
             }
         }
@@ -833,11 +825,11 @@ public sealed class Storage
         bool found = false;
         for (int i = 0; i < data.unlockCharaList.Count; i++)
         {
-            UnlockChara data = this.data.unlockCharaList[i];
-            if (data.number == number)
+            UnlockChara unlock = this.data.unlockCharaList[i];
+            if (unlock.number == number)
             {
-                data.value = value;
-                this.data.unlockCharaList[i] = data;
+                unlock.value = value;
+                this.data.unlockCharaList[i] = unlock;
                 found = true;
             }
         }
@@ -1035,7 +1027,7 @@ public sealed class Storage
 	// サウンドのON/OFF
 	public bool LoadSound(int sound)
 	{
-		int toint = (sound == 0) ? data.soundBGM : data.soundSE;
+		int toint = (sound == Consts.SoundType.BGM) ? data.soundBGM : data.soundSE;
 		return toint == 1;
 	}
 
@@ -1076,8 +1068,7 @@ public sealed class Storage
 	// ミッションナンバーを必要とする
 	public bool LoadUnlockGate(int mission)
 	{
-		int gate = LoadUnlockGate();
-		return Utility.Has(gate, mission);
+		return Utility.Has(LoadUnlockGate(), mission);
 	}
 
 	// ミッションを実行いる機能
@@ -1221,8 +1212,7 @@ public sealed class Storage
 	// ロード装備
 	public Consts.EquipmentType LoadHasEquipment()
 	{
-		int item = Utility.Convert(data.hasEquipment, data.salts[(int)Consts.SALT.HASEQUIPMENT]);
-		return (Consts.EquipmentType)(item);
+		return (Consts.EquipmentType)Utility.Convert(data.hasEquipment, data.salts[(int)Consts.SALT.HASEQUIPMENT]);
 	}
 
 	public bool LoadHasEquipment(Consts.EquipmentType etype)
@@ -1232,8 +1222,7 @@ public sealed class Storage
 	
 	public Consts.EquipmentType LoadUseEquipment()
 	{
-		int item = Utility.Convert(data.useEquipment, data.salts[(int)Consts.SALT.USEEQUIPMENT]);
-		return (Consts.EquipmentType)(item);
+		return (Consts.EquipmentType)Utility.Convert(data.useEquipment, data.salts[(int)Consts.SALT.USEEQUIPMENT]);
 	}
 
 	public bool LoadUseEquipment(Consts.EquipmentType etype)
@@ -1500,16 +1489,13 @@ public sealed class Storage
         MemoryStream memStream = new MemoryStream();
         BinaryFormatter binForm = new BinaryFormatter();
         binForm.Serialize(memStream, serializableObject);
-        string tmp = Convert.ToBase64String(memStream.ToArray());
-		EncryptedPlayerPrefs.SetString(prefKey, tmp);
+		EncryptedPlayerPrefs.SetString(prefKey, Convert.ToBase64String(memStream.ToArray()));
         PlayerPrefs.Save();
 	}
 
     // 指定したキー名からロード
     private T Load<T>(string prefKey)
 	{
-		T load;
-
 		// データを暗号化して保存する際の暗号キーの取り決め
 		SetEnvironmentVariables();
 
@@ -1529,9 +1515,7 @@ public sealed class Storage
         if (memStream == null)
             return default(T);
 
-        load = (T)binForm.Deserialize(memStream);
-
-		return load;
+        return (T)binForm.Deserialize(memStream);
 	}
 
     // 不正なリストが含まれていないかを確認

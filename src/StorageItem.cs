@@ -220,12 +220,12 @@ public sealed class StorageItem
 
 	public bool CheckItem(string key, string value)
 	{
-		string _value = LoadItemValue(key);
-		if(string.IsNullOrEmpty(_value))
+		string savedValue = LoadItemValue(key);
+		if(string.IsNullOrEmpty(savedValue))
 		{
 			return false;
 		}
-		return _value == value;
+		return savedValue == value;
 	}
 
 	// ワンタイム取得済みの取得
@@ -332,14 +332,11 @@ public sealed class StorageItem
 	}
 	public bool LoadHasNewAdratio()
 	{
-		int n = LoadNewAdRatioVersion(AdRatioResponse.KEY_TAPJOY);
-		return n > 0;
+		return LoadNewAdRatioVersion(AdRatioResponse.KEY_TAPJOY) > 0;
 	}
 	public int LoadNewAdRatioValue(string key)
 	{
-		int n = LoadNewAdRatioVersion(key);
-
-		if(n <= VersionString.VERSION_NAME)
+		if(LoadNewAdRatioVersion(key) <= VersionString.VERSION_NAME)
 		{
 			return LoadNewAdRatioAfter(key);
 		}
@@ -478,8 +475,7 @@ public sealed class StorageItem
 		MemoryStream memoryStream = new MemoryStream();
 		BinaryFormatter binaryFormatter = new BinaryFormatter();
 		binaryFormatter.Serialize(memoryStream, serializableObject);
-		string tmp = System.Convert.ToBase64String(memoryStream.ToArray());
-		EncryptedPlayerPrefs.SetString(prefKey, tmp);
+		EncryptedPlayerPrefs.SetString(prefKey, System.Convert.ToBase64String(memoryStream.ToArray()));
 		PlayerPrefs.Save();
 	}
 	
@@ -504,8 +500,7 @@ public sealed class StorageItem
 		{
 			return default(T);
 		}
-		T serializedData = (T)binaryFormatter.Deserialize(memoryStream);
-		return serializedData;
+		return (T)binaryFormatter.Deserialize(memoryStream);
 	}
 
 	private void SetEnvironmentVariables()

@@ -182,10 +182,10 @@ public sealed class StorageMission
 			MissionScore mission = data.missionScores[i];
 			if(mission.type == type)
 			{
-				long tmp = Utility.Convert(mission.score, mission.salt);
-				if(result < tmp)
+				long score = Utility.Convert(mission.score, mission.salt);
+				if(result < score)
 				{
-					result = tmp;
+					result = score;
 				}
 			}
 		}
@@ -323,8 +323,7 @@ public sealed class StorageMission
 		MemoryStream memoryStream = new MemoryStream();
 		BinaryFormatter binaryFormatter = new BinaryFormatter();
 		binaryFormatter.Serialize(memoryStream, serializableObject);
-		string tmp = System.Convert.ToBase64String(memoryStream.ToArray());
-		EncryptedPlayerPrefs.SetString(prefKey, tmp);
+		EncryptedPlayerPrefs.SetString(prefKey, System.Convert.ToBase64String(memoryStream.ToArray()));
 		PlayerPrefs.Save();
 	}
 	
@@ -349,8 +348,7 @@ public sealed class StorageMission
 		{
 			return default(T);
 		}
-		T serializedData = (T)binaryFormatter.Deserialize(memoryStream);
-		return serializedData;
+		return (T)binaryFormatter.Deserialize(memoryStream);
 	}
 
 	private void SetEnvironmentVariables()

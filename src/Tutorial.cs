@@ -150,7 +150,7 @@ public class Tutorial : MonoBehaviour {
 
             // ステージ単位数と全データ数計算用
             int maxStageNum = 0;
-            List<int> maxStageRetyNumList = new List<int>();
+            List<int> rowCountList = new List<int>();
             object idStr = default(string);
             // The first pass only counts rows. A row's id must first appear in ascending order
             // with no gaps (0, then 1, then 2 ...). The count list grows by one entry each time an
@@ -169,33 +169,33 @@ public class Tutorial : MonoBehaviour {
                 }
 
                 // リスト情報計算
-                if(maxStageRetyNumList.Count <= id)
+                if(rowCountList.Count <= id)
                 {
                     // A new id starts with its first row already counted.
-                    maxStageRetyNumList.Add(1);
+                    rowCountList.Add(1);
                 }
                 else
                 {
-                    maxStageRetyNumList[id]++;
+                    rowCountList[id]++;
                 }
             }
 
             // ステージデータ初期化
-            max = maxStageRetyNumList.Count;
+            max = rowCountList.Count;
             // Sizing rule: each tutorials[id] gets exactly as many slots as there are rows with
             // that id. For example, ids 0,0,0,1,1 give counts [3,2], so tutorials[0] has length 3
             // and tutorials[1] has length 2.
             tutorials = new TutorialData[maxStageNum][];
             for(int i = 0; i < maxStageNum; ++i)
             {
-                tutorials[i] = new TutorialData[maxStageRetyNumList[i]];
+                tutorials[i] = new TutorialData[rowCountList[i]];
             }
 
             // 生成
             int oldStage = -99;
-            int powerStage = 0;
+            int rowIndex = 0;
             // The second pass fills the slots in file order. Rows with the same id must be
-            // consecutive. When the id changes, powerStage drops back to 0, so a later run of an
+            // consecutive. When the id changes, rowIndex drops back to 0, so a later run of an
             // id seen before would write over that id's first slots.
             foreach (Dictionary<string, object> data in datas)
             {
@@ -207,12 +207,12 @@ public class Tutorial : MonoBehaviour {
                 if (oldStage != newStage)
                 {
                     oldStage = newStage;
-                    powerStage = 0;
+                    rowIndex = 0;
                 }
 
                 // データ設定
-                tutorials[oldStage][powerStage] = new TutorialData(data);
-                powerStage++;
+                tutorials[oldStage][rowIndex] = new TutorialData(data);
+                rowIndex++;
             }
             // end
         }
@@ -306,7 +306,7 @@ public class Tutorial : MonoBehaviour {
             }
         }
 
-        return 0;
+        return (int)Consts.TutorialTouchPoint.NONE;
     }
 
     public bool IsCheck()

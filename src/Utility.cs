@@ -38,11 +38,11 @@ public class Utility : MonoBehaviour
             return string.Empty;
         }
 
-        List<string> shortLang =
+        List<string> languages =
             new List<string> (Localization.knownLanguages);
 
-        int index = shortLang.FindIndex( delegate(string i) {
-            return i == language;
+        int index = languages.FindIndex( delegate(string lang) {
+            return lang == language;
         });
 
         if (index == -1)
@@ -50,12 +50,12 @@ public class Utility : MonoBehaviour
             return string.Empty;
         }
 
-        string[] addition = null;
+        string[] texts = null;
         string result = string.Empty;
 
-        if (Localization.dictionary.TryGetValue(key, out addition))
+        if (Localization.dictionary.TryGetValue(key, out texts))
         {
-            result = addition[index];
+            result = texts[index];
             result = result.Replace( "[N]", "\n" );
         }
 
@@ -124,13 +124,13 @@ public class Utility : MonoBehaviour
         
         bool isFirstBer = false;
 
-        long compare = 1;
+        long divisor = 1;
         int digitcnt = 1;
         int hcnt = 0;
         Consts.NumColor  numColType = Consts.NumColor.WHITE;
         for( int i = nums.Length-1; i >= 0; i-- )
         {
-            int each = (int)((num/compare) % 10);
+            int each = (int)((num/divisor) % 10);
             
             if( digit < digitcnt )
             {
@@ -190,7 +190,7 @@ public class Utility : MonoBehaviour
                 nums[i].SetNum( each , type , numColType );
             }
             
-            compare *= 10;
+            divisor *= 10;
             digitcnt++; 
         }
     }
@@ -372,7 +372,7 @@ public class Utility : MonoBehaviour
     /// </summary>
     public static int GemNum( Consts.RockType type )
     {
-        return (int)type - 3;
+        return (int)type - (int)Consts.RockType.RUBY;
     }
 
     /// <summary>
@@ -380,7 +380,7 @@ public class Utility : MonoBehaviour
     /// </summary>
     public static int GemNum( Consts.MissionType type )
     {
-        return (int)type - 7;
+        return (int)type - (int)Consts.MissionType.RUBY;
     }
 
     public static int RandomRange( int start, int end )
@@ -441,7 +441,7 @@ public class Utility : MonoBehaviour
 
     public static bool IsRockTypeGem( Consts.RockType type )
     {
-        return (int)type > 2 && (int)type < 11;
+        return (int)type > (int)Consts.RockType.GEM && (int)type < (int)Consts.RockType.GEMMAX;
     }
 
     /// <summary>
@@ -456,13 +456,13 @@ public class Utility : MonoBehaviour
         {
             try
             {
-                int total = Utility.Random0ToN(share.Total);
+                int pick = Utility.Random0ToN(share.Total);
                 int language =
                     int.Parse(Utility.LocalizeText("LANGUAGE-NUMBER"));
 
-                message = share.Texts[total][language];
+                message = share.Texts[pick][language];
 
-                Debug.Log("Get ShareResponse. | No." + total);
+                Debug.Log("Get ShareResponse. | No." + pick);
             }
             catch (Exception e)
             {
@@ -551,7 +551,7 @@ public class Utility : MonoBehaviour
 
 	public static bool IsGem( Consts.RockType type )
 	{
-		return 2 < (int)type && 11 > (int)type;
+		return (int)Consts.RockType.GEM < (int)type && (int)Consts.RockType.GEMMAX > (int)type;
 	}
 
     public static bool IsRareGem( Consts.RockType type )
@@ -564,7 +564,7 @@ public class Utility : MonoBehaviour
 
 	public static int GetGemNumber( Consts.RockType type )
 	{
-        return (int)type - 3;
+        return (int)type - (int)Consts.RockType.RUBY;
 	}
 
 	public static bool IsEquipEmpty( Consts.EquipmentType type )
@@ -631,14 +631,13 @@ public class Utility : MonoBehaviour
     
     public static bool Has( int i, int n )
     {
-        int a = Bit( n );
-        return (i & a) == a;
+        int mask = Bit( n );
+        return (i & mask) == mask;
     }
 
     public static int Bit( int t )
     {
-        int result = (int)UnityEngine.Mathf.Pow( 2, t);
-        return result;
+        return (int)UnityEngine.Mathf.Pow( 2, t);
     }
 
 	public static int SprinkleSalt()
