@@ -119,13 +119,13 @@ public class AdColonyManager
 	/// </summary>
 	private void Send(ResultType type, object flg)
 	{
-		ArrayList array = new ArrayList();
-        array.Add((int)type);
-        array.Add(flg);
+		ArrayList payload = new ArrayList();
+        payload.Add((int)type);
+        payload.Add(flg);
 		
 		if(manageGame != null)
 		{
-			manageGame.SendMessage("AdColonyCallback", array);
+			manageGame.SendMessage("AdColonyCallback", payload);
 		}
 	}
 

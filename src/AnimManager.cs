@@ -57,8 +57,7 @@ public class AnimManager : MonoBehaviour
 	/// </summary>
 	public IEnumerator PopupAnim(Consts.PopupCategory category, bool isInside)
 	{
-		Consts.PopupCategory cat = category;
-		switch(cat)
+		switch(category)
 		{
 			case Consts.PopupCategory.HOWTO:
 				if(isInside)
@@ -185,8 +184,7 @@ public class AnimManager : MonoBehaviour
 
 	public IEnumerator AlertAnim(Consts.ViewCategory category, bool isFade)
 	{
-		Consts.ViewCategory cat = category;
-		switch(cat)
+		switch(category)
 		{
 		case Consts.ViewCategory.LVUP:
 			if(isFade)

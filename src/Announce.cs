@@ -137,8 +137,7 @@ public class Announce : MonoBehaviour
 	{
 		// Keys are built from the enum's integer value, so renumbering AnnounceType changes which
 		// text is shown.
-		string localKey = string.Format("ANNOUNCE-{0}", (int)type);
-		return Utility.LocalizeText(localKey);
+		return Utility.LocalizeText(string.Format("ANNOUNCE-{0}", (int)type));
 	}
 
 	/// <summary>

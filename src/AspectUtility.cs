@@ -8,9 +8,7 @@ public class AspectUtility : MonoBehaviour {
     void Awake() {
         var camera = GetComponent<Camera>();
 
-        Rect r = calcAspect( m_x_aspect,  m_y_aspect );
-
-        camera.rect = r;
+        camera.rect = calcAspect( m_x_aspect,  m_y_aspect );
     }
 
     /// <summary>

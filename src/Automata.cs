@@ -32,10 +32,9 @@ public class Automata : MonoBehaviour
 	{
 		// Loads the prefab from Resources; parent is only stored here and applied in Start, so the
 		// object sits unparented until its first frame.
-		GameObject GameObject = (GameObject)Object.Instantiate(Resources.Load("Automata"));
-		Automata script = GameObject.GetComponent<Automata>();
-		script.parent = parent.transform;
-		return GameObject;
+		GameObject automataObject = (GameObject)Object.Instantiate(Resources.Load("Automata"));
+		automataObject.GetComponent<Automata>().parent = parent.transform;
+		return automataObject;
 	}
 
 	#region UNITY
@@ -108,16 +107,14 @@ public class Automata : MonoBehaviour
 		bool isPanic = (panic > 0);
 		// direction -1 faces 0 degrees; any other value faces 180.
 		int dir = (direction == -1) ? 0 : 180;
-		Vector3 newEulerAngles = new Vector3(0.0f, (float)dir, 0.0f);
-		this.transform.localEulerAngles = newEulerAngles;
+		this.transform.localEulerAngles = new Vector3(0.0f, (float)dir, 0.0f);
 
 		// During panic the inner sprite is turned round again, independent of the body's facing.
-		int dir2 = (isPanic == true) ? 180 : 0;
-		Vector3 newEulerAngles2 = new Vector3(0.0f, (float)dir2, 0.0f);
-		this.sprite.gameObject.transform.localEulerAngles = newEulerAngles2;
+		int spriteDir = (isPanic == true) ? 180 : 0;
+		this.sprite.gameObject.transform.localEulerAngles = new Vector3(0.0f, (float)spriteDir, 0.0f);
 		
 		int y_pos = (isAntiGrav == true) ? -20 : 0;
-		Vector3 position = new Vector3(0.0f, (float)y_pos, 0.0f);
+		Vector3 countdownPos = new Vector3(0.0f, (float)y_pos, 0.0f);
 
 		Vector3 flip;
 		int ReverseDir = (isReverse == true) ? -1 : 1;
@@ -140,7 +137,7 @@ public class Automata : MonoBehaviour
 			flip = new Vector3(0.0f, 0.0f, 0.0f);
 		}
 		countdown.gameObject.SetActive(isPanic);
-		countdown.gameObject.transform.localPosition = position;
+		countdown.gameObject.transform.localPosition = countdownPos;
 		countdown.gameObject.transform.localEulerAngles = flip;
 		// Sprite names are built from panic, so each value in use needs a matching NUM-L atlas
 		// entry.
@@ -312,10 +309,9 @@ public class Automata : MonoBehaviour
 		}
 	}
 
-	public string name(Consts.AutomataStatus status)
+	public string GetSpriteName(Consts.AutomataStatus status)
 	{
-		int index = (int)status;
-		return spriteName + Define.CHARA_ANIMATIONS[index].motionName + "00";
+		return spriteName + Define.CHARA_ANIMATIONS[(int)status].motionName + "00";
 	}
 
 	public void SetColor(bool isUnlocked, float amount)
@@ -376,9 +372,9 @@ public class Automata : MonoBehaviour
 		// 通常時
 		else
 		{
-			string name = spriteName + animStatus.motionName;
-			sprite.spriteName = name + "00";
-			spriteAnimation.namePrefix = name;
+			string namePrefix = spriteName + animStatus.motionName;
+			sprite.spriteName = namePrefix + "00";
+			spriteAnimation.namePrefix = namePrefix;
 			spriteAnimation.subprefixes = null;
 		}
 		spriteAnimation.spriteCount = animStatus.count;

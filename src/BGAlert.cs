@@ -65,8 +65,8 @@ public class BGAlert : MonoBehaviour
 		fade.alpha = fadeAlpha;
 
 		float redColor = 255.0f;
-		float blueColor = 255.0f;
-		float greenColor = 0.0f;
+		float greenColor = 255.0f;
+		float blueColor = 0.0f;
 
 		// Above half red falls to 0 at 1.0; below half the second channel falls to 0 at 0.0. At
 		// exactly 0.5 both are 255.
@@ -76,10 +76,9 @@ public class BGAlert : MonoBehaviour
 		}
 		else
 		{
-			blueColor *= amount / 0.5f;
+			greenColor *= amount / 0.5f;
 		}
-		// Arguments are passed in red, blue, green order; the second channel is what varies.
-		sprite.color = Utility.RGBColor(redColor, blueColor, greenColor);
+		sprite.color = Utility.RGBColor(redColor, greenColor, blueColor);
 	}
 
 	/// <summary>
@@ -88,8 +87,7 @@ public class BGAlert : MonoBehaviour
 	public void SetColorByCurrent(float current)
 	{
 		// Expects a gauge out of 100; for example 45 gives 0.45.
-		float amount = current / 100;
-		SetColor(amount);
+		SetColor(current / 100);
 	}
 
 	public void SetAction(bool flg)

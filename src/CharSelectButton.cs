@@ -24,8 +24,7 @@ public class CharSelectButton : MonoBehaviour
 	{
 		// The character is created once per button; hidden until SetSelect so an empty slot never
 		// shows it.
-		GameObject obj = Automata.Instantiate(charPos);
-		automata = obj.GetComponent<Automata>();
+		automata = Automata.Instantiate(charPos).GetComponent<Automata>();
 		automata.sprite.gameObject.SetActive(false);
 	}
 	

@@ -61,17 +61,15 @@ public class CharacterDialog : MonoBehaviour, IButtonConfig {
 	public CharacterDialog.CharaChangeCallBack OnCharaChange { get; set; }
 	
 	public void Awake() {
-		GameObject obj = Automata.Instantiate(this.parentView);
-		this.automata = obj.GetComponent<Automata>();
+		this.automata = Automata.Instantiate(this.parentView).GetComponent<Automata>();
 	}
 	
 	public void Start() {
-		int layer = 10;
+		int depth = 10;
 		
 		this.buttons = new Button[this.types.Length];
 		for (int i = 0; i < this.buttons.Length; i++) {
-			GameObject obj = Button.Instantiate(this, this.buttonView, layer);
-			this.buttons[i] = obj.GetComponentInChildren<Button>();
+			this.buttons[i] = Button.Instantiate(this, this.buttonView, depth).GetComponentInChildren<Button>();
 			
 			this.buttons[i].category = Consts.ButtonCategory.CHARA_SELECT;
 			this.buttons[i].type = this.types[i];
@@ -86,9 +84,7 @@ public class CharacterDialog : MonoBehaviour, IButtonConfig {
 		for (int i = 0; i < this.nums.Length; i++) {
 			this.nums[i] = new Num[this.digits[i]];
 			for (int j = 0; j < this.digits[i]; j++) {
-				GameObject obj = Num.Instantiate(this.numViews[i], layer);
-				Num num = obj.GetComponentInChildren<Num>();
-				this.nums[i][j] = num;
+				this.nums[i][j] = Num.Instantiate(this.numViews[i], depth).GetComponentInChildren<Num>();
 			}
 		}
 	}
@@ -114,8 +110,8 @@ public class CharacterDialog : MonoBehaviour, IButtonConfig {
 			this.labelNext.text = string.Empty;
 			
 			bool isnormal = this.automata.character.CheckNormalLV(this.storage.LoadMissionSize());
-			int prePower = this.automata.character.GetCharacterProgressText(0, this.storage);
-			int preBattery = this.automata.character.GetCharacterProgressText(1, this.storage);
+			int progressNow = this.automata.character.GetCharacterProgressText(0, this.storage);
+			int progressTarget = this.automata.character.GetCharacterProgressText(1, this.storage);
 			float per = 0;
 			if (this.isUnlock) {
 				this.title.spriteName = "TEXT-CHARA-UNLOCK";
@@ -126,8 +122,8 @@ public class CharacterDialog : MonoBehaviour, IButtonConfig {
 				Debug.Log ("----- value:"+value);
 				// A -1 check or value makes it fall back to the stored progress, e.g. check 30 of
 				// value 50 shows 20 to go and a 0.6 gauge.
-				double valueCheck = this.check == -1 ? prePower : this.check;
-				double valueMax   = this.value == -1 ? preBattery : this.value;
+				double valueCheck = this.check == -1 ? progressNow : this.check;
+				double valueMax   = this.value == -1 ? progressTarget : this.value;
 				string str = Utility.LocalizeText("RESULT-CHARACTER-NEXTUNLOCK");
 
 				this.labelNext.text = string.Format(str, (int)(valueMax - valueCheck), this.automata.character.GetUnit());
@@ -138,12 +134,12 @@ public class CharacterDialog : MonoBehaviour, IButtonConfig {
 				this.gauge.Current(per);
 			}
 			
-			int[] abspower = {
+			int[] absStats = {
 				this.automata.character.absPower, 
 				this.automata.character.absBattery, 
 				this.automata.character.absAlchemy
 			};
-			int[] power = {
+			int[] stats = {
 				this.automata.character.power, 
 				this.automata.character.battery, 
 				this.automata.character.alchemy
@@ -151,17 +147,15 @@ public class CharacterDialog : MonoBehaviour, IButtonConfig {
 			// Index 0 is power, 1 battery, 2 alchemy, in the same order as the numViews and
 			// digits.
 			for (int j = 0; j < 3; j++) {
-				int i = j;
-				
 				// The sign sets the color: positive is blue, negative red, zero white; the number
 				// shown is the absolute value.
-				Consts.NumColor color = power[j] > 0 ? Consts.NumColor.BLUE : power[j] < 0 ? Consts.NumColor.RED : Consts.NumColor.WHITE;
-				Utility.UpdateNumsDigitXS(ref this.nums[i], abspower[j], this.digits[i], -1, color);
+				Consts.NumColor color = stats[j] > 0 ? Consts.NumColor.BLUE : stats[j] < 0 ? Consts.NumColor.RED : Consts.NumColor.WHITE;
+				Utility.UpdateNumsDigitXS(ref this.nums[j], absStats[j], this.digits[j], -1, color);
 				
-				Consts.NumType num = power[j] < 0 ? Consts.NumType.S_MINUS : Consts.NumType.PLUS;
-				this.nums[i][0].SetIcon(num, color);
+				Consts.NumType signType = stats[j] < 0 ? Consts.NumType.S_MINUS : Consts.NumType.PLUS;
+				this.nums[j][0].SetIcon(signType, color);
 				
-				Utility.UpdateNumsPosition(ref this.nums[i], ref this.numViews[i], false, 0, -2, 1);
+				Utility.UpdateNumsPosition(ref this.nums[j], ref this.numViews[j], false, 0, -2, 1);
 			}
 			
 			this.automata.SetColor(this.isUnlock, per);

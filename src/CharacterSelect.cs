@@ -147,9 +147,9 @@ public class CharacterSelect : MonoBehaviour, IButtonConfig {
 		}
 	}
 
-	public void Setup(Character[] array, Automata target, Storage s, UIRootScale r)
+	public void Setup(Character[] characters, Automata target, Storage s, UIRootScale r)
     {
-        characterArray = array;
+        characterArray = characters;
         targetAutomata = target;
         storage = s;
 		rootScale = r;
@@ -190,8 +190,7 @@ public class CharacterSelect : MonoBehaviour, IButtonConfig {
 				nums [i] = new Num[digits [i]];
 				for (int j = 0; j < digits [i]; j++) {
 					GameObject numObj = Num.Instantiate (numViews [i], depth +1);
-					Num num = numObj.GetComponentInChildren<Num> ();
-					nums [i] [j] = num;
+					nums [i] [j] = numObj.GetComponentInChildren<Num> ();
 				}
 			}
 		}
@@ -303,12 +302,12 @@ public class CharacterSelect : MonoBehaviour, IButtonConfig {
 
 				{
 					for (int i = 0; i < 3; i++) {
-						int ii = i + 2;
-						for( int j = 0; j < nums[ii].Length; j ++){
-							nums[ii][j].SetIcon(Consts.NumType.S_MINUS, Consts.NumColor.WHITE);
+						int numIndex = i + 2;
+						for( int j = 0; j < nums[numIndex].Length; j ++){
+							nums[numIndex][j].SetIcon(Consts.NumType.S_MINUS, Consts.NumColor.WHITE);
 						}
 
-						Utility.UpdateNumsPosition(ref nums[ii], ref numViews[ii],
+						Utility.UpdateNumsPosition(ref nums[numIndex], ref numViews[numIndex],
 						                           false, 0,-2,1);
 					}
 				}
@@ -375,22 +374,22 @@ public class CharacterSelect : MonoBehaviour, IButtonConfig {
 					targetAutomata.character.alchemy
 				};
 				for (int i = 0; i < 3; i++) {
-					int ii = i + 2;
+					int numIndex = i + 2;
 
 					// Blue for a positive stat, red for negative, white for zero; digits always
 					// show the absolute value, so the sign comes from the icon.
-					Consts.NumColor colorType = (Consts.NumColor)(characterData[i] != 0 ? 
+					Consts.NumColor colorType = characterData[i] != 0 ? 
 					                             (characterData[i] > 0 ? Consts.NumColor.BLUE : Consts.NumColor.RED) : 
-					                             Consts.NumColor.WHITE);
+					                             Consts.NumColor.WHITE;
 
-					Utility.UpdateNumsDigitXS(ref nums[ii], absCharacterData[i], digits[ii], -1, colorType);
+					Utility.UpdateNumsDigitXS(ref nums[numIndex], absCharacterData[i], digits[numIndex], -1, colorType);
 
 					// The icon after S_MINUS stands for a negative stat; S_MINUS is used
 					// otherwise.
-					Consts.NumType iconType = (Consts.NumType)(characterData[i] < 0 ? Consts.NumType.S_MINUS + 1 : Consts.NumType.S_MINUS);
-					nums[ii][0].SetIcon(iconType, colorType);
+					Consts.NumType iconType = characterData[i] < 0 ? Consts.NumType.S_MINUS + 1 : Consts.NumType.S_MINUS;
+					nums[numIndex][0].SetIcon(iconType, colorType);
 
-					Utility.UpdateNumsPosition(ref nums[ii], ref numViews[ii],
+					Utility.UpdateNumsPosition(ref nums[numIndex], ref numViews[numIndex],
 					                           false, 0,-2,1);
 				}
 			}
@@ -411,16 +410,16 @@ public class CharacterSelect : MonoBehaviour, IButtonConfig {
 		OnCancelButton();
 	}
 
-	private string GetCharacterNameText(bool isUnlocked, int id)
+	private string GetCharacterNameText(bool isUnlocked, int index)
     {
 		// Locked characters show the placeholder name instead of their title.
-		return isUnlocked ? characterArray[id].title : Utility.LocalizeText("EQUIP-99-NAME");
+		return isUnlocked ? characterArray[index].title : Utility.LocalizeText("EQUIP-99-NAME");
     }
 
-    private string GetCharacterText(bool isUnlocked, int id)
+    private string GetCharacterText(bool isUnlocked, int index)
     {
 		if( targetAutomata.character.CheckNormalLV(storage.LoadMissionSize()) ){
-        	return  MakeUnlockText(characterArray[id]);
+        	return  MakeUnlockText(characterArray[index]);
 		}else{
 			return Utility.LocalizeText("EQUIP-99-NAME");
 		}
@@ -432,9 +431,7 @@ public class CharacterSelect : MonoBehaviour, IButtonConfig {
 		string textKey = "UNLOCK-CONDITION-" + character.target.ToString();
         string rawText = Utility.LocalizeText(textKey);
         // The localized condition text takes the character's value as its {0} argument.
-        string result = string.Format(rawText, character.value);
-
-        return result;
+        return string.Format(rawText, character.value);
     }
 
 	private void setNewUnlockFlagEnd() {
@@ -580,26 +577,26 @@ public class CharacterSelect : MonoBehaviour, IButtonConfig {
 		Vector3 pos;
 
 		// get screen offset
-		float offsetX = rootScale.offset;
+		float offset = rootScale.offset;
 		// The title moves by the full offset and the scroll area by half, while the panel grows by
 		// the full offset.
-		float offsetY = rootScale.offset / 2.0f;
+		float halfOffset = rootScale.offset / 2.0f;
 		// title
 		pos = bgTitle.gameObject.transform.localPosition;
-		pos.y += offsetX;
+		pos.y += offset;
 		bgTitle.gameObject.transform.localPosition = pos;
 		// scrollview
 		pos = scrollParent.gameObject.transform.localPosition;
-		pos.y += offsetY;
+		pos.y += halfOffset;
 		scrollParent.gameObject.transform.localPosition = pos;
 		// shadow
 		pos = bgScrollPanel.gameObject.transform.localPosition;
-		pos.y -= offsetY;
+		pos.y -= halfOffset;
 		bgScrollPanel.gameObject.transform.localPosition = pos;
 
-		bgScrollPanel.height += (int)offsetX;
+		bgScrollPanel.height += (int)offset;
 		float wide = panelScrollView.width;
-		float height = panelScrollView.height + offsetX;
+		float height = panelScrollView.height + offset;
 		panelScrollView.SetRect(0, 0, wide, height);
 	}
 }

@@ -36,8 +36,7 @@ public class DialogTest : MonoBehaviour {
 				// rows kept.
 				object id;
 				if (!data.TryGetValue("id", out id)) id = -99;
-				int iD = System.Convert.ToInt32(id);
-				if (iD >= 0)
+				if (System.Convert.ToInt32(id) >= 0)
 				{
 					characters[i] = new Character(data);
 					i++;

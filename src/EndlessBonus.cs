@@ -60,8 +60,7 @@ public class EndlessBonus : MonoBehaviour, IButtonConfig {
 			buttons = new Button[number];
 			
 			for( int i = 0; i < number; i ++ ){
-				GameObject prefabObj = Button.Instantiate (this, buttonView, depth);
-				buttons[i] = prefabObj.GetComponentInChildren<Button>();
+				buttons[i] = Button.Instantiate (this, buttonView, depth).GetComponentInChildren<Button>();
 				buttons[i].category = Consts.ButtonCategory.ENDLESS_BONUS;
 				buttons[i].type = types[i];
 			}
@@ -78,9 +77,7 @@ public class EndlessBonus : MonoBehaviour, IButtonConfig {
 				nums[i] = new Num[ DIGITS[ i ] ];
 				
 				for( int j = 0; j < DIGITS[ i ]; j ++ ){
-					GameObject numObj = Num.Instantiate( numViews[ i ], depth );
-					Num num = numObj.GetComponentInChildren<Num>();
-					nums[i][j] = num;
+					nums[i][j] = Num.Instantiate( numViews[ i ], depth ).GetComponentInChildren<Num>();
 				}
 			}
 			numUpdate = 1;
@@ -142,11 +139,10 @@ public class EndlessBonus : MonoBehaviour, IButtonConfig {
 	public void SetNum( int bonus )
 	{
 		// Every num view shows the same bonus value.
-		int num = numViews.Length;
 		
 		if( numcounts == null )
 		{
-			 numcounts = new int[ num ];
+			 numcounts = new int[ numViews.Length ];
 		}
 		
 		for( int i = 0; i < numcounts.Length; i++ )

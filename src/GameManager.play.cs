@@ -539,7 +539,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			manageSound.PlayPaused();
 			manageSound.PauseBGM();
 			ViewObject(Consts.ViewCategory.PAUSEMENU).SetActive(true);
-			board.SetBoard(Consts.ScoreBoardType.PAUSE, IsGameModeNormal(), IsGameModeEndless() ? endlessLV : 0, automata.atlas, automata.name(Consts.AutomataStatus.WAIT), 0, false, false, m.explain, string.Empty);
+			board.SetBoard(Consts.ScoreBoardType.PAUSE, IsGameModeNormal(), IsGameModeEndless() ? endlessLV : 0, automata.atlas, automata.GetSpriteName(Consts.AutomataStatus.WAIT), 0, false, false, m.explain, string.Empty);
 			SetScoreBoardNum((int)Consts.ScoreBoardType.PAUSE);
 			yield return StartCoroutine(manageAnim.pausemenu.IN());
 			sequence = Consts.GameSequence.PAUSEMENU;
@@ -717,7 +717,7 @@ public partial class GameManager : MonoBehaviour, IButtonConfig, IEventConfig
 			}
 		}
 		ScoreBoard board = scoreboards[(int)Consts.ScoreBoardType.RESULT];
-		board.SetBoard(Consts.ScoreBoardType.RESULT, IsGameModeNormal(), IsGameModeEndless() ? endlessLV : 0, automata.atlas, automata.name(Consts.AutomataStatus.WAIT),
+		board.SetBoard(Consts.ScoreBoardType.RESULT, IsGameModeNormal(), IsGameModeEndless() ? endlessLV : 0, automata.atlas, automata.GetSpriteName(Consts.AutomataStatus.WAIT),
 			rate, clear, newRecord, m.explain, hint);
 		SetScoreBoardNum((int)Consts.ScoreBoardType.RESULT);
 		if (m.maxvalue > 0) {

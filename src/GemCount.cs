@@ -33,7 +33,7 @@ public struct GemCount
     {
         // Type index -1 means no gem; otherwise gems sit three slots after the start of RockType,
         // e.g. type 2 becomes RockType value 5.
-        _rtype = (type == -1) ? Consts.RockType.EMPTY : (Consts.RockType)(3 + type);
+        _rtype = (type == (int)Consts.GemType.EMPTY) ? Consts.RockType.EMPTY : (Consts.RockType)(3 + type);
         _count = count;
     }
     public GemCount(Consts.GemType gtype, int count)

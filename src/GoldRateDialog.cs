@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class GoldRateDialog : MonoBehaviour, IButtonConfig {
 	public delegate void CallBack();
-	public delegate void CallBackI( int i );
+	public delegate void CallBackI( int count );
 	public CallBack OnOpen { get; set; }
 	public CallBackI OnClose  { get;  set; }
 
@@ -40,7 +40,7 @@ public class GoldRateDialog : MonoBehaviour, IButtonConfig {
 	/// <summary>
 	/// The count is drawn with five digits.
 	/// </summary>
-	private int GEM_DIGIT = 5;
+	private int GEM_DIGIT = Define.GEM_DIGIT;
 
 	public void Start()
 	{
@@ -51,8 +51,7 @@ public class GoldRateDialog : MonoBehaviour, IButtonConfig {
 			buttons = new Button[types.Length];
 			
 			for( int i = 0; i < buttons.Length; i ++ ){
-				GameObject prefabObj = Button.Instantiate (this, buttonView, depth);
-				buttons[i] = prefabObj.GetComponentInChildren<Button>();
+				buttons[i] = Button.Instantiate (this, buttonView, depth).GetComponentInChildren<Button>();
 				buttons[i].category = Consts.ButtonCategory.GOLDRATE;
 				buttons[i].type = types[i];
 			}
@@ -64,9 +63,7 @@ public class GoldRateDialog : MonoBehaviour, IButtonConfig {
 			nums = new Num[ GEM_DIGIT ];
 
 			for( int i = 0; i < GEM_DIGIT; i ++ ){
-				GameObject numObj = Num.Instantiate( numView, depth );
-				Num num = numObj.GetComponentInChildren<Num>();
-				nums[i] = num;
+				nums[i] = Num.Instantiate( numView, depth ).GetComponentInChildren<Num>();
 			}
 			numUpdate = 1;
 		}

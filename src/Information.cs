@@ -73,8 +73,7 @@ public class Information
 			}
 			// The template may hold {0}, which becomes the current language; a template with other
 			// placeholders would throw FormatException.
-			url_temp = string.Format(url_temp, Localization.language);
-			return url_temp;
+			return string.Format(url_temp, Localization.language);
 		}
 	}
 }

@@ -8,7 +8,7 @@ public class IntroductionManager : MonoBehaviour, IEventConfig {
     public UILabel            skipLabel;
     public UILabel            introLabel;
     public Anim               animLabelIntro;
-    bool check    = false;
+    bool started  = false;
     bool finish   = false;
     bool skip     = false;
     bool isScroll = false;
@@ -21,10 +21,10 @@ public class IntroductionManager : MonoBehaviour, IEventConfig {
 
 	public void Update () {
         // The intro starts on the first Update, not in Start, and runs once only.
-        if ( check ) { // 二回目以降のupdateは通らない
+        if ( started ) { // 二回目以降のupdateは通らない
             return;
         }
-        check = true;
+        started = true;
         StartCoroutine ( Introduction () );
     }
 

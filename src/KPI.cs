@@ -165,9 +165,9 @@ public class KPI {
 		return result;
 	}
 	static int ViewGameModeLevel( Consts.GameMode mode, int lv){
-		// Only the mode whose numeric value is 0 shifts the level by one (lv 4 is reported as 5).
+		// Only the normal mode shifts the level by one (lv 4 is reported as 5).
 		// Every other mode reports lv as passed.
-		return ((int)mode == 0) ? lv + 1 : lv;
+		return (mode == Consts.GameMode.NORMAL) ? lv + 1 : lv;
 	}
 	//IAP課金シーン
 	public static void Purchase( string product_id, bool verify_successed ){

@@ -250,9 +250,7 @@ public class MobileAdsManager : MonoBehaviour {
 		Debug.Log("****** MobileAdsManager -- RequestLoadBanner");
 		
 		// Create an empty ad request.
-		var requestBuilder = (new AdRequest.Builder());
-
-		var request = requestBuilder.Build();
+		var request = new AdRequest.Builder().Build();
 		
 		// Load the banner with the request.
 		banner.LoadAd(request);
@@ -269,9 +267,7 @@ public class MobileAdsManager : MonoBehaviour {
 		Debug.Log("****** MobileAdsManager -- RequestLoadInterstitial");
 
 		// Create an empty ad request.
-		var requestBuilder = (new AdRequest.Builder());
-		
-		var request = requestBuilder.Build();
+		var request = new AdRequest.Builder().Build();
         
 		// Load the interstitial with the request.
 		interstitial.LoadAd (request);

@@ -83,7 +83,7 @@ public class MovieManager : MonoBehaviour {
 	//---------------------
 	// -- class function --
 	//---------------------
-	public void InitSDK(GameObject obj) {
+	public void InitSDK(GameObject gameManagerObject) {
 		Debug.Log("++++++++++ MovieManager | InitSDK");
 
 		// init manageTapjoy
@@ -94,7 +94,7 @@ public class MovieManager : MonoBehaviour {
 		// init manageAdColony
 		manageAdColony = new AdColonyManager();
 		manageAdColony.Enable();
-		manageAdColony.SetGameManager(obj);
+		manageAdColony.SetGameManager(gameManagerObject);
 	}
 	
 	/// <summary>
@@ -145,9 +145,8 @@ public class MovieManager : MonoBehaviour {
 		gui_message += "Prepare\n";
 
 		rewardProcess = Consts.RewardProcess.Empty;
-		var connected = Utility.IsNetworkConnected();
 		// When offline no network is prepared and every slot keeps its current state.
-		if (connected) {
+		if (Utility.IsNetworkConnected()) {
 			// Tapjoy
 			if (IsPrepare(MobileAdsManager.MovieRewardType.Tapjoy) == 0 && USE_TAPJOY) {
 				PrepareTapjoy();
@@ -494,15 +493,15 @@ public class MovieManager : MonoBehaviour {
 			Failure(30005);
 			return;
 		}
-		AdColonyManager.ResultType error = (AdColonyManager.ResultType)(int)vars[0];
+		AdColonyManager.ResultType resultType = (AdColonyManager.ResultType)(int)vars[0];
 		bool succeeded = false;
-		if (error == AdColonyManager.ResultType.Message) {
+		if (resultType == AdColonyManager.ResultType.Message) {
 			gui_message += "AdColony " + (string)vars[1] + "\n";
 		}
 		else {
 			succeeded = (bool)vars [1];
 		}
-		switch (error) {
+		switch (resultType) {
 			case AdColonyManager.ResultType.Availability:
 				break;
 
@@ -600,11 +599,11 @@ public class MovieManager : MonoBehaviour {
 	/// Every failure first tears down the loading popup and timer, so the caller's handler sees a
 	/// cleared UI state.
 	/// </summary>
-	private void Failure (int i) {
+	private void Failure (int code) {
 		CloseReloadAdContinue();
 		
 		if (OnFailure != null) {
-			OnFailure(i);
+			OnFailure(code);
 		}
 	}
 

@@ -36,12 +36,12 @@ public class NewRecordDialog : MonoBehaviour, IButtonConfig {
 		labelText.text = Utility.LocalizeText("HIGHSCORE-TEXT");
 
 		//ボタンの生成
-		int sortingOrder = 10;
+		int depth = 10;
 		buttons = new Button[types.Length];
 		for (int i = 0; i < buttons.Length; i++) {
 			GameObject buttonObj = Button.Instantiate(this,
 			                                          buttonView,
-			                                          sortingOrder);
+			                                          depth);
 			buttons[i] = buttonObj.GetComponentInChildren<Button>();
 			buttons[i].category = Consts.ButtonCategory.NEWRECORD;
 			buttons[i].type = types[i];

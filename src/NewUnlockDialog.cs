@@ -32,8 +32,7 @@ public class NewUnlockDialog : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		GameObject o = (GameObject)Automata.Instantiate( charPos );
-		this.automata = o.GetComponent<Automata>();
+		this.automata = Automata.Instantiate( charPos ).GetComponent<Automata>();
 		this.characterSprite = automata.sprite;
 	}
 	void Start () 

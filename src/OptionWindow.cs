@@ -107,8 +107,8 @@ public class OptionWindow : MonoBehaviour
 	{
 		
 		// Index 0 is BGM and 1 is SE; OnBGM and OnSE save under the same indexes.
-		toggleBGM.value = storage.LoadSound( 0 );
-		toggleSE.value = storage.LoadSound( 1 );
+		toggleBGM.value = storage.LoadSound( Consts.SoundType.BGM );
+		toggleSE.value = storage.LoadSound( Consts.SoundType.SE );
 		toggleTutorial.value = storage.LoadTutorial();
 		toggleEverPlay.value = storage.LoadEverPlay();
 	}
@@ -144,11 +144,11 @@ public class OptionWindow : MonoBehaviour
 	/// <summary>
 	/// 指定したページを表示
 	/// </summary>
-	/// <param name="p"></param>
+	/// <param name="page"></param>
 	/// <param name="animFlag">アニメーションで移行か</param>
-	public void ShowPage( int p, bool animFlag )
+	public void ShowPage( int page, bool animFlag )
 	{
-		switch( p ) {
+		switch( page ) {
 		case 0:	// 1ページ
 			if( animFlag ) {
 				page1.SetActive(true);
@@ -222,7 +222,7 @@ public class OptionWindow : MonoBehaviour
 	public void OnBGM()
 	{
 		// BGMサウンド切り替え
-		storage.SaveSound( 0, UIToggle.current.value );
+		storage.SaveSound( Consts.SoundType.BGM, UIToggle.current.value );
 		soundManager.SetSoundBGM( UIToggle.current.value );
 	}
 	
@@ -233,7 +233,7 @@ public class OptionWindow : MonoBehaviour
 	public void OnSE()
 	{
 		// SEサウンド切り替え
-		storage.SaveSound( 1, UIToggle.current.value );
+		storage.SaveSound( Consts.SoundType.SE, UIToggle.current.value );
 		soundManager.SetSoundSE( UIToggle.current.value );
 	}
 

@@ -91,18 +91,17 @@ public class Options : MonoBehaviour {
 		cansound = false;
 		updateToggleOption();
 		copyright_c = Resources.Load("Texts/copyright") as TextAsset;
-		string file = copyright_c.text;
-		bool f = false;
-		f = true;
+		string copyrightText = copyright_c.text;
+		bool addGoogleCopyright = true;
 		if(Define.DEBUG_FORCE_EXCHANGE){
-			f = false;
+			addGoogleCopyright = false;
 		}
-		if(f){
+		if(addGoogleCopyright){
 			copyright_g = Resources.Load("Texts/copyright-google") as TextAsset;
-			file += "\n \n";
-			file += copyright_g.text;
+			copyrightText += "\n \n";
+			copyrightText += copyright_g.text;
 		}
-		labelCopyright.text = file;
+		labelCopyright.text = copyrightText;
 		
 		debugButtonCount = 0;
 		_setuped = true;
@@ -113,19 +112,19 @@ public class Options : MonoBehaviour {
 	/// then restored. Without that, every load would play a switch sound and save the values again.
 	/// </summary>
 	public void updateToggleOption() {
-		bool c = false;
+		bool restoreSound = false;
 		if(cansound) {
-			c = true;
+			restoreSound = true;
 			cansound = false;
 		}
 		
 		// Index 0 is BGM and 1 is SE, the same indices that OnBGM and OnSE save under.
-		toggleBGM.value = storage.LoadSound(0);
-		toggleSE.value = storage.LoadSound(1);
+		toggleBGM.value = storage.LoadSound(Consts.SoundType.BGM);
+		toggleSE.value = storage.LoadSound(Consts.SoundType.SE);
 		toggleTutorial.value = storage.LoadTutorial();
 		toggleEverPlay.value = storage.LoadEverPlay();
 		
-		if(c) {
+		if(restoreSound) {
 			cansound = true;
 		}
 	}
@@ -143,14 +142,14 @@ public class Options : MonoBehaviour {
 		if(cansound) {
 			soundManager.PlaySwithing();
 		}
-		storage.SaveSound(0, UIToggle.current.value);
+		storage.SaveSound(Consts.SoundType.BGM, UIToggle.current.value);
 		soundManager.SetSoundBGM(UIToggle.current.value);
 	}
 	public void OnSE() {
 		if(cansound) {
 			soundManager.PlaySwithing();
 		}
-		storage.SaveSound(1, UIToggle.current.value);
+		storage.SaveSound(Consts.SoundType.SE, UIToggle.current.value);
 		soundManager.SetSoundSE(UIToggle.current.value);
 	}
 	public void OnTutorial() {

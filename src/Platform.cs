@@ -33,12 +33,10 @@ public class Platform
 	
 	public static string systemVersion()
 	{
-        string t;
         // A nested Java class is named with '$'. RELEASE is the user-visible OS version string.
         using (AndroidJavaClass jc = new AndroidJavaClass("android.os.Build$VERSION")) 
 		{
-            t =  jc.GetStatic<string>("RELEASE");
+            return jc.GetStatic<string>("RELEASE");
         }
-        return t;
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Drives one NGUI popup: page navigation, stage-info icons, the detail dialog for a tapped icon,
 /// power-up shop details and the mission gauge. Work requested by the Set* methods is picked up on
-/// the next Update through the update1..update3 flags.
+/// the next Update through the modeUpdated, gaugeUpdated and gaugeAnimStarted flags.
 /// </summary>
 public class PopupManager : MonoBehaviour
 {
@@ -45,9 +45,8 @@ public class PopupManager : MonoBehaviour
 			for ( int i = 0; i < this.numViews.Length; ++i ) {
 				this.nums[ i ] = new Num[ digit ];
 				for ( int j = 0; j < digit; ++j ) {
-					var o = Num.Instantiate( this.numViews[ i ], numDepth );
-					var num = o.GetComponentInChildren< Num >();
-					this.nums[ i ][ j ] = num;
+					var numObj = Num.Instantiate( this.numViews[ i ], numDepth );
+					this.nums[ i ][ j ] = numObj.GetComponentInChildren< Num >();
 				}
 			}
 		}
@@ -76,9 +75,9 @@ public class PopupManager : MonoBehaviour
 				if ( info.isSelected ) {
 					Debug.Log( "aaa" );
 					if ( this.dialog == null ) {
-						var o = Instantiate( Resources.Load( "XellDialog" ) ) as GameObject;
-						o.transform.SetParent( this.gameObject.transform, false );
-						this.dialog = o.GetComponent< XellDialog >();
+						var dialogObj = Instantiate( Resources.Load( "XellDialog" ) ) as GameObject;
+						dialogObj.transform.SetParent( this.gameObject.transform, false );
+						this.dialog = dialogObj.GetComponent< XellDialog >();
 						this.dialog.OnClose = new XellDialog.CallBack( this.OnClose );
 						this.dialog.gameManager = this.gameManager;
 					}
@@ -97,18 +96,18 @@ public class PopupManager : MonoBehaviour
 				}
 			}
 		}
-		if ( !this.update1 ) {
-			this.update1 = true;
+		if ( !this.modeUpdated ) {
+			this.modeUpdated = true;
 			StartCoroutine( this.CoSetMode() );
 		}
-		if ( !this.update2 ) {
-			this.update2 = true;
+		if ( !this.gaugeUpdated ) {
+			this.gaugeUpdated = true;
 			StartCoroutine( this.CoSetGauge() );
 		}
 		// gaugeMax stays at -1 until SetGauge runs, so PlayGaugeAnim asked for before SetGauge
 		// waits here rather than animating against an unset maximum.
-		if ( !this.update3 && this.gaugeMax != -1.0f ) {
-			this.update3 = true;
+		if ( !this.gaugeAnimStarted && this.gaugeMax != -1.0f ) {
+			this.gaugeAnimStarted = true;
 			StartCoroutine( this.CoPlayGaugeAnim() );
 		}
 		this.UpdatePowerUpDialog();
@@ -127,7 +126,7 @@ public class PopupManager : MonoBehaviour
 			// Button types are numbered so that subtracting 116 gives a power-up index; type is
 			// that index divided by 5 and rank is the remainder. For example, an index of 12 gives
 			// type 2 and rank 2. EMPTY yields -1 from all three.
-			return (btype != Consts.ButtonType.EMPTY) ? (int)btype - 116 : -1;
+			return (btype != Consts.ButtonType.EMPTY) ? (int)btype - (int)Consts.ButtonType.PUK_POWER_LV1 : -1;
 		}
 	}
 	public int type
@@ -146,7 +145,7 @@ public class PopupManager : MonoBehaviour
 	/// -99 marks "not initialised yet"; Init runs its body only while this value is still there, so
 	/// the first max passed to SetPage fixes the page count for good.
 	/// </summary>
-	private int _pagemax = (int)(-99);
+	private int _pagemax = -99;
 	public int Page { get { return _page; } }
 	public int PageMax { get { return _pagemax; } }
 	public int LastPage { get { return _lastpage; } }
@@ -423,8 +422,8 @@ public class PopupManager : MonoBehaviour
 					existOption = true;
 					// The option's position in dataOptions is cast to InfoType, so the order of
 					// this array has to match that enum.
-					var o = StageInfo.Instantiate( this.grid.gameObject, ( Consts.InfoType )i, dataChallenges );
-					var info = o.GetComponentInChildren< StageInfo > ();
+					var iconObj = StageInfo.Instantiate( this.grid.gameObject, ( Consts.InfoType )i, dataChallenges );
+					var info = iconObj.GetComponentInChildren< StageInfo > ();
 					this.grid.AddChild( info.gameObject.transform );
 				}
 			}
@@ -452,13 +451,13 @@ public class PopupManager : MonoBehaviour
 	{
 		var spritename = string.Empty;
 		if ( this.sprite != null ) {
-			var gamemodePageTex = 0;
+			var gamemodeIndex = 0;
 			// A game mode outside GAMEMODE_NAMES falls back to index 0, whose suffix is empty.
 			if ( ( int )this.gamemode > -1 && GAMEMODE_NAMES.Length > ( int )this.gamemode ) {
-				gamemodePageTex = ( int )this.gamemode;
+				gamemodeIndex = ( int )this.gamemode;
 			}
 
-			string gamemodeText = GAMEMODE_NAMES[ gamemodePageTex ];
+			string gamemodeText = GAMEMODE_NAMES[ gamemodeIndex ];
 
 			spritename = STAGEINFO_NAMES[ 0 ] + gamemodeText;
 			this.sprite.spriteName = STAGEINFO_NAMES[ 0 ] + gamemodeText;
@@ -601,12 +600,12 @@ public class PopupManager : MonoBehaviour
 
 	private bool showContinue = false;
 
-	private bool update1 = true;
+	private bool modeUpdated = true;
 	private bool isNormal = false;
 	public void SetMode( bool isNormal )
 	{
 		this.isNormal = isNormal;
-		this.update1 = false;
+		this.modeUpdated = false;
 	}
 	private IEnumerator CoSetMode()
 	{
@@ -627,8 +626,8 @@ public class PopupManager : MonoBehaviour
 		if ( isNormal && Utility.IsActiveNums( nums[ use ] ) ) {
 			// Before the animation has run, the remaining count shows 0. After it has run, this
 			// shows max minus current and the blink is restored.
-			var current = ( this.showContinue ) ? ( int )this.gaugeMax - ( int )this.gaugeCurrent : 0;
-			Utility.UpdateNumsDigitM( ref nums[ use ], current, Define.NUM_MAX_DIGIT_REST, -1, Consts.NumColor.WHITE );
+			var rest = ( this.showContinue ) ? ( int )this.gaugeMax - ( int )this.gaugeCurrent : 0;
+			Utility.UpdateNumsDigitM( ref nums[ use ], rest, Define.NUM_MAX_DIGIT_REST, -1, Consts.NumColor.WHITE );
 			Utility.UpdateNumsPosition( ref nums[ use ], ref numViews[ use ], true, 0, -1 );
 			if ( this.showContinue ) {
 				this.SetBlink();
@@ -640,7 +639,7 @@ public class PopupManager : MonoBehaviour
 	public UISprite progressBlink;
 	public Gauge gaugeMission;
 	public UILabel labelMission;
-	private bool update2 = true;
+	private bool gaugeUpdated = true;
 	private float gaugeMax = -1.0f;
 	private float gaugeCurrent = 0;
 	private Consts.MissionType mtype;
@@ -657,7 +656,7 @@ public class PopupManager : MonoBehaviour
 		this.gaugeCurrent = current;
 		this.progressBlink.fillAmount = 0;
 		this.progressBlink.gameObject.SetActive( false );
-		this.update2 = false;
+		this.gaugeUpdated = false;
 	}
 	private IEnumerator CoSetGauge()
 	{
@@ -677,11 +676,11 @@ public class PopupManager : MonoBehaviour
 		this.labelMission.text = Utility.LocalizeText( "MISSION-INFO-" + this.mtype.ToString() );
 		yield return null;
 	}
-	private bool update3 = true;
+	private bool gaugeAnimStarted = true;
 	private bool update4 = true;
 	public void PlayGaugeAnim()
 	{
-		this.update3 = false;
+		this.gaugeAnimStarted = false;
 	}
 	private IEnumerator CoPlayGaugeAnim()
 	{
@@ -695,17 +694,17 @@ public class PopupManager : MonoBehaviour
 		// gauge to zero.
 		showContinue = true;
 		var use = 0;
-		var flg = true;
+		var filling = true;
 		var current = 0.0f;
 		// The gauge fills in 10 steps of a tenth of the target, 0.1 s apart. For example, a target
 		// of 30 rises by 3 each step, which takes about one second. With a target of 0 the first
 		// step already reaches it.
-		var count = gaugeCurrent / 10.0f;
-		while ( flg ) {
-			current += count;
+		var step = gaugeCurrent / 10.0f;
+		while ( filling ) {
+			current += step;
 			if ( current >= this.gaugeCurrent ) {
 				current = this.gaugeCurrent;
-				flg = false;
+				filling = false;
 			}
 			this.gaugeMission.Current( current );
 			// Lighting switches on once the fill reaches half of the maximum.

@@ -37,17 +37,17 @@ public class Present : MonoBehaviour {
 	public IEnumerator MakeGems(int missionNo) {
 		// Every Define.STAGE_COUNT missions move up one tier of GEM_OFFSETS; past the end, the
 		// last tier is used.
-		int mission = missionNo / Define.STAGE_COUNT;
+		int tier = missionNo / Define.STAGE_COUNT;
 
-		if(mission >= GEM_OFFSETS.Length) {
-			mission = GEM_OFFSETS.Length - 1;
+		if(tier >= GEM_OFFSETS.Length) {
+			tier = GEM_OFFSETS.Length - 1;
 		}
-		int offset = GEM_OFFSETS[mission];
+		int offset = GEM_OFFSETS[tier];
 		gems = new int[4]{0,0,0,0};
 		// Three equal patterns: all three slots get offset; two slots get offset*1.5 rounded up
 		// with one slot cleared; or a single slot gets offset*3.
 		int rand = Utility.Random0ToN(3);
-		int rand1 = Utility.Random0ToN(3);
+		int slot = Utility.Random0ToN(3);
 		switch(rand) {
 		case 0:
 		default:
@@ -55,18 +55,18 @@ public class Present : MonoBehaviour {
 			break;
 		case 1:
 			gems[0] = gems[1] = gems[2] = Mathf.CeilToInt(offset * 1.5f);
-			gems[rand1] = 0;
+			gems[slot] = 0;
 			break;
 		case 2:
-			gems[rand1] = Mathf.CeilToInt(offset * 3);
+			gems[slot] = Mathf.CeilToInt(offset * 3);
 			break;
 		}
-		int p = LoadPresent();
+		int presentCount = LoadPresent();
 		int end = 0;
 		int range, start;
 		// The chance of the fourth gem (slot 3) falls as the claim count grows: a fixed 5 on the
 		// first claim, then 100%, 50% and finally 3%.
-		switch(p) {
+		switch(presentCount) {
 		case 0:
 			range = 100;
 			start = end = 5;
@@ -105,7 +105,7 @@ public class Present : MonoBehaviour {
 			// up. Example: 150 * 1.05 gives 158.
 			mag = 0.9f + (Utility.Random0ToN(100) / 500f);		//0.9-1.1
 			// On the first claim the fixed fourth gem is left unscaled.
-			if(p == 0 && i == 3) {
+			if(presentCount == 0 && i == 3) {
 				continue;
 			}
 			gems[i] = Mathf.CeilToInt(gems[i] * mag);
@@ -121,12 +121,12 @@ public class Present : MonoBehaviour {
 	//猶予としてこれから何時制限時間を与えるか、
 	public void Reservation() {
 		Debug.Log("+++ Present: Reservation");
-		int p = LoadPresent();
+		int presentCount = LoadPresent();
 
-		TimeSpan ts = NextSpan(p);
+		TimeSpan ts = NextSpan(presentCount);
 		Debug.Log("+   Present: span = " + ts.TotalSeconds.ToString());
 		SaveTime(CurrentTime().Add(ts));
-		SavePresent(p >= 10 ? p : p + 1);
+		SavePresent(presentCount >= 10 ? presentCount : presentCount + 1);
 	}
 
 	public void Hide() {
@@ -178,7 +178,6 @@ public class Present : MonoBehaviour {
 		}
 
 		int day = 0, hour = 0, min = 0, sec = 0;
-		string str = "";
 		day = ts.Days;
 		if(day < 0) {
 			day = 0;
@@ -198,14 +197,11 @@ public class Present : MonoBehaviour {
 		if(sec < 0) {
 			sec = 0;
 		}
-		str = string.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, sec);
-
-		return str;
+		return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, sec);
 	}
 
 	private int RemainingSec() {
-		int sec = (int)(Span(CurrentTime())).TotalSeconds;
-		return sec;
+		return (int)(Span(CurrentTime())).TotalSeconds;
 	}
 	
 	/// <summary>
@@ -214,26 +210,25 @@ public class Present : MonoBehaviour {
 	/// </summary>
 	private bool CheckTime() {
 		//残り1秒あったらぴったり合わせて貰えるようにする
-		var sec = RemainingSec();
-		if(sec <= 1) {
-		var c = Span(CurrentTime());
+		if(RemainingSec() <= 1) {
+		var ts = Span(CurrentTime());
 		int day = 0, hour = 0, min = 0, sec2 = 0;
-		day = c.Days;
+		day = ts.Days;
 		if(day < 0) {
 			day = 0;
 		}
-		hour = c.Hours + day * 24;
+		hour = ts.Hours + day * 24;
 		if(hour < 0) {
 			hour = 0;
 		}
 		if(hour > 99) {	//防御
 			hour = 99;
 		}
-		min = c.Minutes;
+		min = ts.Minutes;
 		if(min < 0) {
 			min = 0;
 		}
-		sec2 = c.Seconds;
+		sec2 = ts.Seconds;
 		if(sec2 < 0) {
 			sec2 = 0;
 		}
@@ -245,8 +240,7 @@ public class Present : MonoBehaviour {
 	//保存されている時間と今の時間との差
 	private TimeSpan Span(DateTime time) {
 		// Positive while waiting; negative once the saved time is past.
-		TimeSpan ret = LoadTime() - time;
-		return ret;
+		return LoadTime() - time;
 	}
 	
 	private DateTime CurrentTime() {
@@ -278,12 +272,12 @@ public class Present : MonoBehaviour {
 	}
 
 	//予約1回目から制限時間を決定する
-	private TimeSpan NextSpan(int p) {
+	private TimeSpan NextSpan(int presentCount) {
 		TimeSpan ts;
 		if(Define.DEBUG_RESERVATION_FAST) {
-			Debug.Log("+   Present: DEBGUG " + p.ToString());
+			Debug.Log("+   Present: DEBGUG " + presentCount.ToString());
 			ts = new TimeSpan(0, 0, 0, 20);
-			switch(p) {
+			switch(presentCount) {
 			case 0:
 				ts = new TimeSpan(0, 0, 0, 10);
 				break;
@@ -304,10 +298,10 @@ public class Present : MonoBehaviour {
 				break;
 			}
 		} else {
-			Debug.Log("+   Present: RELEASE " + p.ToString());
-			// Default for p of 6 or more: 6 hours.
+			Debug.Log("+   Present: RELEASE " + presentCount.ToString());
+			// Default for presentCount of 6 or more: 6 hours.
 			ts = new TimeSpan(0, 6, 0, 0);
-			switch(p) {
+			switch(presentCount) {
 			case 0:
 				ts = new TimeSpan(0, 0, 3, 0);
 				break;

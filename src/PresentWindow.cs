@@ -12,7 +12,7 @@ public class PresentWindow : MonoBehaviour, IButtonConfig {
 	public CallBack OnReturn { get; set; }
 	public CallBack OnMovieAd { get; set; }
 
-	public delegate void CallBackU(bool flg);
+	public delegate void CallBackU(bool isSuccess);
 	public CallBackU OnAdd { get; set; }
 
 	private int depth = 16;
@@ -70,8 +70,7 @@ public class PresentWindow : MonoBehaviour, IButtonConfig {
 		size = types.Length;
 		buttons = new Button[size];
 		for(int i = 0;i < size;i++) {
-			GameObject obj = Button.Instantiate(this, presentViews[i], depth);
-			buttons[i] = obj.GetComponentInChildren<Button>();
+			buttons[i] = Button.Instantiate(this, presentViews[i], depth).GetComponentInChildren<Button>();
 			buttons[i].category = Consts.ButtonCategory.PRESENT;
 			buttons[i].type = types[i];
 		}
@@ -83,9 +82,7 @@ public class PresentWindow : MonoBehaviour, IButtonConfig {
 		for(int i = 0;i < size;i++) {
 			nums[i] = new Num[DIGITS[i]];
 			for(int j = 0;j < DIGITS[i]; j++) {
-				GameObject num = Num.Instantiate(numViews[i], depth);
-				Num n = num.GetComponentInChildren<Num>();
-				nums[i][j] = n;
+				nums[i][j] = Num.Instantiate(numViews[i], depth).GetComponentInChildren<Num>();
 			}
 		}
 		numUpdate = 1;
@@ -105,8 +102,8 @@ public class PresentWindow : MonoBehaviour, IButtonConfig {
 		
 		if(numUpdate == 1) {
 			numUpdate = 2;
-			int count = 0;
-			Vector3 pos = Vector3.zero;
+			int offsetY = 0;
+			Vector3 localPosition = Vector3.zero;
 			if(numcounts != null) {
 				for(int i = 0, size = numViews.Length;i < size;i++) {
 					numViews[i].SetActive(true);
@@ -116,23 +113,23 @@ public class PresentWindow : MonoBehaviour, IButtonConfig {
 						Utility.UpdateNumsPosition(ref nums[i], ref numViews[i], false, 0, -1);
 					}
 					// Only rows above zero are shown, stacked 14 units apart. Example: with three
-					// rows, count is 42 and the parent shifts up (42-14)/2 = 14 to centre them.
+					// rows, offsetY is 42 and the parent shifts up (42-14)/2 = 14 to centre them.
 					if(numcounts[i] > 0) {
-						pos = Vector3.zero;
-						pos.x = 0;
-						pos.y = -count;
-						numViews[i].transform.localPosition = pos;
-						count += 14;
+						localPosition = Vector3.zero;
+						localPosition.x = 0;
+						localPosition.y = -offsetY;
+						numViews[i].transform.localPosition = localPosition;
+						offsetY += 14;
 					} else {
 						numViews[i].SetActive(false);
 					}
 				}
 
-				if(count != 0) {
-					pos = basePosition;
-					pos.x = pos.x + 38;
-					pos.y = pos.y + (count - 14) / 2;
-					numParrentView.transform.localPosition = pos;
+				if(offsetY != 0) {
+					localPosition = basePosition;
+					localPosition.x = localPosition.x + 38;
+					localPosition.y = localPosition.y + (offsetY - 14) / 2;
+					numParrentView.transform.localPosition = localPosition;
 				}
 			}
 		}
@@ -158,10 +155,10 @@ public class PresentWindow : MonoBehaviour, IButtonConfig {
 		}
 	}
 
-	public void FinishMovie(bool isSuccess, int num = 0) {
-		StartCoroutine(CoFinishMovie(isSuccess, num));
+	public void FinishMovie(bool isSuccess, int missionNo = 0) {
+		StartCoroutine(CoFinishMovie(isSuccess, missionNo));
 	}
-	private IEnumerator CoFinishMovie(bool isSuccess, int num) {
+	private IEnumerator CoFinishMovie(bool isSuccess, int missionNo) {
 		this.isSuccess = isSuccess;
 
 		// Shows the next wait before MakeGems runs; the count used here is read from storage.
@@ -173,7 +170,7 @@ public class PresentWindow : MonoBehaviour, IButtonConfig {
 			dialog.transform.localScale = Vector3.zero;
 			presentViews[0].SetActive(true);
 			presentViews[1].SetActive(true);
-			yield return StartCoroutine(gameManager.managePresent.MakeGems(num));
+			yield return StartCoroutine(gameManager.managePresent.MakeGems(missionNo));
 			SetNum(gameManager.managePresent.GetGems());
 			yield return null;
 			presentViews[0].SetActive(false);

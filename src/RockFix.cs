@@ -51,10 +51,10 @@ public class RockFix {
 		if (cat != null) {
 			// Matches the row text against the first six enum names; a name outside that range or
 			// with different case leaves the category EMPTY.
-			for (int i = 0; i < 6; i++) {
-				RockCategory enumIndex = (RockCategory) i;
-				if (cat.Equals(enumIndex.ToString())) {
-					this._category = enumIndex;
+			for (int i = 0; i < (int)RockCategory.MAX; i++) {
+				RockCategory rockCategory = (RockCategory) i;
+				if (cat.Equals(rockCategory.ToString())) {
+					this._category = rockCategory;
 				}
 			}
 		}
@@ -65,10 +65,10 @@ public class RockFix {
 		if (type != null) {
 			// Scans enum values 0 to 1003 by name; a value beyond that range can never be matched,
 			// and an unmatched name stays EMPTY.
-			for (int i = 0; i < 1004; i++) {
-				RockType enumIndex = (RockType) i;
-				if (type.Equals(enumIndex.ToString())) {
-					this._type = enumIndex;
+			for (int i = 0; i < (int)RockType.MAX; i++) {
+				RockType rockType = (RockType) i;
+				if (type.Equals(rockType.ToString())) {
+					this._type = rockType;
 				}
 			}
 		}
@@ -116,8 +116,7 @@ public class RockFix {
 			// RANDOM is resolved again on every read, so two reads of the same rock can give
 			// different gems.
 			if (this._type == RockType.RANDOM) {
-				int rnd = Utility.Random0ToN (2);
-				switch (rnd) {
+				switch (Utility.Random0ToN (2)) {
 				case 0:
 					return RockType.RUBY;
 				case 1:

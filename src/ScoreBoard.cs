@@ -128,12 +128,12 @@ public class ScoreBoard : MonoBehaviour
 	/// False means counts hold values that are not drawn yet. SetNum clears it and Update sets it
 	/// again after one draw.
 	/// </summary>
-	private bool update;
+	private bool numsDrawn;
 
 	/// <summary>
 	/// Starts true so the gauge setup coroutine runs only after SetGauge clears it.
 	/// </summary>
-	private bool update2 = true;
+	private bool gaugeSetDone = true;
 
 	private string hinttext;
 
@@ -145,7 +145,7 @@ public class ScoreBoard : MonoBehaviour
 	/// Starts true. PlayGaugeAnim clears it, but the animation also waits until gaugeMax is no
 	/// longer -1, so SetGauge must have been called.
 	/// </summary>
-	private bool update3 = true;
+	private bool gaugeAnimDone = true;
 
 	public UISprite background;
 
@@ -200,16 +200,14 @@ public class ScoreBoard : MonoBehaviour
 	/// </summary>
 	public void Start()
 	{
-		int num = this.numViews.Length;
-		this.nums = new Num[num][];
-		for (int i = 0; i < num; i++)
+		int groupCount = this.numViews.Length;
+		this.nums = new Num[groupCount][];
+		for (int i = 0; i < groupCount; i++)
 		{
 			this.nums[i] = new Num[ScoreBoard.DIGITS[i]];
 			for (int j = 0; j < ScoreBoard.DIGITS[i]; j++)
 			{
-				GameObject gameObject = Num.Instantiate(this.numViews[i], this.depth);
-				Num component = gameObject.GetComponentInChildren<Num>();
-				this.nums[i][j] = component;
+				this.nums[i][j] = Num.Instantiate(this.numViews[i], this.depth).GetComponentInChildren<Num>();
 			}
 		}
 		this.progressBlink.fillAmount = 0f;
@@ -221,11 +219,11 @@ public class ScoreBoard : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		if (!this.update)
+		if (!this.numsDrawn)
 		{
-			bool flag = false;
-			int posY = -1;
-			int posX = 1;
+			bool isCenter = false;
+			int margin = -1;
+			int direction = 1;
 			// Nothing is drawn until SetNum has supplied counts at least once.
 			if (this.counts != null)
 			{
@@ -239,24 +237,24 @@ public class ScoreBoard : MonoBehaviour
 					// unless SetNum is called again.
 					if (Utility.IsActiveNums(this.nums[i]))
 					{
-						flag = false;
+						isCenter = false;
 						if (i <= 3)
 						{
 							Utility.UpdateNumsDigitS(ref this.nums[i], this.counts[i], ScoreBoard.DIGITS[i], 3, Consts.NumColor.WHITE);
-							posY = -2;
-							posX = 1;
+							margin = -2;
+							direction = 1;
 						}
 						else if (i <= 5)
 						{
 							Utility.UpdateNumsDigitS(ref this.nums[i], this.counts[i], ScoreBoard.DIGITS[i], 3, Consts.NumColor.WHITE);
-							posY = -2;
-							posX = 1;
+							margin = -2;
+							direction = 1;
 						}
 						else if (i == 6)
 						{
 							Utility.UpdateNumsDigitML(ref this.nums[i], this.counts[i], ScoreBoard.DIGITS[i], -1, Consts.NumColor.WHITE);
-							posY = -1;
-							posX = 1;
+							margin = -1;
+							direction = 1;
 						}
 						else if (i == 7)
 						{
@@ -264,45 +262,45 @@ public class ScoreBoard : MonoBehaviour
 							// The first digit of the bonus groups shows a plus sign in the same
 							// color.
 							this.nums[i][0].SetSPlus(Consts.NumColor.BRIGHTYELLOW);
-							posY = -2;
-							posX = 1;
+							margin = -2;
+							direction = 1;
 						}
 						else if (i == 8)
 						{
 							Utility.UpdateNumsDigitM(ref this.nums[i], this.counts[i], ScoreBoard.DIGITS[i], -1, Consts.NumColor.WHITE);
-							posY = -1;
-							posX = -1;
+							margin = -1;
+							direction = -1;
 						}
 						else if (i == 9)
 						{
 							Utility.UpdateNumsDigitXS(ref this.nums[i], this.counts[i], ScoreBoard.DIGITS[i], -1, Consts.NumColor.LIME);
 							this.nums[i][0].SetSPlus(Consts.NumColor.LIME);
-							posY = -2;
-							posX = 1;
+							margin = -2;
+							direction = 1;
 						}
 						else if (i == 10)
 						{
 							Utility.UpdateNumsDigitM(ref this.nums[i], this.counts[i], ScoreBoard.DIGITS[i], -1, Consts.NumColor.WHITE);
 							// Only the rest group passes true to the position update, matching the
 							// call in CoPlayGaugeAnim.
-							flag = true;
-							posY = -1;
-							posX = 1;
+							isCenter = true;
+							margin = -1;
+							direction = 1;
 						}
-						Utility.UpdateNumsPosition(ref this.nums[i], ref this.numViews[i], flag, 0, posY, posX);
+						Utility.UpdateNumsPosition(ref this.nums[i], ref this.numViews[i], isCenter, 0, margin, direction);
 					}
 				}
-				this.update = true;
+				this.numsDrawn = true;
 			}
 		}
-		if (!this.update2)
+		if (!this.gaugeSetDone)
 		{
-			this.update2 = true;
+			this.gaugeSetDone = true;
 			base.StartCoroutine(this.CoSetGauge());
 		}
-		if (!this.update3 && this.gaugeMax != -1f)
+		if (!this.gaugeAnimDone && this.gaugeMax != -1f)
 		{
-			this.update3 = true;
+			this.gaugeAnimDone = true;
 			base.StartCoroutine(this.CoPlayGaugeAnim());
 		}
 	}
@@ -355,32 +353,31 @@ public class ScoreBoard : MonoBehaviour
 		this.explain.pivot = ((!this.IsResult) ? UIWidget.Pivot.Right : UIWidget.Pivot.Left);
 		this.labelHint.text = hinttext;
 		// Result boards use button color 0; every other board type uses color 1.
-		int value;
+		int buttonColor;
 		if (this.IsResult)
 		{
-			value = 0;
+			buttonColor = 0;
 		}
 		else
 		{
-			value = 1;
+			buttonColor = 1;
 		}
-		int num = value;
 		if (this.IsResult)
 		{
 			this.explainBG.gameObject.SetActive(false);
 			this.explainBGSub1.gameObject.SetActive(true);
 			this.explainBGSub2.gameObject.SetActive(true);
 			this.explainBGSub1.color = ScoreBoard.EXPLAINBG_COLORS[0];
-			this.explainBGSub2.color = ScoreBoard.EXPLAINBG_COLORS[2 - 1];
+			this.explainBGSub2.color = ScoreBoard.EXPLAINBG_COLORS[1];
 		}
 		else
 		{
 			this.explainBG.gameObject.SetActive(true);
 			this.explainBGSub1.gameObject.SetActive(false);
 			this.explainBGSub2.gameObject.SetActive(false);
-			this.explainBG.color = ScoreBoard.EXPLAINBG_COLORS[3 - 1];
+			this.explainBG.color = ScoreBoard.EXPLAINBG_COLORS[2];
 		}
-		this.buttonBG.color = ScoreBoard.BUTTONBG_COLORS[num];
+		this.buttonBG.color = ScoreBoard.BUTTONBG_COLORS[buttonColor];
 		// A normal board always uses the first color, whatever lv was passed.
 		if (isNormal)
 		{
@@ -435,16 +432,15 @@ public class ScoreBoard : MonoBehaviour
 	/// </summary>
 	public void SetNum(params long[] datas)
 	{
-		int num = this.numViews.Length;
 		if (this.counts == null)
 		{
-			this.counts = new long[num];
+			this.counts = new long[this.numViews.Length];
 		}
 		for (int i = 0; i < this.counts.Length; i++)
 		{
 			this.counts[i] = datas[i];
 		}
-		this.update = false;
+		this.numsDrawn = false;
 	}
 
 	/// <summary>
@@ -457,12 +453,12 @@ public class ScoreBoard : MonoBehaviour
 		this.gaugeCurrent = current;
 		this.progressBlink.fillAmount = 0f;
 		this.progressBlink.gameObject.SetActive(false);
-		this.update2 = false;
+		this.gaugeSetDone = false;
 	}
 
 	public void PlayGaugeAnim()
 	{
-		this.update3 = false;
+		this.gaugeAnimDone = false;
 	}
 
 	private IEnumerator CoSetGauge()
@@ -487,17 +483,17 @@ public class ScoreBoard : MonoBehaviour
 	/// </summary>
 	private IEnumerator CoPlayGaugeAnim()
 	{
-		int use = 10;
-		bool flg = true;
+		int restGroup = 10;
+		bool filling = true;
 		float g = 0f;
-		float count = this.gaugeCurrent / 10f;
-		while (flg)
+		float step = this.gaugeCurrent / 10f;
+		while (filling)
 		{
-			g += count;
+			g += step;
 			if (g >= this.gaugeCurrent)
 			{
 				g = this.gaugeCurrent;
-				flg = false;
+				filling = false;
 			}
 			// SetUseShare makes the next step jump straight to the final value.
 			if (this.useShare)
@@ -511,8 +507,8 @@ public class ScoreBoard : MonoBehaviour
 				this.gaugeMission.SetLighting();
 			}
 			// Group 10 counts down as the gauge fills. For example, rest 30 with g 12 shows 18.
-			Utility.UpdateNumsDigitM(ref this.nums[use], this.counts[use] - (int)g, ScoreBoard.DIGITS[use], -1, Consts.NumColor.WHITE);
-			Utility.UpdateNumsPosition(ref this.nums[use], ref this.numViews[use], true, 0, -1);
+			Utility.UpdateNumsDigitM(ref this.nums[restGroup], this.counts[restGroup] - (int)g, ScoreBoard.DIGITS[restGroup], -1, Consts.NumColor.WHITE);
+			Utility.UpdateNumsPosition(ref this.nums[restGroup], ref this.numViews[restGroup], true, 0, -1);
 			yield return new WaitForSeconds(0.1f);
 		}
 		this.gaugeMission.Current(this.gaugeCurrent);

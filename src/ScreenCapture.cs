@@ -70,18 +70,12 @@ public class ScreenCapture : MonoBehaviour
 
     private static string ExecCapture()
     {
-        var w = Screen.width;
-        var h = Screen.height;
-        return ExecCapture(0, 0, w, h);
+        return ExecCapture(0, 0, Screen.width, Screen.height);
     }
 
     private static string ExecCapture(Rect r)
     {
-        var x = (int)r.x;
-        var y = (int)r.y;
-        var w = (int)r.width;
-        var h = (int)r.height;
-        return ExecCapture(x, y, w, h);
+        return ExecCapture((int)r.x, (int)r.y, (int)r.width, (int)r.height);
     }
 
     private static string ExecCapture(Camera camera, Vector2 world_left_top, Vector2 world_right_bottom)

@@ -121,8 +121,7 @@ public class Shop {
 	}
 
 	public string nameTrade(int mag) {
-		string _str = this.name;
-		return Utility.StrConv(_str, 0);
+		return Utility.StrConv(this.name, 0);
 	}
 	
 	public string explainTrade(int mag) {
@@ -144,12 +143,12 @@ public class Shop {
 		get {
 			// Only enchant types 100 to 102 map onto PUK_BASE and TEXT_KEYS; any other type yields
 			// an empty string.
-			int i = (int) this.item.enchant1.etype - 100;
+			int i = (int) this.item.enchant1.etype - (int)EnchantType.POWER;
 			if (i < 0 || i > 2) {
 				return string.Empty;
 			}
 			int pup = Define.PUK_BASE[i] + this.item.enchant1.value;
-			string _str = string.Format(Utility.LocalizeText(TEXT_KEYS[(int)i]), pup);
+			string _str = string.Format(Utility.LocalizeText(TEXT_KEYS[i]), pup);
 			return Utility.StrConv(_str, 0);
 		}
 	}

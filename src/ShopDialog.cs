@@ -53,7 +53,7 @@ public class ShopDialog : MonoBehaviour, IButtonConfig
 
 	private int mode = -1;
 
-	private int GEM_DIGIT = Define.GEM_DIGIT + 1;
+	private int priceDigit = Define.GEM_DIGIT + 1;
 
 	public GameObject dialog;
 
@@ -119,18 +119,15 @@ public class ShopDialog : MonoBehaviour, IButtonConfig
 		this.buttons = new Button[this.types.Length];
 		for (int i = 0; i < this.buttons.Length; i++)
 		{
-			GameObject gameObject = Button.Instantiate(this, this.buttonView, depth);
-			this.buttons[i] = gameObject.GetComponentInChildren<Button>();
+			this.buttons[i] = Button.Instantiate(this, this.buttonView, depth).GetComponentInChildren<Button>();
 			this.buttons[i].category = Consts.ButtonCategory.SHOPDIALOG;
 			this.buttons[i].type = this.types[i];
 		}
 		this.buttonUpdte = 1;
-		this.nums = new Num[this.GEM_DIGIT];
-		for (int j = 0; j < this.GEM_DIGIT; j++)
+		this.nums = new Num[this.priceDigit];
+		for (int j = 0; j < this.priceDigit; j++)
 		{
-			GameObject gameObject = Num.Instantiate(this.priceView, depth);
-			Num component = gameObject.GetComponentInChildren<Num>();
-			this.nums[j] = component;
+			this.nums[j] = Num.Instantiate(this.priceView, depth).GetComponentInChildren<Num>();
 		}
 		this.numUpdate = 1;
 	}
@@ -155,19 +152,19 @@ public class ShopDialog : MonoBehaviour, IButtonConfig
 		{
 			GemCount gemcount = this.shop.item.gemcount1;
 			this.priceView.SetActive(true);
-			Utility.UpdateNumsDigitS(ref this.nums, gemcount.count, this.GEM_DIGIT, 3, Consts.NumColor.WHITE);
+			Utility.UpdateNumsDigitS(ref this.nums, gemcount.count, this.priceDigit, 3, Consts.NumColor.WHITE);
 			this.nums[0].SetIconGem(gemcount.rtype);
 			Utility.UpdateNumsPosition(ref this.nums, ref this.priceView, false, 0, -2);
-			int num = 0;
+			int offsetY = 0;
 			Vector3 localPosition = Vector3.zero;
 			// A price of zero hides the price view completely.
 			if (gemcount.count > 0)
 			{
 				localPosition = Vector3.zero;
 				localPosition.x = 0f;
-				localPosition.y = -num;
+				localPosition.y = -offsetY;
 				this.priceView.transform.localPosition = localPosition;
-				num += 14;
+				offsetY += 14;
 			}
 			else
 			{
@@ -179,17 +176,14 @@ public class ShopDialog : MonoBehaviour, IButtonConfig
 
 	public void OnRelease(Consts.ButtonCategory category, Consts.ButtonType type)
 	{
-		object obj = this;
-		lock (obj)
+		lock (this)
 		{
-			Consts.ButtonCategory buttonCategory = category;
-			if (buttonCategory != Consts.ButtonCategory.SHOPDIALOG)
+			if (category != Consts.ButtonCategory.SHOPDIALOG)
 			{
 			}
 			else
 			{
-				Consts.ButtonType buttonType = type;
-				switch (buttonType)
+				switch (type)
 				{
 				case Consts.ButtonType.CANCEL_SQUARE:
 					// Cancel reports status true only for modes 0 and 4.
@@ -197,7 +191,7 @@ public class ShopDialog : MonoBehaviour, IButtonConfig
 					break;
 				default:
 					// SHOP_DIALOG_NOTOK falls through here without any callback.
-					if (buttonType == Consts.ButtonType.SHOP_DIALOG_OK || buttonType == Consts.ButtonType.SHOP_DIALOG_BUY || buttonType == Consts.ButtonType.SHOP_DIALOG_EQUIPMENT || buttonType == Consts.ButtonType.SHOP_DIALOG_SELECT)
+					if (type == Consts.ButtonType.SHOP_DIALOG_OK || type == Consts.ButtonType.SHOP_DIALOG_BUY || type == Consts.ButtonType.SHOP_DIALOG_EQUIPMENT || type == Consts.ButtonType.SHOP_DIALOG_SELECT)
 					{
 						if (this.OnProcess != null)
 						{
@@ -217,21 +211,21 @@ public class ShopDialog : MonoBehaviour, IButtonConfig
 	{
 		this.spriteRibbonHas.gameObject.SetActive(mode == 2 || mode == 3);
 		this.spriteRibbonEquip.gameObject.SetActive(mode == 2);
-		bool flag = shop.type == Consts.ShopType.STATUS;
-		this.spriteIconPUK.gameObject.SetActive(flag);
-		this.labelExplainPUK.gameObject.SetActive(flag);
-		this.labelFlavor.gameObject.SetActive(flag);
-		bool flag2 = shop.type == Consts.ShopType.EQUIP;
-		this.spriteIconEquip.gameObject.SetActive(flag2);
-		this.labelExplainEquip.gameObject.SetActive(flag2);
+		bool isStatus = shop.type == Consts.ShopType.STATUS;
+		this.spriteIconPUK.gameObject.SetActive(isStatus);
+		this.labelExplainPUK.gameObject.SetActive(isStatus);
+		this.labelFlavor.gameObject.SetActive(isStatus);
+		bool isEquip = shop.type == Consts.ShopType.EQUIP;
+		this.spriteIconEquip.gameObject.SetActive(isEquip);
+		this.labelExplainEquip.gameObject.SetActive(isEquip);
 		this.labelName.text = shop.name;
 		this.spriteIconPUK.spriteName = shop.spriteName;
 		this.spriteIconEquip.spriteName = shop.spriteName;
-		this.labelExplainPUK.text = ((!flag) ? string.Empty : shop.explainPUK);
-		this.labelExplainEquip.text = ((!flag2) ? string.Empty : shop.explain);
-		// CLERK_EXPLAINS is read from offset 6 plus the item's puk type.
-		this.labelFlavor.text = ((!flag) ? string.Empty : Utility.LocalizeText(Define.CLERK_EXPLAINS[shop.puktype2Int + 6]));
-		this.labelShop.text = ((!flag) ? Utility.LocalizeText("SHOP-3-MESSAGE") : shop.explain);
+		this.labelExplainPUK.text = ((!isStatus) ? string.Empty : shop.explainPUK);
+		this.labelExplainEquip.text = ((!isEquip) ? string.Empty : shop.explain);
+		// CLERK_EXPLAINS is read from the POWER clerk on, by the item's puk type.
+		this.labelFlavor.text = ((!isStatus) ? string.Empty : Utility.LocalizeText(Define.CLERK_EXPLAINS[(int)Consts.ClerkType.POWER + shop.puktype2Int]));
+		this.labelShop.text = ((!isStatus) ? Utility.LocalizeText("SHOP-3-MESSAGE") : shop.explain);
 		this.shop = shop;
 		this.mode = mode;
 		this.buttonUpdte = 1;

@@ -15,32 +15,32 @@ public class ShopItem {
 	/// enchant1 to enchant4 and gemcount1 getters never hit a null slot.
 	/// </summary>
 	public ShopItem(int x) {
-		int _num = 4;
-		this.enchant = new Enchant[_num];
-		for (int i = 0; i < _num; i++) {
+		int slots = 4;
+		this.enchant = new Enchant[slots];
+		for (int i = 0; i < slots; i++) {
 			this.enchant[i] = new Enchant(0);
 		}
 		
-		_num = 1;
-		this.gemcount = new GemCount[_num];
-		for (int i = 0; i < _num; i++) {
+		slots = 1;
+		this.gemcount = new GemCount[slots];
+		for (int i = 0; i < slots; i++) {
 			this.gemcount[i] = new GemCount(0);
 		}
 	}
 	
 	public ShopItem(Dictionary<string, object> dictionary) {
-		int _num = 4;
-		this.enchant = new Enchant[_num];
-		for (int i = 0; i < _num; i++) {
+		int slots = 4;
+		this.enchant = new Enchant[slots];
+		for (int i = 0; i < slots; i++) {
 			int etype = System.Convert.ToInt32(dictionary[this.key(0, i)]);
 			int value = System.Convert.ToInt32(dictionary[this.key(1, i)]);
 			int extra = System.Convert.ToInt32(dictionary[this.key(2, i)]);
 			this.enchant[i] = new Enchant(etype, value, extra);
 		}
 		
-		_num = 1;
-		this.gemcount = new GemCount[_num];
-		for (int i = 0; i < _num; i++) {
+		slots = 1;
+		this.gemcount = new GemCount[slots];
+		for (int i = 0; i < slots; i++) {
 			int gtype = System.Convert.ToInt32(dictionary[this.key(3, i)]);
 			int count = System.Convert.ToInt32(dictionary[this.key(4, i)]);
 			this.gemcount[i] = new GemCount(gtype, count);

@@ -31,8 +31,8 @@ public class ShopView : MonoBehaviour
 	{
 		Vector3 localPosition = Vector3.zero;
 		float offset = rootScale.offset;
-		float num = rootScale.offset / 2f;
-		float num2 = rootScale.offset / 4f;
+		float halfOffset = rootScale.offset / 2f;
+		float quarterOffset = rootScale.offset / 4f;
 		float width = 0f;
 		float height = 0f;
 		for (int i = 0; i < this.fObjects.Length; i++)
@@ -41,43 +41,43 @@ public class ShopView : MonoBehaviour
 			localPosition.y += offset;
 			this.fObjects[i].transform.localPosition = localPosition;
 		}
-		for (int j = 0; j < this.hObjects.Length; j++)
+		for (int i = 0; i < this.hObjects.Length; i++)
 		{
-			localPosition = this.hObjects[j].transform.localPosition;
-			localPosition.y += num;
-			this.hObjects[j].transform.localPosition = localPosition;
+			localPosition = this.hObjects[i].transform.localPosition;
+			localPosition.y += halfOffset;
+			this.hObjects[i].transform.localPosition = localPosition;
 		}
-		for (int k = 0; k < this.hObjects2.Length; k++)
+		for (int i = 0; i < this.hObjects2.Length; i++)
 		{
-			localPosition = this.hObjects2[k].transform.localPosition;
-			localPosition.y -= num;
-			this.hObjects2[k].transform.localPosition = localPosition;
+			localPosition = this.hObjects2[i].transform.localPosition;
+			localPosition.y -= halfOffset;
+			this.hObjects2[i].transform.localPosition = localPosition;
 		}
-		for (int l = 0; l < this.qObjects.Length; l++)
+		for (int i = 0; i < this.qObjects.Length; i++)
 		{
-			localPosition = this.qObjects[l].transform.localPosition;
-			localPosition.y += num2;
-			this.qObjects[l].transform.localPosition = localPosition;
+			localPosition = this.qObjects[i].transform.localPosition;
+			localPosition.y += quarterOffset;
+			this.qObjects[i].transform.localPosition = localPosition;
 		}
-		for (int m = 0; m < this.qObjects2.Length; m++)
+		for (int i = 0; i < this.qObjects2.Length; i++)
 		{
-			localPosition = this.qObjects2[m].transform.localPosition;
-			localPosition.y -= num2;
-			this.qObjects2[m].transform.localPosition = localPosition;
+			localPosition = this.qObjects2[i].transform.localPosition;
+			localPosition.y -= quarterOffset;
+			this.qObjects2[i].transform.localPosition = localPosition;
 		}
-		for (int n = 0; n < this.sprites.Length; n++)
+		for (int i = 0; i < this.sprites.Length; i++)
 		{
-			this.sprites[n].height += (int)offset;
+			this.sprites[i].height += (int)offset;
 		}
-		for (int num3 = 0; num3 < this.sprites2.Length; num3++)
+		for (int i = 0; i < this.sprites2.Length; i++)
 		{
-			this.sprites2[num3].height += (int)num2;
+			this.sprites2[i].height += (int)quarterOffset;
 		}
-		for (int num4 = 0; num4 < this.panels.Length; num4++)
+		for (int i = 0; i < this.panels.Length; i++)
 		{
-			width = this.panels[num4].width;
-			height = this.panels[num4].height + offset;
-			this.panels[num4].SetRect(0f, 0f, width, height);
+			width = this.panels[i].width;
+			height = this.panels[i].height + offset;
+			this.panels[i].SetRect(0f, 0f, width, height);
 		}
 	}
 }

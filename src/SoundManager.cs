@@ -125,11 +125,11 @@ public class SoundManager : MonoBehaviour
         this.playingMusic = null;
     }
 
-    public void PitchBGM(bool flg)
+    public void PitchBGM(bool isHigh)
     {
         if( this.playingMusic != null ){
             // 1.2 raises the music about three semitones, while false restores normal pitch.
-            this.playingMusic.pitch = ( flg == false ) ? 1f : 1.2f;
+            this.playingMusic.pitch = ( isHigh == false ) ? 1f : 1.2f;
         }
     }
 
@@ -520,9 +520,9 @@ public class SoundManager : MonoBehaviour
     }
 
     // ボタンで設定を変更する場合
-    public void SetSoundBGM(bool flg)
+    public void SetSoundBGM(bool isOn)
     {
-        if (flg == true)
+        if (isOn == true)
         {
             // Volume is restored before resuming so the track does not come back silent.
             AudioController.SetCategoryVolume(categoryBGM, 1f);
@@ -536,9 +536,9 @@ public class SoundManager : MonoBehaviour
         }
     }
 
-    public void SetSoundSE(bool flg)
+    public void SetSoundSE(bool isOn)
     {
-        if (flg == true)
+        if (isOn == true)
         {
             AudioController.SetCategoryVolume(categorySE, 1f);
         }

@@ -8,15 +8,15 @@ public class SplashManager : MonoBehaviour
 	public Anim animSOLMENIX = null;
 	public Anim animLOGO = null;
 
-	bool check = false;
+	bool started = false;
 	bool finish = false;
 
 	/// <summary>
-	/// Starts Splash only once; the check flag turns every later frame into an early return.
+	/// Starts Splash only once; the started flag turns every later frame into an early return.
 	/// </summary>
 	public void Update()
 	{
-		if (this.check == true)
+		if (this.started == true)
 		{
 			return;
 		}
@@ -35,7 +35,7 @@ public class SplashManager : MonoBehaviour
 	{
 		// Set before the first yield so later Update calls, which run every frame, do not start
 		// the coroutine again.
-		this.check = true;
+		this.started = true;
 		while (rootScale.finished == false) {
 			yield return new WaitForEndOfFrame ();
 		}

@@ -10,7 +10,7 @@ public class StageCell : MonoBehaviour
 	private UILabel gate;
 	private bool open;
 
-	public static GameObject Instantiate(GameObject parent, int hash, Consts.StageBGType type, int index, int max, int star, int need, bool stage)
+	public static GameObject Instantiate(GameObject parent, int hash, Consts.StageBGType type, int index, int max, int star, int need, bool reached)
 	{
 		GameObject o = new GameObject("StageCell");
 		o.transform.SetParent(parent.transform, false);
@@ -20,14 +20,14 @@ public class StageCell : MonoBehaviour
 		cell.gate = o.AddComponent<UILabel>();
 		// hash holds one bit a map for the gates already opened.
 		cell.open = (hash >> index & 1) != 0;
-		cell.SetGateNum(star, need, stage);
+		cell.SetGateNum(star, need, reached);
 		cell.Initialized = true;
 		return o;
 	}
 
 	// The gate count shows on a reached map whose gate is still shut.
-	public void SetGateNum(int now, int need, bool mode)
+	public void SetGateNum(int now, int need, bool reached)
 	{
-		gate.text = !open && mode && need > 0 ? now + "/" + need : string.Empty;
+		gate.text = !open && reached && need > 0 ? now + "/" + need : string.Empty;
 	}
 }

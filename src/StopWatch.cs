@@ -66,9 +66,8 @@ public class StopWatch
         int sindex = -1;
         if (this.isActive == true)
         {
-            var t = Time.realtimeSinceStartup;
             // Laps store absolute timestamps; GetStrip subtracts startTime when read.
-            this.stripTime.Add(t);
+            this.stripTime.Add(Time.realtimeSinceStartup);
             sindex = this.stripTime.Count - 1;
         }
         return sindex;

@@ -9,7 +9,7 @@ public class TapGuide : MonoBehaviour
 
 	public Anim anim;
 
-	private bool first;
+	private bool initialized;
 
 	private bool flash;
 
@@ -21,9 +21,9 @@ public class TapGuide : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		if (!this.first)
+		if (!this.initialized)
 		{
-			this.first = true;
+			this.initialized = true;
 			this.defaultPosition = base.transform.localPosition;
 		}
 		base.transform.localPosition = this.defaultPosition;

@@ -76,27 +76,23 @@ public class VersionUpBonus : MonoBehaviour, IButtonConfig
 
 	public void Start()
 	{
-		int num = 0;
-		num = this.types.Length;
-		this.buttons = new Button[num];
-		for (int i = 0; i < num; i++)
+		int count = this.types.Length;
+		this.buttons = new Button[count];
+		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = Button.Instantiate(this, this.buttonView, this.depth);
-			this.buttons[i] = gameObject.GetComponentInChildren<Button>();
+			this.buttons[i] = Button.Instantiate(this, this.buttonView, this.depth).GetComponentInChildren<Button>();
 			this.buttons[i].category = Consts.ButtonCategory.ENDLESS_BONUS;
 			this.buttons[i].type = this.types[i];
 		}
 		this.buttonUpdte = 1;
-		num = this.numViews.Length;
-		this.nums = new Num[num][];
-		for (int j = 0; j < num; j++)
+		count = this.numViews.Length;
+		this.nums = new Num[count][];
+		for (int j = 0; j < count; j++)
 		{
 			this.nums[j] = new Num[VersionUpBonus.DIGITS[j]];
 			for (int k = 0; k < VersionUpBonus.DIGITS[j]; k++)
 			{
-				GameObject gameObject = Num.Instantiate(this.numViews[j], this.depth);
-				Num component = gameObject.GetComponentInChildren<Num>();
-				this.nums[j][k] = component;
+				this.nums[j][k] = Num.Instantiate(this.numViews[j], this.depth).GetComponentInChildren<Num>();
 			}
 		}
 		this.numUpdate = 1;
@@ -136,17 +132,14 @@ public class VersionUpBonus : MonoBehaviour, IButtonConfig
 
 	public void OnRelease(Consts.ButtonCategory category, Consts.ButtonType type)
 	{
-		object obj = this;
-		lock (obj)
+		lock (this)
 		{
-			Consts.ButtonCategory buttonCategory = category;
-			if (buttonCategory != Consts.ButtonCategory.ENDLESS_BONUS)
+			if (category != Consts.ButtonCategory.ENDLESS_BONUS)
 			{
 			}
 			else
 			{
-				Consts.ButtonType buttonType = type;
-				if (buttonType != Consts.ButtonType.ENDLESSBONUS_GET)
+				if (type != Consts.ButtonType.ENDLESSBONUS_GET)
 				{
 				}
 				else
@@ -159,10 +152,9 @@ public class VersionUpBonus : MonoBehaviour, IButtonConfig
 
 	public void SetNum()
 	{
-		int num = this.numViews.Length;
 		if (this.numcounts == null)
 		{
-			this.numcounts = new int[num];
+			this.numcounts = new int[this.numViews.Length];
 		}
 		for (int i = 0; i < this.numcounts.Length; i++)
 		{
