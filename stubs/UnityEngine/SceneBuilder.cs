@@ -50,11 +50,11 @@ namespace UnityEngine
 		// The names Application.LoadLevel uses for them.
 		internal static readonly Dictionary<string, string> SceneNames = new Dictionary<string, string> { { "Main2", "GameManager" }, { "Debug", "DebugScene" } };
 
-		// The touch area of each Tap held by a GameManager field (2 and 1000 are Consts.MineTapPoint's burst and deliver;
+		// The touch area of each Tap held by a GameManager field (burst and deliver are Consts.MineTapPoint's;
 		// 5555, 3333 and 1111 are the title tutorial's areas; 7777 skips the intro).
 		static readonly Dictionary<string, int> TapAreas = new Dictionary<string, int>
 		{
-			{ "tapRight", 0 }, { "tapLeft", 1 }, { "tapBurst", 2 }, { "tapTutorial", 1000 }, { "tapGameInfoTop", 4 },
+			{ "tapRight", 0 }, { "tapLeft", 1 }, { "tapBurst", (int)Consts.MineTapPoint.TAP_AREA_BURST }, { "tapTutorial", (int)Consts.MineTapPoint.TAP_AREA_DELIVER }, { "tapGameInfoTop", 4 },
 			{ "tapGameInfoBottom", 5 }, { "tapStage", 5555 }, { "tapPlay", 3333 }, { "tapSelect", 1111 }, { "tapIntroduction", 7777 },
 		};
 

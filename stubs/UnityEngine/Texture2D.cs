@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.Texture2D: a pixel buffer that starts blank and encodes to PNG.
 using System;
+using System.Buffers.Binary;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -66,41 +67,36 @@ namespace UnityEngine
 				for (int x = 0; x < width; x++)
 				{
 					Color c = pixels[y * width + x];
-					raw.WriteByte(Byte(c.r));
-					raw.WriteByte(Byte(c.g));
-					raw.WriteByte(Byte(c.b));
-					if (ch == 4) raw.WriteByte(Byte(c.a));
+					raw.WriteByte(ToByte(c.r));
+					raw.WriteByte(ToByte(c.g));
+					raw.WriteByte(ToByte(c.b));
+					if (ch == 4) raw.WriteByte(ToByte(c.a));
 				}
 			}
-			var z = new MemoryStream();
-			using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
+			var compressed = new MemoryStream();
+			using (var zs = new ZLibStream(compressed, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
 			var png = new MemoryStream();
 			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
 			var ihdr = new byte[13];
-			BE(ihdr, 0, width);
-			BE(ihdr, 4, height);
+			BinaryPrimitives.WriteInt32BigEndian(ihdr.AsSpan(0), width);
+			BinaryPrimitives.WriteInt32BigEndian(ihdr.AsSpan(4), height);
 			ihdr[8] = 8;
 			ihdr[9] = (byte)(ch == 4 ? 6 : 2);
 			Chunk(png, "IHDR", ihdr);
-			Chunk(png, "IDAT", z.ToArray());
+			Chunk(png, "IDAT", compressed.ToArray());
 			Chunk(png, "IEND", new byte[0]);
 			return png.ToArray();
 		}
 
-		static byte Byte(float f)
+		static byte ToByte(float f)
 		{
 			return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
-		}
-
-		static void BE(byte[] b, int at, int v)
-		{
-			for (int i = 0; i < 4; i++) b[at + i] = (byte)(v >> (24 - 8 * i));
 		}
 
 		static void Chunk(Stream s, string type, byte[] data)
 		{
 			var b = new byte[12 + data.Length];
-			BE(b, 0, data.Length);
+			BinaryPrimitives.WriteInt32BigEndian(b.AsSpan(0), data.Length);
 			Encoding.ASCII.GetBytes(type).CopyTo(b, 4);
 			data.CopyTo(b, 8);
 			uint crc = 0xFFFFFFFF;
@@ -109,7 +105,7 @@ namespace UnityEngine
 				crc ^= b[i];
 				for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
 			}
-			BE(b, 8 + data.Length, (int)~crc);
+			BinaryPrimitives.WriteUInt32BigEndian(b.AsSpan(8 + data.Length), ~crc);
 			s.Write(b);
 		}
 	}
