@@ -244,7 +244,7 @@ public class PopupManager : MonoBehaviour
 			// count shows bare digits.
 			Utility.UpdateNumsDigitS( ref this.nums[ i ], count, Define.GEM_DIGIT, 3, Consts.NumColor.WHITE );
 			if ( count > 0 ) {
-				this.nums[ i ][ 0 ].SetIconGem( gcs[ i ].rtype );
+				this.nums[ i ][ 0 ].SetIconGem( rtype );
 			}
 			Utility.UpdateNumsPosition( ref this.nums[ i ], ref this.numViews[ i ], false, 0, -2 );
 		}
@@ -677,7 +677,6 @@ public class PopupManager : MonoBehaviour
 		yield return null;
 	}
 	private bool gaugeAnimStarted = true;
-	private bool update4 = true;
 	public void PlayGaugeAnim()
 	{
 		this.gaugeAnimStarted = false;
